@@ -1,0 +1,41 @@
+/*
+ * Event data pairing display details with a ChannelPair. Both are required and non-null.
+ */
+using System;
+
+namespace App.Reporting
+{
+    public class ConnectionStateEventArgs : EventArgs
+    {
+        private ConnectionInfo2 _display;
+        private ChannelPair _question;
+
+        public ConnectionStateEventArgs(ConnectionInfo2 display, ChannelPair question)
+        {
+            if (display == null) throw new ArgumentNullException("display");
+            if (question == null) throw new ArgumentNullException("question");
+
+            _display = display;
+            _question = question;
+        }
+
+        public ConnectionInfo2 Display
+        {
+            get { return _display; }
+        }
+
+        /// <summary>
+        /// Returns the display's ColorHex rather than its Name, so a colour of 65280 yields
+        /// "#00FF00".
+        /// </summary>
+        public string DisplayName
+        {
+            get { return _display.ColorHex; }
+        }
+
+        public ChannelPair Question
+        {
+            get { return _question; }
+        }
+    }
+}

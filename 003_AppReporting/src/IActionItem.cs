@@ -1,0 +1,13 @@
+using System;
+
+namespace App.Reporting
+{
+    /// <summary>
+    /// An item that raises Activated and can be switched on or off through IsEnabled3.
+    /// </summary>
+    public interface IActionItem : IConnectionSettings
+    {
+        bool IsEnabled3 { get; set; }
+        event EventHandler Activated;
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.ComponentModel;
+
+namespace App.Reporting
+{
+    /// <summary>
+    /// A UI item that can be shown, hidden, enabled and disabled, with focus, click and value
+    /// events.
+    /// </summary>
+    public interface IEditableItem : IConnectionSettings
+    {
+        /// <summary>
+        /// Closing is a CancelEventHandler, so a subscriber can set Cancel to stop the close.
+        /// </summary>
+        event CancelEventHandler Closing;
+        event EventHandler Clicked;
+        event EventHandler<ResponseChangedEventArgs> ValueChanged;
+        event EventHandler Focused;
+        event EventHandler Blurred;
+        void Show();
+        void Hide();
+        /// <summary>
+        /// The overloads of Show and Hide take a DeviceRequest.
+        /// </summary>
+        void Show(DeviceRequest request);
+        void Hide(DeviceRequest request);
+        void Enable();
+        void Disable();
+        bool AutoConnect { get; set; }
+        string Name { get; set; }
+        bool IsFocusable { get; }
+        DeviceRequest Parent { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace App.Reporting
+{
+    /// <summary>
+    /// Writes responses to a backup target.
+    /// </summary>
+    public interface IResponseWriter
+    {
+        void Write(BackupTarget target);
+        INotifiable Target { get; }
+    }
+}

@@ -1,0 +1,1 @@
+namespace Presentation { public interface IActivatable { void Activate(); } }
