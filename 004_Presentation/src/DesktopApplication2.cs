@@ -40,12 +40,12 @@ namespace Presentation
         {
             add
             {
-                EventBus eventBus = ServiceLocator.Resolve<EventBus>();
+                App.Reporting.IEventBus eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
                 eventBus.Subscribe<ProgressEventArgs>("opensessionpreview", value);
             }
             remove
             {
-                EventBus eventBus = ServiceLocator.Resolve<EventBus>();
+                App.Reporting.IEventBus eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
                 eventBus.Unsubscribe<ProgressEventArgs>("opensessionpreview", value);
             }
         }

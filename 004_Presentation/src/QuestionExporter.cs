@@ -20,13 +20,13 @@ namespace Presentation
 		private static readonly ILog log = LogManager.GetLogger(typeof(QuestionExporter));
 
 		private IPrimaryWorker _backendLifecycleController;
-		private EventBus _eventBus;
+		private App.Reporting.IEventBus _eventBus;
 
 		public void Initialize()
 		{
 			log.Debug("Entering");
 			_backendLifecycleController = ServiceLocator.Resolve<IPrimaryWorker>();
-			_eventBus = ServiceLocator.Resolve<EventBus>();
+			_eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
 		}
 
 		public void SubmitQuestion(QuestionRequest serviceEvent, QuestionDefType def)
@@ -125,7 +125,7 @@ namespace Presentation
 				chart = serviceEvent.constructVisibleResultQuestionChartForModel(drawChart);
 			}
 			// Publish the fact that a question have been constructed
-			_eventBus.publish<JobTask>("createNewQuestion", this, new JobTask((SessionHandle)session, question, chart));
+			_eventBus.Publish<JobTask>("createNewQuestion", this, new JobTask((SessionHandle)session, question, chart));
 			log.Debug("Leaving");
 		}
 

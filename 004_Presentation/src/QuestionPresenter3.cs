@@ -25,7 +25,7 @@ namespace Presentation
 		private ICustomCommandHandler m_commandHandler;
 		private IPrimaryWorker m_primaryWorker;
 		private QuestionFlow m_questionFlow;
-		private EventBus m_eventBus;
+		private App.Reporting.IEventBus m_eventBus;
 		private ResponsePublisher m_responsePublisher;
 		private ConfigurationStore m_configurationStore;
 		/// <summary>
@@ -82,7 +82,7 @@ namespace Presentation
 
 			m_quizSession = ServiceLocator.Resolve<QuizSession>();
 			m_primaryWorker = ServiceLocator.Resolve<IPrimaryWorker>();
-			m_eventBus = ServiceLocator.Resolve<EventBus>();
+			m_eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
 			m_responsePublisher = ServiceLocator.Resolve<ResponsePublisher>();
 			m_questionWidget = ServiceLocator.Resolve<QuestionWidget>();
 			m_commandHandler = ServiceLocator.Resolve<ICustomCommandHandler>();
@@ -235,7 +235,7 @@ namespace Presentation
 			m_quizSessionPresenter.LoadAnswers(m_currentRequest, m_currentQuestion);
 			m_questionPresenter.LoadQuestion(m_currentQuestion);
 			QuestionEventArgs args = new QuestionEventArgs(m_currentRequest);
-			m_eventBus.Post<QuestionEventArgs>(LogMessages.Get(21295), this, args);
+			m_eventBus.Dispatch<QuestionEventArgs>(LogMessages.Get(21295), this, args);
 		}
 
 		private void ShowQuestion(QuestionDefType qDef)
@@ -392,7 +392,7 @@ namespace Presentation
 			m_questionExporter.SubmitQuestion(request, m_currentQuestion);
 			m_questionEditorPresenter.Activate(request);
 			ShowDefaultResponse(request, m_currentQuestion);
-			m_eventBus.Post<QuestionEventArgs>(LogMessages.Get(22235), this, e);
+			m_eventBus.Dispatch<QuestionEventArgs>(LogMessages.Get(22235), this, e);
 			m_currentRequest = null;
 			m_currentQuestion = null;
 			((ControlPanelState)m_quizSession.ControlPanel).Enabled = true;

@@ -38,6 +38,13 @@ namespace Analysis {
             }
         }
 
+        /// <summary>
+        /// Hidden strings of this part; they read from the program's one string table.
+        /// </summary>
+        public static string GetString(int index) {
+            return App.Reporting.StringResources.ReadString(index);
+        }
+
         public static string Default_Answer_Option_None {
             get {
                 return ResourceManager.GetString("Default_Answer_Option_None", resourceCulture);

@@ -1,0 +1,9 @@
+namespace App.Reporting
+{
+    /// <summary>
+    /// The window that owns a dialog or message.
+    /// </summary>
+    public class DeviceRequest
+    {
+    }
+}
