@@ -325,11 +325,11 @@ namespace App.Reporting {
 		/// </summary>
 		private void AddTicketsAndSessionIdToRequest(ISessionRequest req, long userTicket,
 				long sessionTicket, string sessionId) {
-			// Only the two tickets are written here. Every request built in this class goes
-			// through this method, so any field added to ISessionRequest has to be set here to
-			// reach all calls.
+			// Every request built in this class goes through this method, so any field added to
+			// ISessionRequest has to be set here to reach all calls.
 			req.UserTicket = userTicket;
 			req.SessionTicket = sessionTicket;
+			req.SessionId = sessionId;
 		}
 
 		#endregion

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace App.Reporting
+{
+    public static class EnumerableHelper
+    {
+        /// <summary>
+        /// The items' texts with the separator between them, e.g. "a, b" for [a, b] and ", ".
+        /// </summary>
+        public static string Join<T>(IEnumerable<T> items, string separator)
+        {
+            return string.Join(separator, items);
+        }
+    }
+}
