@@ -30,10 +30,11 @@ namespace CommLink
     }
 
     /// <summary>
-    /// Named only by number, from 0 to 3.
+    /// Named only by number, from 0 to 3; None is no group.
     /// </summary>
     public enum OptionGroup
     {
+        None = -1,
         Group0 = 0,
         Group1 = 1,
         Group2 = 2,

@@ -69,9 +69,12 @@ namespace CommLink
             if (hex == null) throw new ArgumentNullException("hex", "hex must not be null");
 
             byte[] bytes = Bytes.HexBitFiddleToBytes(hex);
-            // Only the first three bytes are used; a hex string of fewer than six digits makes the
-            // read run past the array.
-            uint result = ReadUInt24(bytes, 0);
+            // Every byte is read, most significant first, so "00C00001" and "C00001" both give
+            // 0xC00001; more than four bytes do not fit a uint.
+            if (bytes.Length > 4) throw new ArgumentException("hex " + hex + " is longer than eight digits", "hex");
+            uint result = 0;
+            foreach (byte b in bytes)
+                result = (result << 8) | b;
             return result;
         }
 
@@ -80,22 +83,6 @@ namespace CommLink
             // Pads to six hex digits to match a 24-bit value, e.g. 0x1A2B becomes "001A2B"; larger
             // values print more digits.
             string result = string.Format("{0:X6}", value);
-            return result;
-        }
-
-        private static uint ReadUInt24(byte[] buffer, int offset)
-        {
-            byte[] uIntBytes = new byte[4];
-
-            // The buffer holds the value most significant byte first; bytes are reversed into a
-            // zero-topped four-byte array, which BitConverter reads little-endian on the usual
-            // platforms. E.g. 01 02 03 gives 0x010203.
-            uIntBytes[0] = buffer[offset + 2];
-            uIntBytes[1] = buffer[offset + 1];
-            uIntBytes[2] = buffer[offset];
-            uIntBytes[3] = 0;
-
-            uint result = BitConverter.ToUInt32(uIntBytes, 0);
             return result;
         }
 	}

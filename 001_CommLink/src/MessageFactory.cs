@@ -28,7 +28,7 @@ namespace CommLink {
         /// <summary>
         /// Replies to a channel 160 frame on channel 162, echoing the header's sequence number.
         /// </summary>
-        public static Frame BuildAnswerMessage(Frame preparePacket, PacketHeader packetHeader) {
+        public static Frame BuildAnswerMessage(Frame preparePacket, SequenceHeader packetHeader) {
 			if( preparePacket == null ) throw new System.ArgumentNullException(@"pPreparePkt", @"must not be null");
 			if( preparePacket.Channel != 160 ) throw new System.ArgumentException(@"Invalid packet type  = 0x"+@"" + (byte) 160 + @"," + @"The packet is"+@"" + preparePacket);
 			if( packetHeader == null ) throw new System.ArgumentNullException(@"pPkt");
@@ -139,7 +139,7 @@ namespace CommLink {
             return frame;
         }
         public static Frame BuildExtendedStatus(uint destinationId, uint word1, uint word2, byte byte1, byte byte2, uint word3, uint word4, byte byte3, byte byte4, uint word5, uint word6, uint word7, byte byte5, byte byte6, uint word8) {
-            ExtendedStatusBody body = new ExtendedStatusBody(word1, word2, byte1, byte2, word3, word4, byte3, byte4, word5, word6, word7, byte5, byte6, word8);
+            EncodedHeader body = new EncodedHeader(word1, word2, byte1, byte2, word3, word4, byte3, byte4, word5, word6, word7, byte5, byte6, word8);
             byte[] data = body.ToBytes();
             Frame frame = new Frame(11, 1u, destinationId, data);
             return frame;

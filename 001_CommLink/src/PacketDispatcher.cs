@@ -203,14 +203,14 @@ namespace CommLink
         /// </summary>
         private void RemovePending(Session session)
         {
-            // A complete session is keyed by its own address and an incomplete one by its peer
-            // address. The key must match the address the pending request was stored under,
-            // otherwise the removal misses and only an error is logged.
-            uint address = session.IsComplete ? session.Address : session.PeerAddress;
-            bool removed = _pendingRequests.Remove(address);
+            // A pending request is stored under the source of the frame it answers: the peer
+            // address for the special frame that opened the session, the session's own address
+            // once an accepted frame has been answered. Whichever is held is removed; when neither
+            // is, only an error is logged.
+            bool removed = _pendingRequests.Remove(session.Address) || _pendingRequests.Remove(session.PeerAddress);
             if (!removed)
             {
-                log.Error("No pending request removed for peer " + session.PeerAddressHex + "; key = " + FrameCodec.FormatHex(address) +
+                log.Error("No pending request removed for peer " + session.PeerAddressHex +
                           "; address = " + session.AddressHex + "; peer = " + session.PeerAddressHex +
                           "; complete = " + session.IsComplete);
             }

@@ -65,10 +65,10 @@ namespace CommLink
 
         #region Methods
         #region ShouldSend
-        /// <summary> Determine if the packet should be sent to the client.
-        /// 		  The data will be sent if
+        /// <summary> Determine if the packet is a retransmission of the stored one, to be answered with the stored reply.
+        /// 		  It is if
         /// 		  1. The selectors match
-        /// 		  2. The markers match, the count increases, the data is not too old and the data changed. </summary>
+        /// 		  2. The markers match, the count increases, the data is not too old and the data is unchanged. </summary>
         /// <param name="selector">	The selector. </param>
         /// <param name="dataTime">	The data time. </param>
         /// <param name="marker">  	The marker. </param>
@@ -124,15 +124,15 @@ namespace CommLink
             }
             // The check is by content, so an equal array with different identity still counts as
             // unchanged; this check runs last because it walks the whole array.
-            if( System.Linq.Enumerable.SequenceEqual( data, this.data ) )
-            {   // the data didn't change, don't send it
+            if( !System.Linq.Enumerable.SequenceEqual( data, this.data ) )
+            {   // the data changed, so this is a new packet rather than a retransmission
                 // The guard checks Warn but the message is logged at Debug, so the hex strings are
                 // built whenever Warn is on, even if Debug is off.
                 if( PageRecord.log.IsWarnEnabled )
                 {
                     string oldMsg = Bytes.ToHexString( data );
                     string newMsg = Bytes.ToHexString( this.data );
-                    PageRecord.log.Debug( "ShouldSend() rejected data because is the same as this.data=" + oldMsg + " data=" + newMsg + " selector=" + selector + " this.selector=" + this.selector + " client=" + client );
+                    PageRecord.log.Debug( "ShouldSend() rejected data because it differs from this.data=" + oldMsg + " data=" + newMsg + " selector=" + selector + " this.selector=" + this.selector + " client=" + client );
                 }
                 return false;
             }

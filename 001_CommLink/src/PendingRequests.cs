@@ -42,8 +42,8 @@ namespace CommLink
         }
 
         /// <summary>
-        /// Returns the owner frame only when a record exists for the sender and the record accepts
-        /// this request as a valid update; otherwise null.
+        /// Returns the owner frame only when a record exists for the sender and the record takes
+        /// this request for a retransmission of its own; otherwise null.
         /// </summary>
         public Frame Find(Frame request, byte sequenceNumber, byte txAttempt, byte[] payload, long timestamp)
         {
