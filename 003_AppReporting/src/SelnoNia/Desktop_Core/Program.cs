@@ -24,6 +24,7 @@ namespace SelnoNia.Desktop_Core
             RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
+                mainForm.AddMenuItem("Receiver", "Receivers...", delegate { new CommLink.ReceiverWindow().Show(mainForm); });
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
