@@ -33,6 +33,7 @@ public interface IDocument<T>
 public class ContextWrapper<T> : ISessionHolder<T>, IDocument<T> where T : new()
 {
     private readonly object sync = new object();
+    private readonly Analysis.IMessageHandler<T> validator;
     private T document = new T();
     private bool modified;
 
@@ -40,11 +41,22 @@ public class ContextWrapper<T> : ISessionHolder<T>, IDocument<T> where T : new()
     {
     }
 
+    /// <summary>
+    /// A wrapper whose validator checks every document handed in (Document, Value, Session or
+    /// LoadFromFile) before it replaces the current one; an invalid document leaves the current
+    /// one in place.
+    /// </summary>
+    public ContextWrapper(Analysis.IMessageHandler<T> validator)
+    {
+        this.validator = validator;
+    }
+
     public T Document
     {
         get { return document; }
         set
         {
+            Validate(value);
             document = value;
             modified = true;
         }
@@ -113,11 +125,22 @@ public class ContextWrapper<T> : ISessionHolder<T>, IDocument<T> where T : new()
 
     public void LoadFromFile(string path)
     {
+        T loaded;
         using (FileStream stream = File.OpenRead(path))
         {
-            document = (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            loaded = (T)new XmlSerializer(typeof(T)).Deserialize(stream);
         }
+        Validate(loaded);
+        document = loaded;
         modified = false;
+    }
+
+    private void Validate(T candidate)
+    {
+        if (validator != null)
+        {
+            validator.Handle(candidate);
+        }
     }
 
     public void SaveToFile(string path)

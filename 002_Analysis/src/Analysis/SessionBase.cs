@@ -12,7 +12,7 @@ namespace Analysis
     /// Holds a current-version session document together with a respondent cache and a presentation
     /// view built from it.
     /// </summary>
-    public abstract class SessionBase : ValidatedDocument<SelnoNia.Application_Core.XML.Binding.ORSession>
+    public abstract class SessionBase : ContextWrapper<SelnoNia.Application_Core.XML.Binding.ORSession>
     {
         private RespondentCache respondentCache;
         private Presentation presentation;
