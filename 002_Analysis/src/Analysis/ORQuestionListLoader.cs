@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using SelnoNia.Application_Core.XML.Binding;
 using R2 = SelnoNia.Application_Core.XML.Binding.R2;
@@ -29,9 +30,11 @@ namespace Analysis
         protected override ORQuestionList Deserialize(R2.ORQuestionList source, string xmlPath, TimeZoneContext context, UsageLog usageLog)
         {
             logger.Debug("Connect_ORQuestionListTransform_v1 started");
-            // The result is read from the file at xmlPath as the current binding; the typed source
-            // is only checked by the base class, not copied.
-            ORQuestionList result = (ORQuestionList)ArrayHelper.DeSerializeObject(xmlPath, typeof(ORQuestionList));
+            // The version 1 list lives in another XML namespace, so the result is copied from the
+            // typed source rather than read from the text as the current binding.
+            ORQuestionList result = new ORQuestionList();
+            if (source.Questions != null)
+                result.Questions = source.Questions.Select(ConvertQuestion).ToArray();
             logger.Debug(ResourceStrings2.GetString(24300));
 
             // Stamps the output schema version onto the result regardless of the version value
@@ -39,6 +42,22 @@ namespace Analysis
             result.QuestionListVersion = (decimal)OutputSource.Version;
 
             return result;
+        }
+
+        private static QuestionDefType ConvertQuestion(R2.QuestionDefType source)
+        {
+            QuestionDefType question = new QuestionDefType();
+            question.Text = source.Text;
+            question.Anonymous = source.Anonymous;
+            question.Categorizing = source.Categorizing;
+            question.QuestionType = source.QuestionType;
+            question.MultipleResponses = source.MultipleResponses;
+            question.DuplicatesAllowed = source.DuplicatesAllowed;
+            question.CorrectAnswerInd = source.CorrectAnswerInd;
+            question.Countdown = source.Countdown;
+            if (source.Answers != null)
+                question.Answers = source.Answers.Select(answer => new AnswerDefType { Text = answer.Text, Points = answer.Points }).ToArray();
+            return question;
         }
     }
 }

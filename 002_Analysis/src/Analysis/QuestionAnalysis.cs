@@ -358,7 +358,7 @@ namespace Analysis {
                ++counts[bin];
             } else {
                var response = questionAnswer.Response;
-               var indexes = ResponseScoring.GetPartIndexValues(response);
+               var indexes = ResponseScoring.GetPartIntValues(response);
                using (var enumerator = indexes.GetEnumerator()) {
                   while (enumerator.MoveNext()) {
                      var partIndex = enumerator.Current;
@@ -425,7 +425,7 @@ namespace Analysis {
                ++counts[bin];
             } else {
                var response = questionAnswer.Response;
-               var indexValues = ResponseScoring.GetPartIndexValues(response);
+               var indexValues = ResponseScoring.GetPartIntValues(response);
                var indexList = indexValues.ToList();
                // The HashSet drops repeated indexes, so each respondent adds at most 1 to any bin.
                // This keeps every weight at or below 1.

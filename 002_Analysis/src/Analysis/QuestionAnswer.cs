@@ -43,7 +43,7 @@ namespace Analysis {
             // are scored from the part strings. Any other question kind is rejected, so an
             // instance never lacks both lists.
             if (ResponseScoring.IsSupportedQuestion(logicalQuestion)) {
-                this.chosenAnswersIfNeeded = ResponseScoring.GetSelectedIndexes(response).ToList();
+                this.chosenAnswersIfNeeded = ResponseScoring.GetPartIntValues(response).ToList();
                 this.scoreAsReal = ResponseScoring.SumPointsForAnswers(chosenAnswersIfNeeded, logicalQuestion);
 
             } else if (ResponseScoring.IsFreeTextQuestion(logicalQuestion)) {

@@ -182,10 +182,10 @@ namespace Analysis {
                 // ... and find the corresponded slide for this question.
                 QuestionType question =ResponseScoring.FindQuestionForShape(questionKey, presentation);
                 
-                // These flags are passed through to ComputeDistribution unchanged.
+                // These flags are passed through to DoScoreRunningVariableStuff unchanged.
                 bool firstFlag = false;
                 bool secondFlag = true;
-                CountDistribution distribution = ResponseScoring.ComputeDistribution(question, firstFlag, secondFlag, session.Responses);
+                CountDistribution distribution = ResponseScoring.DoScoreRunningVariableStuff(question, firstFlag, secondFlag, session.Document);
 
                 // Auto-created questions without paired comparison also take this branch, with a
                 // null normalizedCriteriaValues, so their bins score their plain rank 1..n.

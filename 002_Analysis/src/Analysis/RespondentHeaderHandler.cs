@@ -69,10 +69,10 @@ namespace Analysis {
                 throw new ArgumentNullException("rh is null");
             }
 
-            DeviceContext newDevice = null;
-            // A respondent with a null or empty device array maps to null, not to a DeviceContext.
+            DeviceValueList newDevice = null;
+            // A respondent with a null or empty device array maps to null, not to a DeviceValueList.
             if (respondent.Devices != null && respondent.Devices.Length > 0) {
-                newDevice = new DeviceContext(respondent, sh.DeviceIDHeader);
+                newDevice = new DeviceValueList(respondent, sh.DeviceIDHeader);
             }
 
             return newDevice;
@@ -122,13 +122,14 @@ namespace Analysis {
                 return null;
             } catch (DetailedException e) {
                 DisplayMode type = e.Detail;
-                if (type == DisplayMode.MISFORMATTED) {
+                if (type == DisplayMode.Compact) {
                     return ResourceStrings.Error_Malformatted_Device_ID;
                 } else if (type == DisplayMode.Expanded) {
                     return ResourceStrings.Error_Reserved_Device_ID;
                 } else {
-                    // Only the MISFORMATTED and Expanded details map to user-facing messages. Any
-                    // other detail is raised as a plain Exception that carries the failing token.
+                    // Only the Compact (format) and Expanded (reserved) details map to
+                    // user-facing messages. Any other detail is raised as a plain Exception that
+                    // carries the failing token.
                     throw new Exception("Impossile DeviceIDExceptionType! [" + type + "][" + token);
                 }
             }

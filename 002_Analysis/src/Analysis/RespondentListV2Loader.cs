@@ -29,9 +29,9 @@ namespace Analysis
         protected override R2.RespondentListType Deserialize(R1.RespondentListType source, string xmlPath, TimeZoneContext context, UsageLog usageLog)
         {
             logger.Debug("CustomScriptResponseReportTransform_v1 started");
-            // The target is read directly from the file at xmlPath as the version 2 binding; the
-            // passed source object is not used for the content.
-            R2.RespondentListType result = (R2.RespondentListType)ArrayHelper.DeSerializeObject(xmlPath, typeof(R2.RespondentListType));
+            // The target is read directly from the document text in xmlPath as the version 2
+            // binding; the passed source object is not used for the content.
+            R2.RespondentListType result = (R2.RespondentListType)ArrayHelper.Deserialize(xmlPath, typeof(R2.RespondentListType));
             logger.Debug(ResourceStrings2.GetString(24300));
 
             // The version attribute is overwritten with the output schema version so the result

@@ -33,13 +33,13 @@ namespace Analysis
         protected override RespondentListType Deserialize(R2.RespondentListType source, string xmlPath, TimeZoneContext context, UsageLog usageLog)
         {
             logger.Debug("Starting eval_v2 to v1 transform.");
-            // The XSL step writes a new file; the result below is read from that file, not from
-            // xmlPath.
-            string transformedXmlPath = XslTransformer.ApplyTransformToXmlFile(xmlPath, ResourceStrings.xsl_orrespondentlist_v2_to_v3);
+            // The XSL step gives a new document; the result below is read from that document,
+            // not from the text in xmlPath, and checked against the current schema.
+            string transformedXml = XslTransformer.Transform(xmlPath, ResourceStrings.xsl_orrespondentlist_v2_to_v3);
             logger.Debug("XML Transformed");
             logger.Debug(ResourceStrings2.GetString(24259));
             //DeSerialize the transformed document.
-            RespondentListType result = (RespondentListType)ArrayHelper.DeSerializeObject(transformedXmlPath, typeof(RespondentListType), OutputSource.XmlNamespace, true);
+            RespondentListType result = (RespondentListType)ArrayHelper.Deserialize(transformedXml, typeof(RespondentListType), OutputSource.SchemaSet, true);
             logger.Debug(ResourceStrings2.GetString(24300));
 
             // Sanitizing runs before the duplicate fix so the order and merge steps see cleaned

@@ -58,11 +58,11 @@ namespace Analysis
             if (headers == null)
                 throw new ArgumentNullException("headers");
 
-            UserIdBinding r = null;
+            RespondentIdentity r = null;
 
             // An empty string still counts as having a user ID here; only null yields no binding.
             if (datum.UserID != null)
-                r = new UserIdBinding(datum, headers.UserIDHeader);
+                r = new RespondentIdentity(datum, headers.UserIDHeader);
 
             return r;
         }

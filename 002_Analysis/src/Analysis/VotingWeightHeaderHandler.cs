@@ -62,12 +62,12 @@ namespace Analysis
             if (headers == null)
                 throw new ArgumentNullException("headers");
 
-            VotingWeightBinding r = null;
+            RespondentVotingWeight r = null;
 
             // Only a weight marked as specified gets a binding, so a respondent whose load fell
             // back to 0 yields null here.
             if (datum.VotingWeightSpecified)
-                r = new VotingWeightBinding(datum, headers.VotingWeightHeader);
+                r = new RespondentVotingWeight(datum, headers.VotingWeightHeader);
 
             return r;
         }

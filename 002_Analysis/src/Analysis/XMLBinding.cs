@@ -496,7 +496,7 @@ namespace Analysis
             if (t)
             {
                 bool a2 = true;
-                this.slideScoreData = ResponseScoring.CreateSlideScoreData(this.question, a2, this.session);
+                this.slideScoreData = ResponseScoring.DoScoreRunningVariableStuff(this.question, a2, this.session);
             }
             else if (!s)
             {
