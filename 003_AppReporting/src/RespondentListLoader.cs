@@ -43,7 +43,7 @@ namespace App.Reporting
 			{
 				// Validation runs only after the whole list is read, so the list is returned only
 				// when it passes.
-				validator.Validate(respondentList);
+				validator.Handle(respondentList);
 				Logger.Info(StringResources.ReadString(123892) + path);
 				return respondentList;
 			}	

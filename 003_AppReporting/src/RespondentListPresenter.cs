@@ -540,7 +540,7 @@ namespace App.Reporting
             respListElement.Respondents = localRespondentType;
 
             RespondentListValidator validator = new RespondentListValidator();
-            validator.Validate(respListElement);
+            validator.Handle(respListElement);
             return respListElement;
         }
 

@@ -20,10 +20,10 @@ namespace Analysis
         private const int SecondReservedValue = 0;
 
         // shorthand representation
-        private static Regex hexRegShort = new Regex("^#[0-9,A-F]{3}$");
+        private static Regex hexRegShort = new Regex("^#[0-9A-F]{3}$");
         
         // triplet representation
-        private static Regex hexRegTriplet = new Regex("^#[0-9,A-F]{6}$");
+        private static Regex hexRegTriplet = new Regex("^#[0-9A-F]{6}$");
 
         /// <summary>
         /// Values that can not be used as a color.
@@ -69,9 +69,9 @@ namespace Analysis
         private static int ExtractHexValue(string value)
         {
             int tempValue;
-            // The string passed in still starts with '#', and HexNumber does not accept that
-            // prefix. When parsing fails, a plain Exception is thrown, not an ArgumentException.
-            bool success = int.TryParse(value, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out tempValue);
+            // The leading '#' is skipped, because HexNumber does not accept that prefix. When
+            // parsing fails, a plain Exception is thrown, not an ArgumentException.
+            bool success = int.TryParse(value.Substring(1), NumberStyles.HexNumber, CultureInfo.InvariantCulture, out tempValue);
             if (!success)
                 throw new Exception("Could not parse hex value: " + value + ".");
             return tempValue;
@@ -79,7 +79,7 @@ namespace Analysis
 
         /// <summary>
         /// Validate if the value is a hex color.
-        /// Accepts 3 chars such as #FFF - #ABC, and 6 chars only above #FFFFFF.
+        /// Accepts 3 chars such as #FFF - #ABC, and 6 chars up to #FFFFFF.
         /// </summary>
         /// <param name="value">The string representation of a Hex color value</param>
         /// <returns>True, if the hex value is valid, false otherwise.</returns>
@@ -93,9 +93,8 @@ namespace Analysis
             {
                 int hexValue = ExtractHexValue(value);
 
-                // A six-digit value is at most 0xFFFFFF, so this branch accepts only values above
-                // MaxRgbValue.
-                if (hexValue > MaxRgbValue)
+                // A six-digit value is at most 0xFFFFFF, so every six-digit value is accepted.
+                if (hexValue <= MaxRgbValue)
                     return true;
 
                 return false;

@@ -49,11 +49,11 @@ namespace Analysis
 
         public int NextId()
         {
-            // This pre-increments, so the returned value is one past the ID the next created
-            // respondent would get, and that ID is consumed.
-            currentId++;
-            log.Debug(global::ResourceStrings.GetString(62899) + currentId);
-            return currentId;
+            // currentId holds the next free ID: it is handed out and consumed, so the next created
+            // respondent gets the one after it.
+            int id = currentId++;
+            log.Debug(global::ResourceStrings.GetString(62899) + id);
+            return id;
         }
 
         public int LastId => currentId;

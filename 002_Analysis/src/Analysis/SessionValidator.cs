@@ -293,8 +293,10 @@ namespace Analysis
                 throw new AppException(msg, msg);
             }
 
-            // The declared Quantity must match the actual response count.
-            if (questionResponses.Quantity != questionResponses.Response.Count())
+            // The declared Quantity must match the actual response count; a question without
+            // Response elements has a null array and counts zero.
+            int responseCount = questionResponses.Response == null ? 0 : questionResponses.Response.Length;
+            if (questionResponses.Quantity != responseCount)
             {
                 string msg = "Response.Quantity differs from number of actual responses in question #" + question.ID;
                 throw new AppException(msg, msg);

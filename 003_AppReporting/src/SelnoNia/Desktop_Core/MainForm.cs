@@ -39,7 +39,11 @@ namespace SelnoNia.Desktop_Core
                 menu.Items.Add(top);
             }
             ToolStripMenuItem added = new ToolStripMenuItem(text, null, onClick);
-            top.DropDownItems.Add(added);
+            // Items come before Exit, so Exit stays the last item of its menu.
+            int position = top.DropDownItems.Count;
+            if (position > 0 && top.DropDownItems[position - 1].Text == "Exit")
+                position--;
+            top.DropDownItems.Insert(position, added);
             return added;
         }
     }

@@ -24,6 +24,7 @@ namespace SelnoNia.Desktop_Core
             RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
+                new Analysis.XmlDocumentMenu(mainForm).AddItems(mainForm.AddMenuItem);
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
