@@ -19,8 +19,8 @@ namespace SelnoNia.Application_Core
     }
 
     /// <summary>
-    /// Implicit values 0 to 4; the decimal places shown grow by one per step after
-    /// Percentage_Integer.
+    /// Implicit values 0 to 6; the decimal places shown grow by one per step after
+    /// Percentage_Integer up to Percentage_Three_Decimal.
     /// </summary>
     public enum ChartValueLabelFormat
     {
