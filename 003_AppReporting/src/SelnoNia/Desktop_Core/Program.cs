@@ -25,6 +25,7 @@ namespace SelnoNia.Desktop_Core
             using (MainForm mainForm = new MainForm())
             {
                 mainForm.AddMenuItem("Receiver", "Receivers...", delegate { new CommLink.ReceiverWindow().Show(mainForm); });
+                new Analysis.XmlDocumentMenu(mainForm).AddItems(mainForm.AddMenuItem);
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
