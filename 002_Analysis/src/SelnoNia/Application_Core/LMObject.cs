@@ -12,10 +12,6 @@ namespace SelnoNia.Application_Core
         ppBulletAlphaLCPeriod = 0,
         ppBulletArabicParenRight = 2,
         ppBulletArabicPeriod = 3,
-        // Other names the parts use: Numbered is the arabic-period style; Ooredoo has its own
-        // value and names the bullet style setting.
-        Numbered = ppBulletArabicPeriod,
-        Ooredoo = 12,
     }
 
     /// <summary>
@@ -31,9 +27,6 @@ namespace SelnoNia.Application_Core
         Percentage_Three_Decimal,
         Text,
         QuestionNumber,
-        // Percent is another name of Percentage_Integer; it comes last so that it moves no
-        // implicit value.
-        Percent = Percentage_Integer,
     }
 
     public enum DefaultAnswerOption
@@ -77,8 +70,6 @@ namespace SelnoNia.Application_Core
         OR_FREE_TEXT_SLIDE,
         OR_SHORT_ANSWER_SLIDE,
         OR_WORD_CLOUD_SLIDE,
-        Multiple_Choice,
-        Free_Word_Cloud_with_Question,
         ORPoll,
         Attendance,
     }
@@ -91,23 +82,12 @@ namespace SelnoNia.Application_Core
         MultipleChoice = 1,
         PriorityRanking = 2,
         FreeText = 3,
-        // The parts spell the three types several ways; each spelling is the same value, so
-        // every spelling's ToString gives one name.
-        Multiple_Choice = MultipleChoice,
-        MULTIPLECHOICE = MultipleChoice,
-        MultipleChoize = MultipleChoice,
-        PrioRanking = PriorityRanking,
-        Ranking = PriorityRanking,
-        Free_Text = FreeText,
-        FREETEXT = FreeText,
-        OpenEnded = FreeText,
     }
 
     public enum ResponseDenominator
     {
         Responses,
         Fixed,
-        Total = Responses,
     }
 }
 
