@@ -105,11 +105,8 @@ namespace App.Reporting
     }
     public interface IReleasable { void Initialize(); void Release(); }
     public interface IRefreshable { void Refresh(); }
-    public interface IConnectionSettings { bool IsEnabled { get; set; } bool CanConnect(); bool AutoConnect { get; set; } string Address { get; set; } }
-    public interface IFileExporter { void Initialize(); void SaveToFile(System.IO.FileInfo file, string firstValue, string secondValue, string thirdValue); }
     public interface IChannelRange { void ApplyPair(ChannelPair channelPair); int MinChannel { get; } int MaxChannel { get; }  ChannelPair Pair { get; } }
     public interface IChannelManager : IConnectionSettings { event System.EventHandler Opening;  event System.EventHandler Opened; event System.EventHandler<ItemEventArgs> MessageReceived; event System.ComponentModel.CancelEventHandler Closing; IPreferenceItem GetChannel(string channelName); void AddChannel(IPreferenceItem channel); IPreferenceItem CreateChannel(string channelName); void RemoveChannel(IPreferenceItem channelToRemove); void SetRetryLimit(int retryLimit); void Start(); System.Collections.Generic.IList<IPreferenceItem> Channels { get; } System.Collections.Generic.IList<IPreferenceItem> ActiveChannels { get; } int IndexOfChannel(IPreferenceItem channel); void Close(); System.Collections.Generic.IList<int> ChannelIds { get; }  IEventSource CreateSession(); }
-    public enum LinkDirection { Incoming = 0, Outgoing = 1 }
     public class ResponseMessage
     {
         string deviceId; string freeText; bool isConfirmed; byte[] payload; string token;
@@ -128,7 +125,6 @@ namespace App.Reporting
         public byte[] Payload { get { return payload; } }
         public string Token { get { return token; } }
     }
-    public enum ConnectionState { Offline = 0, Connecting = 1, Connected = 2, Failed = 3 }
     public enum SyncState { Idle = 0, Queued = 1, Sending = 2, Sent = 3, Failed = 4, Retrying = 5, Cancelled = 6, Completed = 7 }
     /// <summary>
     /// Accepts keypad answers per device and stores them through a ResponseGateway built from the
@@ -187,10 +183,6 @@ namespace App.Reporting
     }
     public delegate void DeviceConnectionHandler(bool deviceConnected, ConnectionInfo2 responseLinkDeviceInfo);
     public delegate void ConfigurationHandler(bool configSuccess, ConnectionInfo2 responseLinkDeviceInfo, ChannelPair channelPair);
-    /// <summary>
-    /// The native-sized pointer parameter carries the callback context.
-    /// </summary>
-    internal delegate void TimerWaitCallback(nint lpParameter, int TimerOrWaitFired);
     public interface IDeviceLink
     {
         void SetAutoReconnect(bool enabled);
@@ -251,9 +243,5 @@ namespace App.Reporting
         void Flush();
         IList<SelnoNia.Application_Core.XML.Binding.ResponseType> Responses { get; }
         int[] GetSelectedIndexes(bool includeAll);
-    }
-    public interface IResponseProvider
-    {
-        List<BackupTarget> GetResponses();
     }
 }

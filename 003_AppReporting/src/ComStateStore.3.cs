@@ -496,7 +496,7 @@ namespace App.Reporting {
             }
             this.session = source.session;
             if ((this.session != null)) {
-                this.session.License = this;
+                this.session.store = this;
             }
             this.Progress = source.Progress;
             // Called last. Afterwards the source's context and links are null, so a second

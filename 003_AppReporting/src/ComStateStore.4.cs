@@ -534,8 +534,8 @@ namespace App.Reporting
             DialogResult dialogResult = proc.ShowDialog();
 
             // A result counts as accepted only if the dialog was not cancelled and the dialog's
-            // service does not report IsActivated.
-            bool accepted = dialogResult != DialogResult.Cancel && !proc.m_LicenseService.IsActivated();
+            // service reports IsActivated.
+            bool accepted = dialogResult != DialogResult.Cancel && proc.m_LicenseService.IsActivated();
             // An edition-enabled service past its ExpiryDate is rejected even when accepted, but
             // only if the dialog offered cancel.
             if (accepted && proc.m_ShowCancel && proc.m_LicenseService.m_LicenseEditionEnabled && DateTime.Now > proc.m_LicenseService.ExpiryDate)

@@ -168,9 +168,9 @@ namespace App.Reporting
             
             set
             {
-                // Throws when ValidateKey returns true for the new id, and AccountId then keeps
-                // its old value.
-                if (this.ValidateKey(value))
+                // Throws when ValidateKey rejects the new id, and AccountId then keeps its old
+                // value.
+                if (!this.ValidateKey(value))
                 {
                     throw new System.Exception(StringResources.ReadString(145912));
                 }

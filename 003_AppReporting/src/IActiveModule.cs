@@ -17,11 +17,6 @@ namespace App.Reporting
             /// </summary>
             ISyncVisitor Detach();
         }
-        public interface INotifiable : IConnectionSettings
-        {
-            event System.EventHandler Changed;
-            string Description { get; set; }
-        }
 
         public interface IChannel
         {

@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Reporting
+{
+    /// <summary>
+    /// Event data of the application's exit topics.
+    /// </summary>
+    public class ExitArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace App.Reporting
+{
+    /// <summary>
+    /// Marks a holder of one boolean.
+    /// </summary>
+    internal interface IBoolHolder
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace App.Reporting
+{
+    public interface IResponseProvider
+    {
+        List<BackupTarget> GetResponses();
+    }
+}

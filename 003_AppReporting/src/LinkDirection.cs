@@ -1,0 +1,4 @@
+namespace App.Reporting
+{
+    public enum LinkDirection { Incoming = 0, Outgoing = 1 }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace App.Reporting
+{
+    /// <summary>
+    /// Event data of an item's value change.
+    /// </summary>
+    public class ResponseChangedEventArgs : EventArgs
+    {
+    }
+}
