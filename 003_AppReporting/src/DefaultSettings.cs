@@ -71,7 +71,7 @@ namespace App.Reporting
             Defaults[ShowAxisKey] = true.ToString();
             Defaults[ExportKey] = StringResources.ReadString(51719);
             Defaults[SortKey] = bool.TrueString;
-            Defaults[LabelFormatKey] = ChartValueLabelFormat.Percent.ToString();
+            Defaults[LabelFormatKey] = ChartValueLabelFormat.Percentage_Integer.ToString();
             Defaults[EnabledKey] = bool.TrueString;
         }
     }

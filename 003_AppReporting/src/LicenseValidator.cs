@@ -116,7 +116,7 @@ namespace App.Reporting
         private ResponseKind checkStatus(ComStateStore pLicenseInfo)
         {
             ResponseKind loResult = null;
-            FeatureFlags loStatus = pLicenseInfo.Status;
+            Capabilities loStatus = pLicenseInfo.Status;
             int liStatus = (int)loStatus;
             // A nonzero status is returned at once through FromChoice, and the license fields are
             // then never examined.
@@ -142,7 +142,7 @@ namespace App.Reporting
                 return loResult;
             }
 
-            Hashtable licenseInfo = pLicenseInfo.LicenseInfo(StringResources.ReadString(37174));
+            Hashtable licenseInfo = pLicenseInfo.GetSettings(StringResources.ReadString(37174));
 
             string cIdxCustomer = StringResources.ReadString(47760);
             string cIdxNoOfResponseDevices = StringResources.ReadString(47777);
@@ -226,7 +226,7 @@ namespace App.Reporting
             }
 
             ComStateStore loLicenseInfo = createStateStore();
-            loLicenseInfo.AccountKey = StringResources.ReadString(49064);
+            loLicenseInfo.ProductId = StringResources.ReadString(49064);
 
             _log.Debug(StringResources.ReadString(49145));
             ResultStatus loResult = loLicenseInfo.Fetch(serialNo);

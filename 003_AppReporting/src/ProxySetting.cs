@@ -111,7 +111,7 @@ namespace App.Reporting
             WebProxyMode parsedMode;
             if(!Enum.TryParse(modeText, out parsedMode))
             {
-                Log.Error("Unable to parse webproxymode '" + parsedMode + 
+                Log.Error("Unable to parse webproxymode '" + modeText + 
                     "', source: " + configString);
                 return false;
             }

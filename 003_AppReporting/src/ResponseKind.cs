@@ -30,9 +30,8 @@ namespace App.Reporting
 
         public static ResponseKind FromKind(int kind)
         {
-            // Numeric and Date are refused here; Numeric is only built through FromChoice, and
-            // Date has no factory at all.
-            if (kind != Blank && kind != Text && kind != Choice && kind != Boolean)
+            // Numeric is refused here; it is only built through FromChoice, with its detail.
+            if (kind != Blank && kind != Text && kind != Choice && kind != Date && kind != Boolean)
             {
                 throw new ArgumentException(StringResources.ReadString(37135) + kind);
             }

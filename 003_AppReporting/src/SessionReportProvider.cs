@@ -39,6 +39,16 @@ namespace App.Reporting
         {
         }
 
+        public override void Register()
+        {
+            RegisterStores();
+        }
+
+        public override void Initialize()
+        {
+            ResetStores();
+        }
+
         public string ReportName
         {
             get { return StringResources.ReadString(37177); }

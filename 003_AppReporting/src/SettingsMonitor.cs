@@ -126,8 +126,8 @@ namespace App.Reporting
         }
 
         /// <summary>
-        /// Takes each value out of the store with Remove and assigns it to the setting. Only values
-        /// that differ from the stored one are saved again and announced.
+        /// Reads each value from the store and assigns it to the setting. Only values that differ
+        /// from the stored one are saved again and announced.
         /// </summary>
         void SaveGroup(BackupTarget group)
         {
@@ -137,9 +137,8 @@ namespace App.Reporting
             {
                 Log.Debug("Setting name: " + setting.Name + " started");
                 var oldValue = configStore.GetString(setting.Name);
-                var newValue = configStore.Remove(setting.Name);
+                var newValue = configStore.GetString(setting.Name);
                 setting.StudentName = newValue;
-                // Throws NullReferenceException if Remove returns null.
                 if (newValue.Equals(oldValue))
                     continue; //Don't notify if file save is not required.
 

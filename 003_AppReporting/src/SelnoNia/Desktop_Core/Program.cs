@@ -2,14 +2,16 @@ using System;
 using System.Windows.Forms;
 using App.Reporting;
 using log4net;
+using SelnoNia.Desktop_Core.UI;
 
 namespace SelnoNia.Desktop_Core
 {
     /// <summary>
-    /// The program's start: configures logging, registers the services, then runs the main window
-    /// until it is closed.
+    /// The program's start: configures logging, registers the services, adds every module and
+    /// starts them in two phases (all register, then all start), then runs the main window until it
+    /// is closed. A module of another part is added with one line in AddModules.
     /// </summary>
-    public static class Program
+    public static partial class Program
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(Program));
 
@@ -20,10 +22,19 @@ namespace SelnoNia.Desktop_Core
             log.Info("Starting");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // An error in a window's handler is logged and shown, and the program goes on.
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+            {
+                log.Error("Unhandled error", e.Exception);
+                MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            };
 
-            RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
+                RegisterServices(mainForm);
+                ModuleStarter modules = new ModuleStarter();
+                AddModules(modules, mainForm);
+                modules.Start();
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
@@ -33,9 +44,17 @@ namespace SelnoNia.Desktop_Core
         /// <summary>
         /// Registers the services that the parts resolve from the ServiceLocator.
         /// </summary>
-        internal static void RegisterServices()
+        internal static void RegisterServices(MainForm mainForm)
         {
-            ServiceLocator.Register<IEventBus>(new InProcessEventBus());
+            ServiceLocator.Register<IInvoker>(new FormsInvoker(mainForm));
+            InProcessEventBus eventBus = new InProcessEventBus();
+            ServiceLocator.Register<IEventBus>(eventBus);
+            eventBus.Initialize();
         }
+
+        /// <summary>
+        /// The platform's application object and modules (Program.Platform.cs).
+        /// </summary>
+        static partial void AddModules(ModuleStarter modules, MainForm mainForm);
     }
 }

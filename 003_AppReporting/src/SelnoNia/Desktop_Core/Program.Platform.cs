@@ -1,0 +1,46 @@
+using App.Reporting;
+using SelnoNia.Desktop_Core.UI;
+
+namespace SelnoNia.Desktop_Core
+{
+    /// <summary>
+    /// The platform's part of the start: the application object, the start-up folders, logging
+    /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
+    /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
+    /// ProxyConfigurator), with a menu item for each window.
+    /// </summary>
+    public static partial class Program
+    {
+        static partial void AddModules(ModuleStarter modules, MainForm mainForm)
+        {
+            SurveyApplication application = new SurveyApplication(SurveyApplication.CurrentPlatform);
+            ServiceLocator.Register<IDesktopContext>(application);
+            ServiceLocator.Register<ILabelSet>(application);
+
+            LogConfigurator logConfigurator = new LogConfigurator();
+            ServiceLocator.Register<ITextTransformer>(logConfigurator);
+            modules.Add("LogConfigurator", logConfigurator.RegisterLoader, logConfigurator.Initialize);
+
+            modules.Add(new SessionReportProvider());
+
+            SettingsView settingsView = new SettingsView(application.Settings, application.Description);
+            SettingsMonitor settingsMonitor = new SettingsMonitor();
+            modules.Add("SettingsMonitor", delegate
+            {
+                ServiceLocator.Register<IResponseProvider>(settingsView);
+                ServiceLocator.Register<IResponseWriter>(settingsView);
+                ServiceLocator.Register<IHeaderWriter>(settingsMonitor);
+            }, settingsMonitor.Initialize);
+            mainForm.AddMenuItem("Tools", "Settings...", delegate { settingsView.Show(mainForm); });
+
+            ProxyConfigurator proxyConfigurator = new ProxyConfigurator();
+            modules.Add("ProxyConfigurator", delegate
+            {
+                ServiceLocator.Register<IDeviceView>(new ProxyView());
+                ServiceLocator.Register<IStartable>(proxyConfigurator);
+                ServicePointConfig.ConfigureServicePoints();
+            }, proxyConfigurator.Initialize);
+            mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+        }
+    }
+}
