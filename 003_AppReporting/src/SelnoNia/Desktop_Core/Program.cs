@@ -29,9 +29,11 @@ namespace SelnoNia.Desktop_Core
                 MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
             };
 
+            RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
-                RegisterServices(mainForm);
+                ServiceLocator.Register<IInvoker>(new FormsInvoker(mainForm));
+                ServiceLocator.Resolve<IEventBus>().Initialize();
                 ModuleStarter modules = new ModuleStarter();
                 AddModules(modules, mainForm);
                 modules.Start();
@@ -44,12 +46,9 @@ namespace SelnoNia.Desktop_Core
         /// <summary>
         /// Registers the services that the parts resolve from the ServiceLocator.
         /// </summary>
-        internal static void RegisterServices(MainForm mainForm)
+        internal static void RegisterServices()
         {
-            ServiceLocator.Register<IInvoker>(new FormsInvoker(mainForm));
-            InProcessEventBus eventBus = new InProcessEventBus();
-            ServiceLocator.Register<IEventBus>(eventBus);
-            eventBus.Initialize();
+            ServiceLocator.Register<IEventBus>(new InProcessEventBus());
         }
 
         /// <summary>
