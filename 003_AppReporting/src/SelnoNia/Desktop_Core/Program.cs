@@ -2,14 +2,16 @@ using System;
 using System.Windows.Forms;
 using App.Reporting;
 using log4net;
+using SelnoNia.Desktop_Core.UI;
 
 namespace SelnoNia.Desktop_Core
 {
     /// <summary>
-    /// The program's start: configures logging, registers the services, then runs the main window
-    /// until it is closed.
+    /// The program's start: configures logging, registers the services, adds every module and
+    /// starts them in two phases (all register, then all start), then runs the main window until it
+    /// is closed. A module of another part is added with one line in AddModules.
     /// </summary>
-    public static class Program
+    public static partial class Program
     {
         private static readonly ILog log = LogManager.GetLogger(typeof(Program));
 
@@ -20,12 +22,23 @@ namespace SelnoNia.Desktop_Core
             log.Info("Starting");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // An error in a window's handler is logged and shown, and the program goes on.
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+            {
+                log.Error("Unhandled error", e.Exception);
+                MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            };
 
             RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
                 mainForm.AddMenuItem("Receiver", "Receivers...", delegate { new CommLink.ReceiverWindow().Show(mainForm); });
                 new Analysis.XmlDocumentMenu(mainForm).AddItems(mainForm.AddMenuItem);
+                ServiceLocator.Register<IInvoker>(new FormsInvoker(mainForm));
+                ServiceLocator.Resolve<IEventBus>().Initialize();
+                ModuleStarter modules = new ModuleStarter();
+                AddModules(modules, mainForm);
+                modules.Start();
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
@@ -39,5 +52,10 @@ namespace SelnoNia.Desktop_Core
         {
             ServiceLocator.Register<IEventBus>(new InProcessEventBus());
         }
+
+        /// <summary>
+        /// The platform's application object and modules (Program.Platform.cs).
+        /// </summary>
+        static partial void AddModules(ModuleStarter modules, MainForm mainForm);
     }
 }
