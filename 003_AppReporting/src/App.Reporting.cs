@@ -125,7 +125,6 @@ namespace App.Reporting
         public byte[] Payload { get { return payload; } }
         public string Token { get { return token; } }
     }
-    public enum SyncState { Idle = 0, Queued = 1, Sending = 2, Sent = 3, Failed = 4, Retrying = 5, Cancelled = 6, Completed = 7 }
     /// <summary>
     /// Accepts keypad answers per device and stores them through a ResponseGateway built from the
     /// same visitor as the base service.

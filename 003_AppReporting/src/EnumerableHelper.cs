@@ -11,5 +11,13 @@ namespace App.Reporting
         {
             return string.Join(separator, items);
         }
+
+        /// <summary>
+        /// The list's texts joined as Join does, called on the list.
+        /// </summary>
+        public static string ListToString(this List<string> items, string separator)
+        {
+            return Join(items, separator);
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace App.Reporting
     {
         bool IsEnabled3 { get; set; }
         event EventHandler Activated;
+        /// <summary>
+        /// Whether the item is chosen; Changed is raised when that flips.
+        /// </summary>
+        bool IsEnabled2 { get; set; }
+        event EventHandler Changed;
     }
 }

@@ -10,5 +10,6 @@ namespace App.Reporting
         event System.EventHandler Connected;
         event System.EventHandler Disconnected;
         void Reconnect();
+        event System.EventHandler TextChanged;
     }
 }

@@ -26,6 +26,11 @@ namespace App.Reporting
         void Hide(DeviceRequest request);
         void Enable();
         void Disable();
+        /// <summary>
+        /// Reset shows the item as a dialog afresh and returns once it is closed; Close closes it.
+        /// </summary>
+        void Reset();
+        void Close();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

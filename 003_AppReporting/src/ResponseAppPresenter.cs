@@ -47,6 +47,17 @@ namespace App.Reporting
             session.Options.DeviceDisconnected += new SessionManager.DeviceDisconnectedHandler(Session_Device_Disconnected);
             session.Options.SmsDeviceConnected += new SessionManager.DeviceConnectedHandler(Session_Sms_Device_Connected);
             session.Options.SmsDeviceDisconnected += new SessionManager.DeviceDisconnectedHandler(Session_Sms_Device_Disconnected);
+            // The view's handlers are hooked once here; Pause shows the same view again and again.
+            this.view.Footer.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Response_Refresh)).Invoke);
+            this.view.CloseButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Base_Close)).Invoke);
+            this.view.LeftPanel.TextChanged += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
+            this.view.CenterPanel.TextChanged += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
+            this.view.RightPanel.TextChanged += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
+            this.view.TitleLabel.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Info_Item_Selection_Changed_Session_Info_Item_Selection_Changed)).Invoke);
+            this.view.BackButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
+            this.view.NextButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
+            this.view.SkipButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
+            this.view.ExitButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Anonymous_Access_Changed)).Invoke);
         }
 
         public void Pause()
@@ -192,19 +203,9 @@ namespace App.Reporting
                 view.SettingsButton.IsEnabled2 = anonymous_enabled;
             }
 
-            this.view.Footer.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Response_Refresh)).Invoke);
-            this.view.CloseButton.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Base_Close)).Invoke);
             // Login stays clickable while live, so the presenter can log out even if the fields
             // are empty.
             this.view.Footer.IsEnabled = session.IsLive || sms_enabled;
-            this.view.LeftPanel.TextChanged += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
-            this.view.CenterPanel.TextChanged += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
-            this.view.RightPanel.TextChanged += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Setup_SessionCode)).Invoke);
-            this.view.TitleLabel.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(View_ResponseLive_Session_Info_Item_Selection_Changed_Session_Info_Item_Selection_Changed)).Invoke);
-            this.view.BackButton.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
-            this.view.NextButton.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
-            this.view.SkipButton.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Response_Options_Changed)).Invoke);
-            this.view.ExitButton.Changed += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(Data_Selected_Anonymous_Access_Changed)).Invoke);
 
             this.view.BackButton.Address = UiStrings.ResponseApp_Option_App_Responses_Only_Description;
             this.view.NextButton.Address = UiStrings.ResponesApp_Option_Sms_Responses_Only_Description;

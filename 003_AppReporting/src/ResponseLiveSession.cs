@@ -567,7 +567,7 @@ namespace App.Reporting
 
         private void SaveServerAddress(string serverAddress)
         {
-            ServiceConfiguration.SetDefault(DefaultSettings.ColorKey, serverAddress);
+            ServiceConfiguration.SetString(DefaultSettings.ColorKey, serverAddress);
         }
 
         /// <summary>

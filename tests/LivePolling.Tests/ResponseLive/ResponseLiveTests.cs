@@ -20,9 +20,11 @@ namespace LivePolling.Tests.ResponseLive
     /// against the stand-in service started here on 127.0.0.1; the phones act through the
     /// stand-in's console commands.
     /// </summary>
-    public class ResponseLiveTests : IDisposable
+    public class ResponseLiveTests : IDisposable, IEventBus
     {
-        private readonly ResponseLiveService service = new ResponseLiveService(new StringWriter());
+        private readonly StringWriter serviceLog = new StringWriter();
+        private readonly ResponseLiveService service;
+        private readonly string settingsFile = Path.Combine(Path.GetTempPath(), "responselive-" + Guid.NewGuid().ToString("N") + ".xml");
         private readonly ServiceHost host;
         private readonly Commands phones;
         private readonly IResponseLiveService channel;
@@ -31,6 +33,7 @@ namespace LivePolling.Tests.ResponseLive
 
         public ResponseLiveTests()
         {
+            service = new ResponseLiveService(serviceLog);
             service.AddUser("ann", "secret");
             host = global::ResponseLive.Program.Open(service, FreePort());
             phones = new Commands(service);
@@ -44,6 +47,33 @@ namespace LivePolling.Tests.ResponseLive
             manager.StopSession();
             ((ICommunicationObject)channel).Abort();
             host.Close();
+            File.Delete(settingsFile);
+        }
+
+        [Fact]
+        public void LoginRefusesAWrongPasswordThenAsksForTheTermsAndLogsOutUntilTheyAreAccepted()
+        {
+            TermsPage terms = new TermsPage();
+            ResponseLiveSession session = StartResponseLiveSession(terms);
+            string address = host.BaseAddresses[0].ToString();
+
+            Assert.Equal(SyncState.Queued, session.Respond(address, "ann", "wrong", ResponseOptions.AppOnly, false, false, false, false));
+            Assert.False(session.IsActive);
+            Assert.False(terms.IsOpen);
+            // The reachable server is kept in the settings file although the login failed (E.13).
+            Assert.Equal(address, LoadSettings().GetString(DefaultSettings.ColorKey));
+
+            Assert.Equal(SyncState.Cancelled, session.Respond(address, "ann", "secret", ResponseOptions.AppOnly, false, false, false, false));
+            Assert.True(terms.IsOpen);
+            Assert.Contains("ann logged out", serviceLog.ToString());
+            Assert.False(session.IsLive || session.IsActive);
+
+            terms.Accept.Press();
+            Assert.True(terms.IsOpen);
+            terms.Agree.Checked = true;
+            terms.Accept.Press();
+            Assert.False(terms.IsOpen);
+            Assert.Contains("ann", LoadSettings().GetString(DefaultSettings.CaptionKey).Split(';'));
         }
 
         [Fact]
@@ -127,6 +157,27 @@ namespace LivePolling.Tests.ResponseLive
             Assert.False(manager.IsRunning);
         }
 
+        /// <summary>
+        /// The Response Live session as the program starts it, over a settings store of its own.
+        /// Its events go to this test: the program's bus refuses their names, which read blank.
+        /// </summary>
+        private ResponseLiveSession StartResponseLiveSession(TermsPage terms)
+        {
+            ServiceLocator.Register<IConfigStore>(LoadSettings());
+            ServiceLocator.Register<IEventBus>(this);
+            ServiceLocator.Register<IDeviceSettings>(terms);
+            ResponseLiveSession session = new ResponseLiveSession();
+            session.Start();
+            return session;
+        }
+
+        private PersistentSettings LoadSettings()
+        {
+            PersistentSettings settings = new PersistentSettings();
+            settings.Load(settingsFile, DefaultSettings.Defaults);
+            return settings;
+        }
+
         private LoginResponse Login(string user, string password)
         {
             LoginRequest request = new LoginRequest();
@@ -150,6 +201,12 @@ namespace LivePolling.Tests.ResponseLive
                 invoker.Tick();
             }
         }
+
+        public void Initialize() { }
+        public void Publish<T>(string name, object sender, T args) where T : EventArgs { }
+        public void Dispatch<T>(string name, object sender, T args) where T : EventArgs { }
+        public void Subscribe<T>(string name, EventHandler<T> handler) where T : EventArgs { }
+        public void Unsubscribe<T>(string name, EventHandler<T> handler) where T : EventArgs { }
 
         private static int FreePort()
         {

@@ -7,7 +7,7 @@ namespace SelnoNia.Desktop_Core
     /// The platform's part of the start: the application object, the start-up folders, logging
     /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
     /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
-    /// ProxyConfigurator), with a menu item for each window.
+    /// ProxyConfigurator) and the Response Live session, with a menu item for each window.
     /// </summary>
     public static partial class Program
     {
@@ -41,6 +41,16 @@ namespace SelnoNia.Desktop_Core
                 ServicePointConfig.ConfigureServicePoints();
             }, proxyConfigurator.Initialize);
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+
+            // Response Live: the session with its terms page; logging out when the main window
+            // closes ends the session's polling.
+            ResponseLiveSession responseLiveSession = new ResponseLiveSession();
+            modules.Add("ResponseLiveSession", delegate
+            {
+                ServiceLocator.Register<IResponseSession>(responseLiveSession);
+                ServiceLocator.Register<IDeviceSettings>(new TermsView());
+            }, responseLiveSession.Start);
+            mainForm.FormClosed += delegate { responseLiveSession.Flush(); };
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using App.Reporting;
 
 namespace SelnoNia.Desktop_Core.UI
 {
@@ -37,7 +38,7 @@ namespace SelnoNia.Desktop_Core.UI
     /// <summary>
     /// A check box as a presenter sees it.
     /// </summary>
-    public class CheckField
+    public class CheckField : ICheckable
     {
         private readonly CheckBox box;
 
@@ -56,6 +57,18 @@ namespace SelnoNia.Desktop_Core.UI
         {
             get { return box.Checked; }
             set { box.Checked = value; }
+        }
+
+        bool ICheckable.Checked
+        {
+            get { return IsChecked; }
+            set { IsChecked = value; }
+        }
+
+        event EventHandler ICheckable.CheckedChanged
+        {
+            add { IsCheckedChanged += value; }
+            remove { IsCheckedChanged -= value; }
         }
 
         public bool IsEnabled
@@ -104,7 +117,7 @@ namespace SelnoNia.Desktop_Core.UI
     /// <summary>
     /// A button as a presenter sees it.
     /// </summary>
-    public class CommandButton
+    public class CommandButton : IClickable
     {
         private readonly Button button;
 
@@ -117,6 +130,12 @@ namespace SelnoNia.Desktop_Core.UI
         {
             add { button.Click += value; }
             remove { button.Click -= value; }
+        }
+
+        public bool IsEnabled
+        {
+            get { return button.Enabled; }
+            set { button.Enabled = value; }
         }
     }
 }

@@ -1,0 +1,42 @@
+using System;
+using App.Reporting;
+
+namespace LivePolling.Tests.ResponseLive
+{
+    /// <summary>
+    /// Test terms page: remembers that it was opened and closed, and lets the test tick its box
+    /// and press its buttons as a user would.
+    /// </summary>
+    internal class TermsPage : IDeviceSettings, IPageNavigator
+    {
+        public readonly Control Accept = new Control(), Close = new Control(), Agree = new Control();
+        public bool IsOpen;
+
+        public void Open() { IsOpen = true; }
+        public void SetName(string termsAddress) { }
+        public IClickable Brightness { get { return Accept; } }
+        public ICheckable Panel { get { return Agree; } }
+        public IClickable Volume { get { return Close; } }
+        public IPageNavigator View { get { return this; } }
+        public void BackToLastPage() { IsOpen = false; }
+
+        internal class Control : IClickable, ICheckable
+        {
+            private bool isChecked;
+            public bool IsEnabled { get; set; }
+            public event EventHandler Click;
+            public event EventHandler CheckedChanged;
+
+            public bool Checked
+            {
+                get { return isChecked; }
+                set { isChecked = value; if (CheckedChanged != null) CheckedChanged(this, EventArgs.Empty); }
+            }
+
+            public void Press()
+            {
+                if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
+            }
+        }
+    }
+}
