@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace App.Reporting
 {
     /// <summary>
@@ -11,6 +14,19 @@ namespace App.Reporting
         public static string Normalize(string text)
         {
             return text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The value of each item, with commas between them, e.g. "1,3" for two answer parts.
+        /// </summary>
+        public static string JoinValues<T>(IList<T> items, Func<T, object> value)
+        {
+            List<string> values = new List<string>();
+            foreach (T item in items)
+            {
+                values.Add(Convert.ToString(value(item)));
+            }
+            return string.Join(",", values);
         }
     }
 }
