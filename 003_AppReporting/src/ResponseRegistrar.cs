@@ -16,7 +16,7 @@ namespace App.Reporting
             channelManager = new ChannelManager();
         }
 
-        public void Register()
+        public override void Register()
         {
             if (registerSessionSource)
             {
@@ -36,6 +36,11 @@ namespace App.Reporting
 
         public void Close()
         {
+        }
+
+        public override void Initialize()
+        {
+            Reset();
         }
 
         public string Name

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Analysis;
 using log4net;
 using SelnoNia.Application_Core.XML.Binding;
 
@@ -40,11 +41,11 @@ namespace App.Reporting
 					IEventBus eventBus = ServiceLocator.Create2<IEventBus>();
 					eventBus.Dispatch(StringResources.ReadString(4118), this, new ImportRequest(Session));
 				}
-				catch (ImportException ex)
+				catch (ErrorCodeException ex)
 				{
 					// A file from a newer format version is reported with AnswerMode.Choice; every
 					// other failure uses AnswerMode.Ordering.
-					if (ex.ErrorCode == XmlErrorCode.MoreRecentVersion)
+					if (ex.Code == ResponseStatus.Status0)
 						throw new SessionException(AnswerMode.Choice, StringResources.ReadString(105905) + sessionFile + StringResources.ReadString(105982), ex);
 
 					throw new SessionException(AnswerMode.Ordering, StringResources.ReadString(106208) + sessionFile, ex);
@@ -58,7 +59,7 @@ namespace App.Reporting
 			{
 				log.Debug(StringResources.ReadString(106368) + folder + StringResources.ReadString(106471));
 				// A missing file is not an error; the current session is reset instead.
-				SessionCleanup.Reset(Session);
+				SessionMerger.ResetSession(Session);
 			}
 		}
 	}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Analysis;
 using SelnoNia.Application_Core.XML.Binding;
 using log4net;
 
@@ -146,7 +147,7 @@ namespace App.Reporting
             if (!c.IsAnonymous && i < rl.Respondents.Length)
             {
                 var resp = rl.Respondents[i];
-                var groups = RespondentIdentifiers.GetGroups(resp);
+                var groups = RespondentListHelper.GetDeviceValues(resp);
                 group = groups.FirstOrDefault();
                 
                 // Debug code to let us know if the group is missing
@@ -173,7 +174,7 @@ namespace App.Reporting
                     }
 
                     // Break if the group was not found
-                    object userId = session.GetDataMapResp(group);
+                    object userId = session.GetRespondent(group);
                     if (userId == null)
                     {
                         break;
@@ -229,13 +230,19 @@ namespace App.Reporting
                 freq = s.LiveFrequency;
             }
 
+            // Outside freetext-only mode answers are drawn without repeats, so a device gives at
+            // most AnswerCount of them.
+            if (!s.IsFreetextOnly && freq > s.AnswerCount)
+            {
+                freq = s.AnswerCount;
+            }
+
             // Add multiple responses
             for (int resp = 1; resp <= freq; resp++)
             {
                 // Get a new random response
                 int rid;
-                // Outside freetext-only mode answers are drawn without repeats, so freq greater
-                // than AnswerCount would keep this loop spinning forever.
+                // Outside freetext-only mode answers are drawn without repeats.
                 do
                 {
                     rid = rand.Next(1, s.AnswerCount + 1);
@@ -257,7 +264,7 @@ namespace App.Reporting
                 {
                     // The first answer starts a new response; later answers are appended to the
                     // latest response of the same group, which must already exist.
-                    ad = ResponseFactory.NewResponse(group, timestamp);
+                    ad = ResponseHelper.CreateResponse(group, timestamp);
                 }
 
                 // Each multiple answer shares the same response tag
@@ -273,10 +280,10 @@ namespace App.Reporting
                 }
 
                 // Create the response on the stack
-                ResponsePartType dt = ResponseFactory.NewResponsePart(rid, timestamp);
+                ResponsePartType dt = ResponseHelper.CreateIntPart(rid, timestamp);
 
                 // Add the response to the tag we've got
-                ResponseFactory.AddResponsePart(dt, ad);
+                ResponseHelper.AddPart(dt, ad);
 
                 // Merge the response with the client changes
                 ad.Time = dt.Time;
@@ -299,13 +306,13 @@ namespace App.Reporting
             long timestamp = DateTime.Now.Ticks;
 
             // Add a new response
-            ResponseType ad = ResponseFactory.NewResponse(group, timestamp);
+            ResponseType ad = ResponseHelper.CreateResponse(group, timestamp);
 
             // Create the response on the stack
-            ResponsePartType dt = ResponseFactory.NewFreetextResponsePart(text, timestamp);
+            ResponsePartType dt = ResponseHelper.CreateStringPart(text, timestamp);
 
             // Add the response to the tag we've got
-            ResponseFactory.AddResponsePart(dt, ad);
+            ResponseHelper.AddPart(dt, ad);
 
             // Add the response to the context
             context.AddResponse(ad);

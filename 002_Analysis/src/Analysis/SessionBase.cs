@@ -194,5 +194,45 @@ namespace Analysis
         {
             get { return presentation; }
         }
+
+        /// <summary>
+        /// The context the session was created with (003 reads the session with it).
+        /// </summary>
+        public new TimeZoneContext Context
+        {
+            get { return context; }
+        }
+
+        /// <summary>
+        /// The file the session is read from and saved to; null until it has one.
+        /// </summary>
+        public string FilePath { get; set; }
+
+        /// <summary>
+        /// Writes the session to its file; a session without a file stays modified in memory.
+        /// </summary>
+        public void Save()
+        {
+            if (!string.IsNullOrEmpty(FilePath))
+            {
+                SaveToFile(FilePath);
+            }
+        }
+
+        /// <summary>
+        /// The respondent a device belongs to, or null (003's name for GetRespondent).
+        /// </summary>
+        public SelnoNia.Application_Core.XML.Binding.RespondentType FindRespondent(String respondentId)
+        {
+            return GetRespondent(respondentId);
+        }
+
+        /// <summary>
+        /// Call after a new document was set, so the cache and presentation follow it.
+        /// </summary>
+        protected void OnSessionLoaded()
+        {
+            Refresh();
+        }
     }
 }
