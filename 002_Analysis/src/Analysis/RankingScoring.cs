@@ -80,10 +80,8 @@ namespace Analysis {
                 }
                 maxValue = normalizedCriteriaValues.SecondCriterionMaxValue;
             } else if (criterion == 3) {
-                // The third criterion is guarded by the second one's Specified flag, so an unset
-                // third value comes back as the default 0 rather than throwing.
-                if (!normalizedCriteriaValues.SecondCriterionMaxValueSpecified) {
-                    throw new ArgumentException("The criterion must be 1, 2 or 3, was " + criterion + " (the second criterion is missing).");
+                if (!normalizedCriteriaValues.ThirdCriterionMaxValueSpecified) {
+                    throw new ArgumentException("The criterion must be 1, 2 or 3, was " + criterion + " (the third criterion is missing).");
                 }
                 maxValue = normalizedCriteriaValues.ThirdCriterionMaxValue;
             } else {
