@@ -26,6 +26,7 @@ namespace SelnoNia.Desktop_Core
             {
                 mainForm.AddMenuItem("Receiver", "Receivers...", delegate { new CommLink.ReceiverWindow().Show(mainForm); });
                 new Analysis.XmlDocumentMenu(mainForm).AddItems(mainForm.AddMenuItem);
+                new Analysis.AnalysisMenu(mainForm).AddItems(mainForm.AddMenuItem);
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
