@@ -136,7 +136,11 @@ namespace Analysis
             {
                 string[] answerTexts = question.Answers.Select(answer => answer.Text).ToArray();
                 text.AppendLine("  Votes per answer" + (question.PrioRanking ? " (rank weighted)" : "") + ": " + Pairs(answerTexts, result.SlideScoreData.Counts));
-                if (question.Anonymous)
+                if (question.Responses.Response == null)
+                {
+                    text.AppendLine("  No responses");
+                }
+                else if (question.Anonymous)
                 {
                     text.AppendLine("  Score of all responses: " + ResponseScoring.ScoreByRespondentIds(ResponseScoring.GetResponseIdSet(question), question));
                 }

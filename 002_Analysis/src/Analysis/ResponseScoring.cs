@@ -317,7 +317,8 @@ namespace Analysis
             int noOfAnswers = question.Answers.Length;
 
             QuestionTypeResponses responses = question.Responses;
-            var respondentList = new List<ResponseType>(responses.Response);
+            // A question read from a file without Response elements has no array: no responses.
+            var respondentList = new List<ResponseType>(responses.Response ?? new ResponseType[0]);
 
             // when default-answer are not computed this one is of no importance. 
             DefaultAnswerOption defaultOption = DefaultAnswerOption.None;

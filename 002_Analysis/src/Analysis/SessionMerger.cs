@@ -102,6 +102,15 @@ namespace Analysis
             // Work on copies of the sessions:
             Sessions = Sessions.ConvertAll(X => (ORSession)ArrayHelper.DeepClone(X));
 
+            // A question read or copied through XML without Response elements has no array; the
+            // merge enumerates the responses of every question, so such a question gets an empty
+            // one, as the version 1 converter gives it.
+            foreach (QuestionType Question in Sessions.Concat(new[] { Output }).Where(X => X.Questions != null).SelectMany(X => X.Questions))
+            {
+                if (Question.Responses.Response == null)
+                    Question.Responses.Response = new ResponseType[0];
+            }
+
             // Duplicates are removed from the output first, so every later equivalence match finds
             // a single target question.
             RemoveDuplicateQuestions(Output);

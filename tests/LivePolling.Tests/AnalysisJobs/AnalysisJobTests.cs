@@ -48,8 +48,9 @@ namespace LivePolling.Tests.AnalysisJobs
 
             new SessionValidator().Handle(output);
             // Sorted by time: session b's anonymous question was asked first.
-            Assert.Equal(new[] { "Lunch at noon?", "Which team?", "Any comments?", "Rate the venue", "Rank the food" }, output.Questions.Select(q => q.Text));
-            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, output.Questions.Select(q => q.ID));
+            Assert.Equal(new[] { "Lunch at noon?", "Which team?", "Any comments?", "Rate the venue", "Rank the food", "Coffee or tea?" }, output.Questions.Select(q => q.Text));
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, output.Questions.Select(q => q.ID));
+            Assert.Empty(output.Questions[5].Responses.Response);
             ResponseType[] team = output.Questions[1].Responses.Response;
             // Session b's answers take the new IDs of its participants and of its responses, at
             // their time since the poll start of the question they join.
@@ -71,7 +72,7 @@ namespace LivePolling.Tests.AnalysisJobs
             SessionMerger.AppendSession(new List<ORSession> { Load("session_a.xml"), Load("session_b.xml") }, output);
 
             new SessionValidator().Handle(output);
-            Assert.Equal(6, output.Questions.Length);
+            Assert.Equal(7, output.Questions.Length);
             Assert.Equal("Which team?", output.Questions[5].Text);
             // Session b's participants 1 and 2 are taken as the ones already there.
             Assert.Equal(new[] { "Smith", "Jones", "Brown" }, output.RespondentList.Respondents.Select(r => r.LastName));

@@ -91,6 +91,17 @@ namespace LivePolling.Tests.AnalysisJobs
         }
 
         [Fact]
+        public void UnansweredQuestionReadFromAFileCountsNoVotes()
+        {
+            SessionBase session = AnalysisMenu.OpenSession(AnalysisJobTests.PathOf("session_b.xml"), AnalysisJobTests.Context);
+
+            QuestionResult unanswered = session.Cache.Aggregator.Questions[2];
+            Assert.Null(unanswered.Question.Responses.Response);
+            Assert.Equal(new[] { 0, 0 }, unanswered.SlideScoreData.Counts);
+            Assert.Equal(0, unanswered.ResponseCount);
+        }
+
+        [Fact]
         public void DeviceListsParseToDeviceIdsAndRefuseRepeats()
         {
             Assert.Equal(new[] { "#00000A", "#00000B" }, RespondentListMerger.ParseDeviceTypes("#00a;#00B").Select(d => d.Value));
