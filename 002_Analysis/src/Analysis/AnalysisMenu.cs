@@ -252,13 +252,14 @@ namespace Analysis
         }
 
         /// <summary>
-        /// The option lists the windows offer: chart value labels, response denominators,
-        /// default answers and answer bullet styles (with the labels of three answers).
+        /// The option lists the windows offer: chart value labels (with a share in each format),
+        /// response denominators, default answers and answer bullet styles (with the labels of
+        /// three answers).
         /// </summary>
         public static string DescribeOptionLists()
         {
             StringBuilder text = new StringBuilder();
-            AppendList(text, "Chart value labels", ChartLabelFormat.All.Select(option => option.Text));
+            AppendList(text, "Chart value labels (two of three as a percentage)", ChartLabelFormat.All.Select(option => option.Text + (option.HasDecimals ? ": " + option.FormatValue(2.0 / 3) : string.Empty)));
             AppendList(text, "Response denominators", ResponseDenominatorOption.All.Select(option => option.Text));
             AppendList(text, "Default answers", AnswerOptionItem.All.Select(option => option.Text));
             AppendList(text, "Answer bullet styles", BulletStyleInfo.All.Select(option => option.Value + ": " + string.Join(" ", new[] { 1, 2, 3 }.Select(option.FormatLabel))));

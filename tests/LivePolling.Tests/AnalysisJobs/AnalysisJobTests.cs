@@ -245,7 +245,7 @@ namespace LivePolling.Tests.AnalysisJobs
         {
             List<string> lines = AnalysisMenu.DescribeOptionLists().Split('\n').Select(line => line.TrimEnd('\r')).ToList();
 
-            Assert.Contains("  Percentage, one decimal", lines);
+            Assert.Contains("  Percentage, one decimal: 66.7", lines);
             Assert.Contains("  Fixed", lines);
             Assert.Contains("  Answer_Option_10", lines);
             Assert.Contains("  ppBulletAlphaLCParenRight: a) b) c)", lines);
