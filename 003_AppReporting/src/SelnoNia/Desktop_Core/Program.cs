@@ -39,6 +39,7 @@ namespace SelnoNia.Desktop_Core
                 ModuleStarter modules = new ModuleStarter();
                 AddModules(modules, mainForm);
                 modules.Start();
+                new Analysis.AnalysisMenu(mainForm).AddItems(mainForm.AddMenuItem);
                 Application.Run(mainForm);
             }
             log.Info("Stopped");
