@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 
+using Analysis;
 using log4net;
 
 using SelnoNia.ORBackend.DTO.ResponseLive.Session;
@@ -164,23 +165,23 @@ namespace App.Reporting
 
                 // The response is built from the device ID and time ticks; parts are added in the
                 // order they arrive.
-                ResponseType response = ResponseFactory.CreateResponse(responseDTO.DeviceId, responseTime.Ticks);
+                ResponseType response = ResponseHelper.CreateResponse(responseDTO.DeviceId, responseTime.Ticks);
                 foreach (ResponsePartDTO part in responseDTO.ResponseParts) {
                     // Each part keeps its own offset from the session start, separate from the
                     // response time.
                     DateTime partTime = channel.CurrentSessionDate.Value.AddSeconds(part.Time);
                     ResponsePartType responsePart;
                     if (part.IntValue.HasValue) {
-                        responsePart = ResponseFactory.CreatePart(part.IntValue.Value, partTime.Ticks);
+                        responsePart = ResponseHelper.CreateIntPart(part.IntValue.Value, partTime.Ticks);
                     } else if (part.StringValue != null) {
-                        responsePart = ResponseFactory.CreatePart(part.StringValue, partTime.Ticks);
+                        responsePart = ResponseHelper.CreateStringPart(part.StringValue, partTime.Ticks);
                     } else {
                         log.Error("Response part has no IntValue or StringValue!  DeviceID = '" + response.ID + "'; 'DateReceived':'" + dateReceived + "'; 'EventTime':'" + responseDTO.Time + "'; currentSessionDate = '" + channel.CurrentSessionDate);
                         // One part without a value drops the whole response, including parts
                         // already added.
                         return;
                     }
-                    ResponseFactory.AddPart(responsePart, response);
+                    ResponseHelper.AddPart(responsePart, response);
                 }
 
                 // Only a response the session accepted is published and can update respondent

@@ -5,7 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
+using Analysis;
 using App.Reporting;
+using SelnoNia.Application_Core;
+using SelnoNia.Application_Core.XML.Binding;
 using global::ResponseLive;
 using SelnoNia.Desktop_Core.Module.ResponseLive;
 using SelnoNia.ORBackend.DTO.ResponseLive.Session;
@@ -20,7 +23,7 @@ namespace LivePolling.Tests.ResponseLive
     /// against the stand-in service started here on 127.0.0.1; the phones act through the
     /// stand-in's console commands.
     /// </summary>
-    public class ResponseLiveTests : IDisposable, IEventBus
+    public class ResponseLiveTests : IDisposable, IEventBus, ISessionSource
     {
         private readonly StringWriter serviceLog = new StringWriter();
         private readonly ResponseLiveService service;
@@ -82,6 +85,39 @@ namespace LivePolling.Tests.ResponseLive
             Assert.False(Login("bob", "secret").LoginInfo.Success);
             Assert.False(Login("ann", "wrong").LoginInfo.Success);
             Assert.True(Login("ann", "secret").LoginInfo.Success);
+        }
+
+        [Fact]
+        public void AnswersFromPhonesArriveAsResponsesInTheRunningPoll()
+        {
+            ResponseLiveSession live = StartResponseLiveSession(new TermsPage());
+            // The login stops before the session (see the test above), so it is started here.
+            Assert.True(live.Options.StartSession(channel, Login("ann", "secret").LoginInfo.UserTicket, ResponseOptions.AppOnly, true, false, false));
+            ServiceLocator.Register<IResponseSession>(live);
+            ShownQuestion question = new ShownQuestion();
+            question.Submit("Colour?", new[] { "Red", "Blue", "Green" }, AnswerBulletStyleDTO.ppBulletAlphaUCParenRight, false, 1, false);
+            ServiceLocator.Register<IAnswerSubmitter>(question);
+            ServiceLocator.Register<ISessionSource>(this);
+            ChannelManager polls = new ChannelManager();
+            polls.Close();
+            Assert.Equal("ok", phones.Execute("connect " + live.Locale + " phone1"));
+            Assert.Equal("ok", phones.Execute("connect " + live.Locale + " phone2"));
+
+            StoredSession session = new StoredSession(new SessionContext(string.Empty, string.Empty, TimeZoneInfo.Local));
+            QuestionConfig config = new QuestionConfig(QuestionTypeEnum.MultipleChoice, false, 3, 1, false, DefaultAnswerOption.None, false, -1);
+            List<string> received = new List<string>();
+            ISyncVisitor poll = polls.Attach(new SessionConfig(config, 10000, ResponseDenominatorOption.FromEnum(ResponseDenominator.Responses), 0, true, session),
+                null, null, (sender, e) => received.Add(e.ResponseKind.ID), null, null, null);
+            Assert.Contains("polling", service.Describe());
+            Assert.Equal("ok", phones.Execute("answer phone1 3"));
+            TickUntil(() => received.Count == 1);
+            Assert.Equal("ok", phones.Execute("answer phone2 1"));
+            // Stopping the poll fetches the answers still at the service.
+            polls.Detach();
+            Assert.DoesNotContain("polling", service.Describe());
+            Assert.Equal(new[] { "phone1", "phone2" }, received);
+            Assert.Equal(new[] { 1, 0, 1 }, poll.GetSelectedIndexes(true));
+            Assert.Equal(2, live.RetryCount);
         }
 
         [Fact]
@@ -177,6 +213,13 @@ namespace LivePolling.Tests.ResponseLive
             settings.Load(settingsFile, DefaultSettings.Defaults);
             return settings;
         }
+
+        public IList<IChannel> GetSessions()
+        {
+            return new List<IChannel> { new ResponseLiveProvider() };
+        }
+
+        public string SourceName { get { return "Response Live"; } }
 
         private LoginResponse Login(string user, string password)
         {

@@ -1,5 +1,6 @@
 using System;
 using App.Reporting;
+using SelnoNia.ORBackend.DTO.ResponseLive.Session;
 
 namespace LivePolling.Tests.ResponseLive
 {
@@ -38,5 +39,30 @@ namespace LivePolling.Tests.ResponseLive
                 if (IsEnabled && Click != null) Click(this, EventArgs.Empty);
             }
         }
+    }
+
+    /// <summary>
+    /// The question the live poll shows, as the presentation hands it to Response Live.
+    /// </summary>
+    internal class ShownQuestion : IAnswerSubmitter
+    {
+        public void Submit(string id, string[] choices, AnswerBulletStyleDTO bulletStyle, bool allowMultiple, int maxLength, bool isRequired)
+        {
+            AnswerText = id;
+            Choices = choices;
+            BulletStyle = bulletStyle;
+            AllowMultiple = allowMultiple;
+            MaxLength = maxLength;
+            IsRequired = isRequired;
+        }
+
+        public void Remove(string id) { Choices = null; }
+        public bool IsValid { get { return Choices != null; } }
+        public string AnswerText { get; private set; }
+        public string[] Choices { get; private set; }
+        public AnswerBulletStyleDTO? BulletStyle { get; private set; }
+        public bool AllowMultiple { get; private set; }
+        public int MaxLength { get; private set; }
+        public bool IsRequired { get; private set; }
     }
 }
