@@ -57,6 +57,17 @@ public static class ArrayHelper
         }
     }
 
+    /// <summary>
+    /// Writes the object as an XML file.
+    /// </summary>
+    public static void Save(object value, string path)
+    {
+        using (FileStream stream = File.Create(path))
+        {
+            new XmlSerializer(value.GetType()).Serialize(stream, value);
+        }
+    }
+
     public static object Deserialize(string xml, Type type)
     {
         XmlSerializer serializer = new XmlSerializer(type);

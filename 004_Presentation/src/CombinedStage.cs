@@ -27,6 +27,8 @@ namespace Presentation
         public void Stop() {
             presenter.ResetState();
         }
+        void IStage.Register() { Start(); }
+        void IStage.Initialize() { Reset(); }
         public string Name {
             get { return "0130529"; }
         }

@@ -6,7 +6,6 @@
  */
 using System.Collections.Generic;
 using System.Globalization;
-using Util;
 using SelnoNia.Application_Core;
 using SelnoNia.Desktop_Core;
 using SelnoNia.OR360_Core;
@@ -42,24 +41,19 @@ namespace Presentation
         public static string ConfigTokenKey = BasePrefix + "Execserver.ashx?method=SetEvalStdAnsCMS&AreaID=%AreaID%&StdID=%StdID%&EvalID=%evalID%&CriteriaCode=%criteriaCode%&Result=%result%";
 
         /// <summary>
-        /// Both this and EnableCachingKey hold "True", so in CommandMap they land on one entry. The
-        /// indexer initializer overwrites that entry rather than throwing as Add would.
+        /// Each setting has a key of its own; the defaults are in CommandMap.
         /// </summary>
-        public static string EnableLoggingKey = true.ToString();
+        public static string EnableLoggingKey = "EnableLogging";
 
-        public static string EnableCachingKey = true.ToString();
+        public static string EnableCachingKey = "EnableCaching";
 
-        public static string TimeoutValueKey = 18.ToString();
+        public static string TimeoutValueKey = "TimeoutValue";
 
-        public static string FontSizeKey = 24.ToString();
+        public static string FontSizeKey = "FontSize";
 
-        public static string BulletStyleKey = BulletStyle.Ooredoo.ToString();
+        public static string BulletStyleKey = "BulletStyle";
 
-        /// <summary>
-        /// Invariant culture keeps the text as "0.1" on machines whose culture writes a decimal
-        /// comma.
-        /// </summary>
-        public static string ScaleKey = 0.1f.ToString(CultureInfo.InvariantCulture);
+        public static string ScaleKey = "Scale";
 
         /// <summary>
         /// This is declared last because static initializers run in textual order. Placed above the
@@ -81,7 +75,9 @@ namespace Presentation
             [EnableCachingKey] = bool.TrueString,
             [TimeoutValueKey] = 18.ToString(),
             [FontSizeKey] = 24.ToString(),
-            [BulletStyleKey] = BulletStyle.Ooredoo.ToString(),
+            [BulletStyleKey] = BulletStyle.ppBulletAlphaUCParenRight.ToString(),
+            // Invariant culture keeps the text as "0.1" on machines whose culture writes a decimal
+            // comma.
             [ScaleKey] = 0.1f.ToString(CultureInfo.InvariantCulture),
             [RemotePadCommandKeys.TogglePresentationWindow] = RemotePadCustomCommand360.TogglePresentationWindow.ToString(),
             [RemotePadCommandKeys.ToggleResultWindow] = RemotePadCustomCommand360.ToggleResultWindow.ToString(),

@@ -15,7 +15,7 @@ namespace Presentation
 	public class ConnectionController : ControllerBase
 	{
 		private ClientSession clientSession;
-		private ConfigurationSource configurationSource;
+		private App.Reporting.IInvoker configurationSource;
 		private Connectivity connectivity;
 		private Poller poller;
 		private ResponsePublisher responsePublisher;
@@ -43,7 +43,7 @@ namespace Presentation
 			this.quizMode = quizMode;
 		}
 		static readonly ILog Logger = LogManager.GetLogger(typeof(ConnectionController));
-		public void RegisterServices()
+		public override void RegisterServices()
 		{
 			// The casts make the registered type explicit. Resolving either cache interface later
 			// yields this same cachedStore object.
@@ -51,7 +51,7 @@ namespace Presentation
 			ServiceLocator.Register<IEntryValidator>((IEntryValidator)cachedStore);
 			ServiceLocator.Register<IChartSource>((IChartSource)cachedStore);
 		}
-		public void Initialize()
+		public override void Initialize()
 		{
 			Logger.Debug(LogMessages.Get(1936));
 			// Until this point the service fields are null, so no event handler may run before
@@ -63,9 +63,9 @@ namespace Presentation
 			// what gets attached to the event.
 			messageBus.Subscribe(RemotePadCommandKeys.Reload, OnReloadRequested);
 			((IConnection)clientSession).Disconnected += DelegateConverter.Convert<object, System.EventArgs>(new Action<object, System.EventArgs>(Connection_Disconnected)).Invoke;
-			((IConnection)clientSession).QuestionReceived += DelegateConverter.Convert<object, QuestionEventArgs>(new Action<object, QuestionEventArgs>(Connection_QuestionReceived)).Invoke;
+			((IConnection)clientSession).QuestionReceived += DelegateConverter.Convert<object, App.Reporting.ContextEventArgs>(new Action<object, App.Reporting.ContextEventArgs>(Connection_QuestionReceived)).Invoke;
 			((IConnection)clientSession).StatusChanged += DelegateConverter.Convert<object, System.EventArgs>(new Action<object, System.EventArgs>(Connection_StatusChanged)).Invoke;
-			configurationSource = ServiceLocator.Resolve<ConfigurationSource>();
+			configurationSource = ServiceLocator.Resolve<App.Reporting.IInvoker>();
 			connectivity = ServiceLocator.Resolve<Connectivity>();
 			connectivity.ConnectivityChanged += DelegateConverter.Convert<bool, ResultEventArgs>(new Action<bool, ResultEventArgs>(Connectivity_Changed)).Invoke;
 			poller = ServiceLocator.Resolve<Poller>();
@@ -141,7 +141,7 @@ namespace Presentation
 			((ControlPanelState)slideHost.ChartInfo).Enabled = false;
 			((ControlPanelState)slideHost.SlideInfo).Enabled = false;
 		}
-		void EnableControls(QuestionEventArgs e)
+		void EnableControls(App.Reporting.ContextEventArgs e)
 		{
 			((ControlPanelState)slideHost.ChartInfo).Enabled = true;
 			((ControlPanelState)slideHost.SlideInfo).Enabled = true;
@@ -168,8 +168,8 @@ namespace Presentation
 		{
 			// The text is the app label and a fixed fragment, then either Connected with the
 			// publisher endpoint between two fixed fragments, or just Disconnected.
-			string test = LabelTexts.ResponseApp + LogMessages.Get(4021);
-			test += responsePublisher.IsConnected ? LabelTexts.Connected + LogMessages.Get(4026) + responsePublisher.Endpoint + LogMessages.Get(4031) : LabelTexts.Disconnected;
+			string test = App.Reporting.UiStrings.ResponseApp + LogMessages.Get(4021);
+			test += responsePublisher.IsConnected ? App.Reporting.UiStrings.Connected + LogMessages.Get(4026) + responsePublisher.Endpoint + LogMessages.Get(4031) : App.Reporting.UiStrings.Disconnected;
 			slideHost.ChartInfo.Text = test;
 		}
 		void OnConnectivityChanged(bool isConnected)
@@ -180,7 +180,7 @@ namespace Presentation
 		{
 			DisableControls();
 		}
-		void Connection_QuestionReceived(object sender, QuestionEventArgs e)
+		void Connection_QuestionReceived(object sender, App.Reporting.ContextEventArgs e)
 		{
 			EnableControls(e);
 		}
@@ -221,8 +221,8 @@ namespace Presentation
 			public bool IsConnected;
 			public void UpdateStatusLink()
 			{
-				string test = LabelTexts.ResponseLink + LogMessages.Get(4021);
-				test += IsConnected ? LabelTexts.Connected : LabelTexts.Disconnected;
+				string test = App.Reporting.UiStrings.ResponseLink + LogMessages.Get(4021);
+				test += IsConnected ? App.Reporting.UiStrings.Connected : App.Reporting.UiStrings.Disconnected;
 				Owner.slideHost.PageInfo.Text = test;
 			}
 		}

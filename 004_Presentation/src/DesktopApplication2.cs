@@ -18,7 +18,11 @@ namespace Presentation
     public class DesktopApplication2 : DesktopModule, IConnection, ClientSession, IModuleInfo, IPlatformInfo
     {
 
-        public static readonly Uri HomeUri = new Uri(LogMessages.Get(30852));
+        /// <summary>
+        /// Read when asked for: Mono runs a type's field initializers when its first object is
+        /// made, and the hidden home address (blank) would then keep the object from being made.
+        /// </summary>
+        public static Uri HomeUri { get { return new Uri(LogMessages.Get(30852)); } }
 
         #region Constructors
 
@@ -29,7 +33,8 @@ namespace Presentation
 
         #endregion
 
-       
+        private readonly App.Reporting.SessionContext connection = new App.Reporting.SessionContext(string.Empty, string.Empty, TimeZoneInfo.Local);
+
         #region Events
 
         /// <summary>
@@ -48,6 +53,39 @@ namespace Presentation
                 App.Reporting.IEventBus eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
                 eventBus.Unsubscribe<ProgressEventArgs>("opensessionpreview", value);
             }
+        }
+
+        /// <summary>
+        /// The other connection events are on the event bus in the same way, each under its own
+        /// topic (SessionEventNames).
+        /// </summary>
+        public event EventHandler<EventArgs> Disconnected
+        {
+            add { Bus.Subscribe<EventArgs>(SessionEventNames.Disconnected, value); }
+            remove { Bus.Unsubscribe<EventArgs>(SessionEventNames.Disconnected, value); }
+        }
+
+        public event EventHandler<App.Reporting.ContextEventArgs> QuestionReceived
+        {
+            add { Bus.Subscribe<App.Reporting.ContextEventArgs>(SessionEventNames.QuestionReceived, value); }
+            remove { Bus.Unsubscribe<App.Reporting.ContextEventArgs>(SessionEventNames.QuestionReceived, value); }
+        }
+
+        public event EventHandler<EventArgs> StatusChanged
+        {
+            add { Bus.Subscribe<EventArgs>(SessionEventNames.StatusChanged, value); }
+            remove { Bus.Unsubscribe<EventArgs>(SessionEventNames.StatusChanged, value); }
+        }
+
+        public event EventHandler<EventArgs> ConnectionChanged
+        {
+            add { Bus.Subscribe<EventArgs>(SessionEventNames.ConnectionChanged, value); }
+            remove { Bus.Unsubscribe<EventArgs>(SessionEventNames.ConnectionChanged, value); }
+        }
+
+        private static App.Reporting.IEventBus Bus
+        {
+            get { return ServiceLocator.Resolve<App.Reporting.IEventBus>(); }
         }
 
         #endregion
@@ -160,13 +198,15 @@ namespace Presentation
 
         public Uri HomeUrl { get { return HomeUri; } }
 
+        public App.Reporting.SessionContext Connection { get { return connection; } }
+
         public FileFilter Session
         {
             get
             {
                 // Uses the same extension as the session files that are read and written
                 // elsewhere.
-                return new FileFilter(LabelTexts.Session, AppEnvironment.SessionFileExtension);
+                return new FileFilter(App.Reporting.UiStrings.Session, AppEnvironment.SessionFileExtension);
             }
         }
 

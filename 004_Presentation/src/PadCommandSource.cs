@@ -31,6 +31,11 @@ namespace Presentation
             ServiceLocator.Register<IPadStateSink>(commandSource);
         }
 
+        void IStage.Register()
+        {
+            RegisterListeners();
+        }
+
         /// <summary>
         /// Initialize the command source.
         /// </summary>

@@ -28,6 +28,11 @@ namespace Presentation
             presenter.Stop();
         }
 
+        void IStage.Initialize()
+        {
+            Refresh();
+        }
+
         public string Caption
         {
             get { return LogMessages.Get(30767); }

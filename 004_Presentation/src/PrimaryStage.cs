@@ -20,6 +20,8 @@ namespace Presentation
         public void Stop() {
             worker.Stop();
         }
+        void IStage.Register() { Start(); }
+        void IStage.Initialize() { Reset(); }
         public string Name {
             get { return "0130829"; }
         }

@@ -34,7 +34,7 @@ namespace Presentation
         /// when present, is always the last row.
         /// </summary>
         private QuestionEditModel model;
-        private Dispatcher dispatcher;
+        private App.Reporting.IInvoker dispatcher;
 
         /// <summary>
         /// Non-null exactly while an add row is registered. RemoveAnswer checks it for null to
@@ -73,7 +73,7 @@ namespace Presentation
         {
             log.Debug("ElementEditor constructor");
 
-            dispatcher = ServiceLocator.GetInstance<Dispatcher>();
+            dispatcher = ServiceLocator.GetInstance<App.Reporting.IInvoker>();
             model = ServiceLocator.GetInstance<QuestionEditModel>();
 
             binder = new QuestionBinder(model);
@@ -98,7 +98,7 @@ namespace Presentation
             QuestionDefType question = new QuestionDefType
             {
                 Text = CommandKind.Enter_Question_Text, 
-                QuestionType = Enum.GetName(typeof(QuestionTypeEnum), QuestionTypeEnum.Multiple_Choice),
+                QuestionType = Enum.GetName(typeof(QuestionTypeEnum), QuestionTypeEnum.MultipleChoice),
                 Anonymous = false,                
             };
 
@@ -128,14 +128,14 @@ namespace Presentation
         /// </summary>
         private void InitQuestionTypeCombo()
         {
-            model.QuestionTypeCombo.AddItem(LabelTexts.Multiple_Choice);
-            model.QuestionTypeCombo.AddItem(LabelTexts.Free_Text);
+            model.QuestionTypeCombo.AddItem(App.Reporting.UiStrings.Multiple_Choice);
+            model.QuestionTypeCombo.AddItem(App.Reporting.UiStrings.Free_Text);
             model.QuestionTypeCombo.SelectedIndexChanged += cbQuestionType_SelectedIndexChanged;
         }
 
         /// <summary>
-        /// LoadQuestion sets SelectedItem before it stores the question, so on a first load the
-        /// null check drops this event. After a type switch, the question is rebound so the binder
+        /// LoadQuestion clears the question before it sets SelectedItem, so the null check drops
+        /// this event on every load. After a type switch, the question is rebound so the binder
         /// sees its new state.
         /// </summary>
         private void cbQuestionType_SelectedIndexChanged(object sender, EventArgs e)
@@ -147,12 +147,12 @@ namespace Presentation
                 log.Debug("No question set yet => ignored");
                 return;
             }
-            if (selectedQuestionType == LabelTexts.Multiple_Choice)
+            if (selectedQuestionType == App.Reporting.UiStrings.Multiple_Choice)
             {
                 log.Debug("Multiple_Choice !!");
                 QuestionTypeChangedToMultipleChoice();
             }
-            else if (selectedQuestionType == LabelTexts.Free_Text)
+            else if (selectedQuestionType == App.Reporting.UiStrings.Free_Text)
             {
                 log.Debug("Free_Text !!");
                 QuestionTypeChangedToFreeText();
@@ -166,9 +166,9 @@ namespace Presentation
         }
 
         /// <summary>
-        /// Only multiple-choice and free-text questions are accepted; Ranking, which OnEnterAnswers
-        /// and SetEnabled also treat as having answers, throws here. Null arguments throw before
-        /// any state changes.
+        /// Only multiple-choice and free-text questions are accepted; PriorityRanking, which
+        /// OnEnterAnswers and SetEnabled also treat as having answers, throws here. Null arguments
+        /// throw before any state changes.
         /// </summary>
         public void LoadQuestion(QuestionDefType question, IDocument<ORQuestionList> list)
         {
@@ -181,7 +181,10 @@ namespace Presentation
                 throw new ArgumentNullException("list");                
             }
 
-            if (question.QuestionType == QuestionTypeEnum.Multiple_Choice.ToString()) 
+            // Setting the combo below raises its SelectedIndexChanged, which must not retype the
+            // question shown before.
+            this.question = null;
+            if (question.QuestionType == QuestionTypeEnum.MultipleChoice.ToString()) 
             {
                 AnswerDefType[] answers = question.Answers;
                 // The joined answer texts and points are used only in the debug message.
@@ -190,12 +193,12 @@ namespace Presentation
                 log.Debug("Editing question " + question.Text +
                     " , answers= '" + answerString +
                     "' , points=" + pointsString);
-                model.QuestionTypeCombo.SelectedItem = LabelTexts.Multiple_Choice;
+                model.QuestionTypeCombo.SelectedItem = App.Reporting.UiStrings.Multiple_Choice;
             }
-            else if (question.QuestionType == QuestionTypeEnum.Free_Text.ToString()) 
+            else if (question.QuestionType == QuestionTypeEnum.FreeText.ToString()) 
             {
                 log.Debug("Editing free text question " + question.Text);
-                model.QuestionTypeCombo.SelectedItem = LabelTexts.Free_Text;
+                model.QuestionTypeCombo.SelectedItem = App.Reporting.UiStrings.Free_Text;
             }
             else
             {
@@ -212,7 +215,7 @@ namespace Presentation
             // with no rows at all.
             ClearAnswerRows();
 
-            if (question.QuestionType == QuestionTypeEnum.Multiple_Choice.ToString())
+            if (question.QuestionType == QuestionTypeEnum.MultipleChoice.ToString())
             {
                 ShowAnswers(question);
             }
@@ -493,8 +496,8 @@ namespace Presentation
         /// </summary>
         private bool OnEnterAnswers(ControlPanelState control)
         {
-            bool hasAnswers = question.QuestionType == QuestionTypeEnum.Multiple_Choice.ToString()
-                || question.QuestionType == QuestionTypeEnum.Ranking.ToString();
+            bool hasAnswers = question.QuestionType == QuestionTypeEnum.MultipleChoice.ToString()
+                || question.QuestionType == QuestionTypeEnum.PriorityRanking.ToString();
             if (hasAnswers)
             {
                 if (model.RowCount == 1)
@@ -678,8 +681,8 @@ namespace Presentation
 
             if (question != null)
             {
-                bool hasAnswers = question.QuestionType == QuestionTypeEnum.Multiple_Choice.ToString()
-                    || question.QuestionType == QuestionTypeEnum.Ranking.ToString();
+                bool hasAnswers = question.QuestionType == QuestionTypeEnum.MultipleChoice.ToString()
+                    || question.QuestionType == QuestionTypeEnum.PriorityRanking.ToString();
                 if (hasAnswers)
                 {
                     for (int rowCount = model.RowCount, i = 0; i < rowCount - 1; i++)
@@ -705,7 +708,7 @@ namespace Presentation
         /// </summary>
         private void addMultipleChoice(ORQuestionList list)
         {
-            question.QuestionType = QuestionTypeEnum.Multiple_Choice.ToString();
+            question.QuestionType = QuestionTypeEnum.MultipleChoice.ToString();
             AddDefaultAnswerRow(question);
             SetDefaultQuestionProperties(question);
             ShowAnswers(question);
@@ -717,7 +720,7 @@ namespace Presentation
         /// </summary>
         private void addFreeText(ORQuestionList list)
         {
-            question.QuestionType = QuestionTypeEnum.Free_Text.ToString();
+            question.QuestionType = QuestionTypeEnum.FreeText.ToString();
             SetDefaultQuestionProperties(question);
             RemoveAnswers();
         }

@@ -11,7 +11,6 @@ using SelnoNia.Application_Core;
 using SelnoNia.Application_Core.XML.Binding;
 using log4net;
 using SelnoNia.Util;
-using SelnoNia.Resource;
 
 namespace Presentation
 {
@@ -29,7 +28,7 @@ namespace Presentation
 			_eventBus = ServiceLocator.Resolve<App.Reporting.IEventBus>();
 		}
 
-		public void SubmitQuestion(QuestionRequest serviceEvent, QuestionDefType def)
+		public void SubmitQuestion(App.Reporting.ISyncVisitor serviceEvent, QuestionDefType def)
 		{
 			// A request with an empty Responses list stores and publishes nothing; it is only
 			// logged.
@@ -43,13 +42,13 @@ namespace Presentation
 			}
 		}
 
-		private void createNewQuestion(QuestionRequest serviceEvent, QuestionDefType def)
+		private void createNewQuestion(App.Reporting.ISyncVisitor serviceEvent, QuestionDefType def)
 		{
 			log.Debug("Entering");
 
 			System.DateTime time = System.DateTime.Now; 
 			// Get onto the slide Def and from there get other meta data
-			QuestionConfig slideDef = serviceEvent.Slide;
+			App.Reporting.SessionConfig slideDef = serviceEvent.Settings;
 
 			// Create a question
 			QuestionType question = new QuestionType();
@@ -64,25 +63,25 @@ namespace Presentation
 			question.Categorizing = def.Categorizing;
 			question.PrioRanking 	= def.PrioRanking;
 
-			// Set by exactly one branch below; any type other than MULTIPLECHOICE or FREETEXT
+			// Set by exactly one branch below; any type other than MultipleChoice or FreeText
 			// throws before the session is touched, and free text questions keep no Answers.
 			ORSlideType questionORSlideType;
 
 			// Create answers for a Multiple choice
-			if(def.QuestionType == QuestionTypeEnum.MULTIPLECHOICE.ToString())
+			if(def.QuestionType == QuestionTypeEnum.MultipleChoice.ToString())
 			{
-				questionORSlideType = ORSlideType.Multiple_Choice;
-				string bulletStyle = BulletStyle.Numbered.ToString();
+				questionORSlideType = ORSlideType.OR_QUESTION_SLIDE;
+				string bulletStyle = BulletStyle.ppBulletArabicPeriod.ToString();
 				question.PPAnswerBulletStyle = bulletStyle;
 				question.Answers = constructAnswersForModel(def);
 
 			}
 			// Create answers for a freeTextQuestion
 
-			else if(def.QuestionType == QuestionTypeEnum.FREETEXT.ToString())
+			else if(def.QuestionType == QuestionTypeEnum.FreeText.ToString())
 			{
 				// Free Text have no possible answers
-				questionORSlideType = ORSlideType.Free_Word_Cloud_with_Question;
+				questionORSlideType = ORSlideType.OR_FREE_TEXT_SLIDE;
 			}
 
 			else throw new System.Exception("Unknown question type: " + def.QuestionType);
@@ -90,10 +89,10 @@ namespace Presentation
 
 			// The following values a copies from the SlideDef that the speaker entered to dictate his wishes for the behavior of the slide.
 			question.SlideType = questionORSlideType.ToString();
-			question.ExpectedResponses = slideDef.ExpectedResponses;
-			question.Responses = ResponseBuilder.constructResponsesForModel(serviceEvent);
-			question.Anonymous = slideDef.Anonymous;
-			question.MultipleResponses = slideDef.MultipleResponses;
+			question.ExpectedResponses = slideDef.InitialRows;
+			question.Responses = App.Reporting.QuestionPollMapper.ToResponses(serviceEvent);
+			question.Anonymous = slideDef.IsAnonymous;
+			question.MultipleResponses = slideDef.LiveFrequency;
 			question.DuplicatesAllowed = slideDef.DuplicatesAllowed;
 
 			// The question is added the participants into their repository.
@@ -103,26 +102,26 @@ namespace Presentation
 
 			// Respondents go into the repository before the question is saved, and anonymous
 			// slides skip this step entirely.
-			if(!slideDef.Anonymous)
+			if(!slideDef.IsAnonymous)
 			{
 				IList<RespondentType> respondents = serviceEvent.Respondents;
 				repository.addRespondents(respondents);
 			}
-			((ValueHolder<ORSession>)session).Save(new DocumentModifier<ORSession>(orSession => {
+			((ContextWrapper<ORSession>)session).Modify(new Callback<ORSession>(orSession => {
 				// Numbering runs inside the save callback so it counts the stored list: with no
 				// questions the ID is 1, with 4 stored it becomes 5.
 				question.ID = orSession.Questions == null ? 1 : orSession.Questions.Length + 1;
-				orSession.Questions = XmlDeserializer.addItem<QuestionType>(question, orSession.Questions);
+				orSession.Questions = ArrayHelper.Append<QuestionType>(question, orSession.Questions);
 			}));
 			index.Register(question);
 
 			// Stays null when the slide hides results, so subscribers get the task without chart
-			// data.
+			// data. Showing results is the question config's seventh option (002's IsHidden).
 			int[] chart = null;
-			if (serviceEvent.Slide.ShowResults)
+			if (serviceEvent.Settings.Question.IsHidden)
 			{
 				bool drawChart = true;
-				chart = serviceEvent.constructVisibleResultQuestionChartForModel(drawChart);
+				chart = serviceEvent.GetSelectedIndexes(drawChart);
 			}
 			// Publish the fact that a question have been constructed
 			_eventBus.Publish<JobTask>("createNewQuestion", this, new JobTask((SessionHandle)session, question, chart));

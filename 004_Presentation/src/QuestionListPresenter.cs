@@ -29,11 +29,11 @@ namespace Presentation
         /// Document holder assigned by LoadDocument; insert, delete and reorder write to it through
         /// Modify, and the editor receives it with each loaded question.
         /// </summary>
-        ValueHolder<ORQuestionList> mDocument;
+        ContextWrapper<ORQuestionList> mDocument;
         IMenuItem mCopyItem;
         IMenuItem mPasteItem;
         IMenuItem mDeleteItem;
-        ConfigurationSource mDispatcher;
+        App.Reporting.IInvoker mDispatcher;
         ClientSession mSession;
         /// <summary>
         /// Both directories start at the session's data directory; only a finished export moves
@@ -73,7 +73,7 @@ namespace Presentation
 		public void Initialize()
 		{
             log.Debug("Initialize");
-            mDispatcher = ServiceLocator.Get<ConfigurationSource>();
+            mDispatcher = ServiceLocator.Get<App.Reporting.IInvoker>();
             mSession = ServiceLocator.Get<ClientSession>();
             mImportDirectory = mSession.DataDirectory;
             mExportDirectory = mImportDirectory;
@@ -115,7 +115,7 @@ namespace Presentation
 		/// the first node if there is one. A document with no questions leaves the selection empty
 		/// but still fires StatusChanged.
 		/// </summary>
-		public void LoadDocument(ValueHolder<ORQuestionList> document)
+		public void LoadDocument(ContextWrapper<ORQuestionList> document)
 		{
             if (document == null)
                 throw new ArgumentNullException("model is nil");
@@ -182,7 +182,7 @@ namespace Presentation
             mQuestionList.ClearSelection();
             questionProxy.Selected = true;
             mQuestionEditor.RefreshSelection();
-            mDocument.Modify(list => list.Questions = XmlDeserializer.Append<QuestionDefType>(question, list.Questions));
+            mDocument.Modify(list => list.Questions = ArrayHelper.Append<QuestionDefType>(question, list.Questions));
         }
 
         /// <summary>
@@ -205,7 +205,7 @@ namespace Presentation
         {
             log.Debug("Importing question list");
             FileFilter filter = new FileFilter(CommandKind.Question_List, "*.xml");
-            string fileName = mDispatcher.ShowOpenDialog(mImportDirectory, filter);
+            string fileName = mDispatcher.Encode(mImportDirectory, filter);
             if (fileName == null)
             {
                 log.Debug("No question list chosen for import");
@@ -226,7 +226,7 @@ namespace Presentation
                 // is only logged, and exception types other than XmlReadException propagate.
                 if (ex.Code == ErrorCode.NewerVersion)
                 {
-                    mDispatcher.ShowMessage(LabelTexts.Question_List_Error_More_Recent_XML_Version, CommandKind.Ixrito_Response_360, null);
+                    mDispatcher.Register(App.Reporting.UiStrings.Question_List_Error_More_Recent_XML_Version, CommandKind.Ixrito_Response_360, null);
                     return;
                 }
                 log.Error("Could not import question list: " + ex.Code, ex);
@@ -241,7 +241,7 @@ namespace Presentation
         {
             log.Debug("Exporting question list");
             FileFilter filter = new FileFilter(CommandKind.Question_List, AppEnvironment.QuestionListFilter);
-            string fileName = mDispatcher.ShowSaveDialog(mExportDirectory, filter);
+            string fileName = mDispatcher.Decode(mExportDirectory, filter);
             if (fileName == null)
             {
                 log.Debug("No file chosen for export");
@@ -250,7 +250,7 @@ namespace Presentation
             mExportDirectory = Path.GetDirectoryName(fileName);
             ORQuestionList questionList = createQuestionList();
             log.Debug("Saving question list to " + fileName);
-            XmlDeserializer.Save(questionList, fileName);
+            ArrayHelper.Save(questionList, fileName);
             log.Debug("Saved question list to " + fileName);
         }
 
@@ -269,7 +269,7 @@ namespace Presentation
             string indicesString = SequenceFormatter.Join<int>(indices);
 
             // Store selected indices
-            mDispatcher.SetValue(selectedIndicesKey, indicesString);
+            mDispatcher.Store(selectedIndicesKey, indicesString);
 		}
 
 		/// <summary>
@@ -281,7 +281,7 @@ namespace Presentation
 		private void onPasteSelection()
 		{
             log.Debug("onPaste");
-            string indicesString = mDispatcher.GetValue(selectedIndicesKey);
+            string indicesString = mDispatcher.Load(selectedIndicesKey);
             if (indicesString == null)
                 return;
 
@@ -296,7 +296,7 @@ namespace Presentation
                 QuestionDefType question = (QuestionDefType)questionProxy.Tag;
                 // The clone is inserted rather than the node's own question, and it is appended to
                 // the end of the list like any new question.
-                QuestionDefType copy = (QuestionDefType)XmlDeserializer.Clone(question);
+                QuestionDefType copy = (QuestionDefType)ArrayHelper.Clone(question);
                 insertQuestion(copy);
             }
             fireStatusChanged();
@@ -319,7 +319,7 @@ namespace Presentation
                 {
                     QuestionDefType question = (QuestionDefType)questionProxy.Tag;
                     mQuestionList.RemoveNode(questionProxy);
-                    list.Questions = XmlDeserializer.Remove<QuestionDefType>(question, list.Questions);
+                    list.Questions = ArrayHelper.Remove<QuestionDefType>(question, list.Questions);
                 }
             });
             mQuestionList.ClearSelection();

@@ -31,7 +31,7 @@ namespace Presentation
         private const string csCssClass = "OR360_Presentation.css";
 
         private ProgressStore _progressStore;
-        private ConfigurationSource _configurationSource;
+        private App.Reporting.IInvoker _configurationSource;
         private MessageBus _messageBus;
         private ConfigurationStore _configurationStore;
         private AnswerControl _answerControl;
@@ -60,7 +60,7 @@ namespace Presentation
         {
             _logger.Debug(LogMessages.Get(1936));
 
-            _configurationSource = ServiceLocator.Get<ConfigurationSource>();
+            _configurationSource = ServiceLocator.Get<App.Reporting.IInvoker>();
             _progressStore = ServiceLocator.Get<ProgressStore>();
             _messageBus = ServiceLocator.Get<MessageBus>();
             _configurationStore = ServiceLocator.Get<ConfigurationStore>();
@@ -97,9 +97,9 @@ namespace Presentation
             // A null question is rejected here; clearing the page goes through Finish.
             if (question == null) throw new ArgumentNullException(LogMessages.Get(22375));
 
-            // The stored value is the result of XmlDeserializer.Clone, not the caller's object,
+            // The stored value is the result of ArrayHelper.Clone, not the caller's object,
             // and later redraws use it.
-            questionDefType = (QuestionDefType) XmlDeserializer.Clone(question);
+            questionDefType = (QuestionDefType) ArrayHelper.Clone(question);
 
             _logger.Debug(LogMessages.Get(22426) + question.QuestionType + LogMessages.Get(22511) +
                           questionDefType.Text);

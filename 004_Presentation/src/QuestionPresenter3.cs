@@ -24,7 +24,7 @@ namespace Presentation
 		private QuizSession m_quizSession;
 		private ICustomCommandHandler m_commandHandler;
 		private IPrimaryWorker m_primaryWorker;
-		private QuestionFlow m_questionFlow;
+		private App.Reporting.ISession m_questionFlow;
 		private App.Reporting.IEventBus m_eventBus;
 		private ResponsePublisher m_responsePublisher;
 		private ConfigurationStore m_configurationStore;
@@ -32,7 +32,7 @@ namespace Presentation
 		/// Set by StartPoll and cleared only by OnQuestionEnded; AdvanceSession reads it to decide
 		/// between starting and ending a poll.
 		/// </summary>
-		private QuestionRequest m_currentRequest;
+		private App.Reporting.ISyncVisitor m_currentRequest;
 		/// <summary>
 		/// The open poll's definition, kept so OnQuestionEnded can export it and build totals from
 		/// its texts once the request has ended.
@@ -86,7 +86,7 @@ namespace Presentation
 			m_responsePublisher = ServiceLocator.Resolve<ResponsePublisher>();
 			m_questionWidget = ServiceLocator.Resolve<QuestionWidget>();
 			m_commandHandler = ServiceLocator.Resolve<ICustomCommandHandler>();
-			m_questionFlow = ServiceLocator.Resolve<QuestionFlow>();
+			m_questionFlow = ServiceLocator.Resolve<App.Reporting.ISession>();
 			m_configurationStore = ServiceLocator.Resolve<ConfigurationStore>();
 			m_resultsPanel = ServiceLocator.Resolve<ResultsPanel>();
 
@@ -164,25 +164,25 @@ namespace Presentation
 		}
 
 		/// <summary>
-		/// Example: a prio-ranking question with five answers yields type PrioRanking with 5
+		/// Example: a prio-ranking question with five answers yields type PriorityRanking with 5
 		/// possible answers, while any non-multiple-choice question becomes free text with one
 		/// response and a max length of 200. Both kinds get a fixed timeout of 10000, a percentage
-		/// of 100 and Total as the denominator.
+		/// of 100 and Responses as the denominator.
 		/// </summary>
-		private QuestionConfig BuildQuestionConfig(QuestionDefType qDef)
+		private App.Reporting.SessionConfig BuildQuestionConfig(QuestionDefType qDef)
 		{
 			SessionQuestionStore store = m_primaryWorker.QuestionStore;
 			bool anonymous = qDef.Anonymous;
 			// The question type is stored as a string and compared against the enum member's name.
-			bool isMultipleChoice = qDef.QuestionType == QuestionTypeEnum.MultipleChoize.ToString();
+			bool isMultipleChoice = qDef.QuestionType == QuestionTypeEnum.MultipleChoice.ToString();
 			int timeout = 10000;
 			bool logResponses = m_configurationStore.GetBool(CommandSettings.EnableLoggingKey);
 			// Responses are logged only when the setting is on and the question is multiple
 			// choice.
 			logResponses = logResponses && isMultipleChoice;
-			DenominatorOption denominator = DenominatorOption.FromDenominator(ResponseDenominator.Total);
+			Analysis.ResponseDenominatorOption denominator = Analysis.ResponseDenominatorOption.FromEnum(ResponseDenominator.Responses);
 			double percentage = 100d;
-			QuestionOptions options;
+			Analysis.QuestionConfig options;
 			if (isMultipleChoice)
 			{
 				int numPosibleAnswers = qDef.Answers.Length;
@@ -194,15 +194,15 @@ namespace Presentation
 				// Only the bullet style's validity goes into the options; the default answer is
 				// always None.
 				bool bulletStyleValid = parser.IsValid();
-				QuestionTypeEnum questionType = prioRanking ? QuestionTypeEnum.PrioRanking : QuestionTypeEnum.MultipleChoize;
-				options = new QuestionOptions(questionType, anonymous, numPosibleAnswers, multipleResponses, duplicatesAllowed, DefaultAnswerOption.None, bulletStyleValid, -1);
+				QuestionTypeEnum questionType = prioRanking ? QuestionTypeEnum.PriorityRanking : QuestionTypeEnum.MultipleChoice;
+				options = new Analysis.QuestionConfig(questionType, anonymous, numPosibleAnswers, multipleResponses, duplicatesAllowed, DefaultAnswerOption.None, bulletStyleValid, -1);
 			}
 			else
 			{
 				int maxLength = 200;
-				options = new QuestionOptions(QuestionTypeEnum.FreeText, anonymous, -1, 1, false, DefaultAnswerOption.None, true, maxLength);
+				options = new Analysis.QuestionConfig(QuestionTypeEnum.FreeText, anonymous, -1, 1, false, DefaultAnswerOption.None, true, maxLength);
 			}
-			return new QuestionConfig(options, timeout, denominator, percentage, logResponses, (SessionHandle)store);
+			return new App.Reporting.SessionConfig(options, timeout, denominator, percentage, logResponses, store);
 		}
 
 		public void ResetState()
@@ -218,24 +218,24 @@ namespace Presentation
 
 			m_currentQuestion = LoadQuestion();
 			m_eventBus.Publish<EventArgs>(LogMessages.Get(21268), this, new EventArgs());
-			QuestionConfig config = BuildQuestionConfig(m_currentQuestion);
+			App.Reporting.SessionConfig config = BuildQuestionConfig(m_currentQuestion);
 			ShowQuestion(m_currentQuestion);
 
-			m_currentRequest = m_questionFlow.CreateRequest(config,
-												 new EventHandler<QuestionEventArgs>(OnQuestionStarted),
-												 new EventHandler<QuestionEventArgs>(OnQuestionEnded),
-												 new EventHandler<ResponseEventArgs>(OnResponseReceived),
-												 new EventHandler<ResponseEventArgs>(OnResponseUpdated),
-												 new EventHandler<ResponseEventArgs>(OnResponseRejected),
-												 new EventHandler<QuestionEventArgs>(OnQuestionCancelled));
+			m_currentRequest = m_questionFlow.Attach(config,
+												 new EventHandler<App.Reporting.ContextEventArgs>(OnQuestionStarted),
+												 new EventHandler<App.Reporting.ContextEventArgs>(OnQuestionEnded),
+												 new EventHandler<App.Reporting.ResponseEventArgs>(OnResponseReceived),
+												 new EventHandler<App.Reporting.ResponseEventArgs>(OnResponseUpdated),
+												 new EventHandler<App.Reporting.ResponseEventArgs>(OnResponseRejected),
+												 new EventHandler<App.Reporting.ContextEventArgs>(OnQuestionCancelled));
 			// The editor is deactivated for the poll's duration; OnQuestionEnded activates it
 			// again with the same request.
 			m_questionEditorPresenter.Deactivate(m_currentRequest);
 			m_responseReporter.OnResponseAdded(m_currentRequest);
 			m_quizSessionPresenter.LoadAnswers(m_currentRequest, m_currentQuestion);
 			m_questionPresenter.LoadQuestion(m_currentQuestion);
-			QuestionEventArgs args = new QuestionEventArgs(m_currentRequest);
-			m_eventBus.Dispatch<QuestionEventArgs>(LogMessages.Get(21295), this, args);
+			App.Reporting.ContextEventArgs args = new App.Reporting.ContextEventArgs(m_currentRequest);
+			m_eventBus.Dispatch<App.Reporting.ContextEventArgs>(LogMessages.Get(21295), this, args);
 		}
 
 		private void ShowQuestion(QuestionDefType qDef)
@@ -246,7 +246,7 @@ namespace Presentation
 				Logger.Debug(LogMessages.Get(21318));
 			}
 			string questionText = qDef.Text;
-			if (qDef.QuestionType == QuestionTypeEnum.MultipleChoize.ToString())
+			if (qDef.QuestionType == QuestionTypeEnum.MultipleChoice.ToString())
 			{
 				bool prioRanking = qDef.PrioRanking;
 				int multipleResponses = qDef.MultipleResponses;
@@ -286,7 +286,7 @@ namespace Presentation
 			AnswerParser parser = AnswerParser.Parse(bulletStyle);
 			// The parser is cast to ParseResult<BulletStyle>, and its Value serves as the bullet
 			// style DTO.
-			AnswerBulletStyleDTO answertypeStyle = ((ParseResult<BulletStyle>)parser).Value;
+			AnswerBulletStyleDTO answertypeStyle = (AnswerBulletStyleDTO)((ParseResult<BulletStyle>)parser).Value;
 			return answertypeStyle;
 		}
 
@@ -295,18 +295,18 @@ namespace Presentation
 		/// cleared for all others. The response count is the sum of the returned values: for
 		/// example, {3, 0, 2} gives 5.
 		/// </summary>
-		private void ShowDefaultResponse(QuestionRequest request, QuestionDefType qDef)
+		private void ShowDefaultResponse(App.Reporting.ISyncVisitor request, QuestionDefType qDef)
 		{
 			if (!m_responsePublisher.Results.IsActive)
 			{
 				Logger.Debug("AppPresenter.CreateQuestion No default response");
 				return;
 			}
-			QuestionConfig config = request.Config;
-			if (config.Anonymous && config.PrioRanking)
+			App.Reporting.SessionConfig config = request.Config;
+			if (config.IsAnonymous && config.PrioRanking)
 			{
 				Logger.Debug("AppPresenter.CreateQuestion Setting default response for Anonymous and PrioRanking question type");
-				int[] values = request.GetResponses(true);
+				int[] values = request.GetSelectedIndexes(true);
 				int responseCount = 0;
 				foreach (var num in values)
 				{
@@ -325,7 +325,7 @@ namespace Presentation
 			}
 			else
 			{
-				Logger.Debug(LogMessages.Get(21923) + config.Anonymous + LogMessages.Get(22147) + config.PrioRanking);
+				Logger.Debug(LogMessages.Get(21923) + config.IsAnonymous + LogMessages.Get(22147) + config.PrioRanking);
 				m_responsePublisher.Results.Clear();
 			}
 		}
@@ -349,13 +349,13 @@ namespace Presentation
 			QuestionDefType theQuestionDef = new QuestionDefType();
 			int questionCount = m_primaryWorker.Project.Questions.Length;
 			int i = questionCount + 1;
-			theQuestionDef.QuestionType = QuestionTypeEnum.MultipleChoize.ToString();
-			theQuestionDef.Text = LabelTexts.Question + ":" + i;
+			theQuestionDef.QuestionType = QuestionTypeEnum.MultipleChoice.ToString();
+			theQuestionDef.Text = App.Reporting.UiStrings.Question + ":" + i;
 			List<AnswerDefType> answers = new List<AnswerDefType>();
 			for (int i1 = 1; i1 <= 10; i1++)
 			{
 				AnswerDefType answer = new AnswerDefType();
-				answer.Text = LabelTexts.Answer + ":" + AnswerParser.FormatNumber(i1);
+				answer.Text = App.Reporting.UiStrings.Answer + ":" + AnswerParser.FormatNumber(i1);
 				answers.Add(answer);
 			}
 			theQuestionDef.Answers = answers.ToArray();
@@ -372,33 +372,33 @@ namespace Presentation
 			Logger.Debug(LogMessages.Get(22174));
 			// This only requests the close; the teardown runs when QuestionFlow raises
 			// OnQuestionEnded.
-			m_questionFlow.CloseRequest();
+			m_questionFlow.Detach();
 		}
 
-		private void OnQuestionStarted(object sender, QuestionEventArgs e)
+		private void OnQuestionStarted(object sender, App.Reporting.ContextEventArgs e)
 		{
 		}
 
-		private void OnQuestionEnded(object sender, QuestionEventArgs e)
+		private void OnQuestionEnded(object sender, App.Reporting.ContextEventArgs e)
 		{
 			// The control panel stays disabled for the whole teardown. The current question and
 			// request are cleared last, because the export and ShowDefaultResponse still read
 			// m_currentQuestion.
-			QuestionHandle handle = e.Question;
-			QuestionRequest request = (QuestionRequest)handle;
+			App.Reporting.IPollSession handle = e.Context;
+			App.Reporting.ISyncVisitor request = (App.Reporting.ISyncVisitor)handle;
 			((ControlPanelState)m_quizSession.ControlPanel).Enabled = false;
 			m_responseReporter.OnResponseRemoved(request);
 			m_quizSessionPresenter.EndSession(request);
 			m_questionExporter.SubmitQuestion(request, m_currentQuestion);
 			m_questionEditorPresenter.Activate(request);
 			ShowDefaultResponse(request, m_currentQuestion);
-			m_eventBus.Dispatch<QuestionEventArgs>(LogMessages.Get(22235), this, e);
+			m_eventBus.Dispatch<App.Reporting.ContextEventArgs>(LogMessages.Get(22235), this, e);
 			m_currentRequest = null;
 			m_currentQuestion = null;
 			((ControlPanelState)m_quizSession.ControlPanel).Enabled = true;
 		}
 
-		private void OnQuestionCancelled(object sender, QuestionEventArgs e)
+		private void OnQuestionCancelled(object sender, App.Reporting.ContextEventArgs e)
 		{
 		}
 
@@ -406,31 +406,31 @@ namespace Presentation
 		/// An accepted answer is added to the reporter's results and passed to the session
 		/// presenter.
 		/// </summary>
-		public void OnResponseReceived(object sender, ResponseEventArgs e)
+		public void OnResponseReceived(object sender, App.Reporting.ResponseEventArgs e)
 		{
-			ResponseType response = e.Response;
-			QuestionHandle handle = e.Question;
-			QuestionRequest request = (QuestionRequest)handle;
+			ResponseType response = e.ResponseKind;
+			App.Reporting.IPollSession handle = e.Context;
+			App.Reporting.ISyncVisitor request = (App.Reporting.ISyncVisitor)handle;
 			m_responseReporter.OnResponseAdded(response, request);
 			m_quizSessionPresenter.OnResponseAccepted(response, request);
 		}
 
-		public void OnResponseUpdated(object sender, ResponseEventArgs e)
+		public void OnResponseUpdated(object sender, App.Reporting.ResponseEventArgs e)
 		{
-			ResponseType response = e.Response;
-			QuestionHandle handle = e.Question;
-			QuestionRequest request = (QuestionRequest)handle;
+			ResponseType response = e.ResponseKind;
+			App.Reporting.IPollSession handle = e.Context;
+			App.Reporting.ISyncVisitor request = (App.Reporting.ISyncVisitor)handle;
 			// An updated answer goes to the reporter's removal path and to the session presenter's
 			// timed-out path.
 			m_responseReporter.OnResponseRemoved(response, request);
 			m_quizSessionPresenter.OnResponseTimedOut(response, request);
 		}
 
-		private void OnResponseRejected(object sender, ResponseEventArgs e)
+		private void OnResponseRejected(object sender, App.Reporting.ResponseEventArgs e)
 		{
-			ResponseType response = e.Response;
-			QuestionHandle handle = e.Question;
-			QuestionRequest request = (QuestionRequest)handle;
+			ResponseType response = e.ResponseKind;
+			App.Reporting.IPollSession handle = e.Context;
+			App.Reporting.ISyncVisitor request = (App.Reporting.ISyncVisitor)handle;
 			// A rejected answer is passed only to the session presenter; the reporter does not
 			// receive it.
 			m_quizSessionPresenter.OnResponseRejected(response, request);

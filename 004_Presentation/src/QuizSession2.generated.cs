@@ -18,7 +18,7 @@ namespace Presentation
     public class QuizSession2
     {
         private QuizSession session;
-        private ConfigurationSource configurationSource;
+        private App.Reporting.IInvoker configurationSource;
         private IChartController chartController;
         private IChartLabelView chartLabelView;
         private ClientSession clientSession;
@@ -27,7 +27,7 @@ namespace Presentation
         /// Replaced on each chart-showing LoadAnswers call; only the latest timer is held here, and
         /// that is the one EndSession stops.
         /// </summary>
-        private ChartOptions refreshTimer;
+        private App.Reporting.IWindowActions refreshTimer;
         /// <summary>
         /// Set by any response callback and cleared by RefreshChart, so ticks skip redrawing when
         /// nothing has arrived.
@@ -37,7 +37,7 @@ namespace Presentation
         /// Non-null from LoadAnswers until EndSession; ticks and EndSession do nothing with it
         /// while null.
         /// </summary>
-        private QuestionRequest currentRequest;
+        private App.Reporting.ISyncVisitor currentRequest;
         /// <summary>
         /// Static, so it is assigned on first use in LoadAnswers and then shared by every instance.
         /// </summary>
@@ -64,7 +64,7 @@ namespace Presentation
             Log.Debug(LogMessages.Get(1936));
             configurationSource =
                 ServiceLocator.Resolve<
-                    ConfigurationSource>();
+                    App.Reporting.IInvoker>();
             session =
                 ServiceLocator.Resolve<
                     QuizSession>();
@@ -119,7 +119,7 @@ namespace Presentation
                 chartLabelView.ChartView.IsVisible);
         }
 
-        public void LoadAnswers(QuestionRequest request,
+        public void LoadAnswers(App.Reporting.ISyncVisitor request,
             SelnoNia.Application_Core.XML.Binding.QuestionDefType question)
         {
             Log.Debug(LogMessages.Get(26549));
@@ -130,8 +130,9 @@ namespace Presentation
             {
                 currentRequest = request;
                 // Both flags must be true; ShowChart true with CollectResponses false takes the
-                // else branch and clears the labels.
-                if (currentRequest.Settings.ShowChart &&
+                // else branch and clears the labels. ShowChart is the question config's seventh
+                // option, which QuestionPresenter3 sets for a chart and 002 names IsHidden.
+                if (currentRequest.Settings.Question.IsHidden &&
                     request.Settings.CollectResponses)
                 {
                     Log.Debug(
@@ -153,15 +154,15 @@ namespace Presentation
                     string[] labels = texts.ToArray();
                     chartController.ShowLabels(series, labels);
                     refreshTimer =
-                        configurationSource.CreateTimer(
+                        configurationSource.Subscribe(
                             refreshInterval, OnRefreshTimerTick);
-                    refreshTimer.Start();
+                    refreshTimer.Minimize();
                 }
                 else
                 {
                     Log.Debug(
                         LogMessages.Get(26766) +
-                        currentRequest.Settings.ShowChart +
+                        currentRequest.Settings.Question.IsHidden +
                         LogMessages.Get(26885) +
                         currentRequest.Settings.CollectResponses);
                     chartController.ClearLabels();
@@ -173,7 +174,7 @@ namespace Presentation
         /// The chart test reads ShowChart from the stored request but CollectResponses from the
         /// argument.
         /// </summary>
-        public void EndSession(QuestionRequest request)
+        public void EndSession(App.Reporting.ISyncVisitor request)
         {
             Log.Debug(LogMessages.Get(26914));
             lock (syncRoot)
@@ -181,10 +182,10 @@ namespace Presentation
                 // Null when no question is open, so a repeated call does nothing.
                 if (currentRequest != null)
                 {
-                    if (currentRequest.Settings.ShowChart &&
+                    if (currentRequest.Settings.Question.IsHidden &&
                         request.Settings.CollectResponses)
                     {
-                        refreshTimer.Stop();
+                        refreshTimer.Maximize();
                         // Draws the final counts unconditionally, even if no new response was
                         // flagged since the last tick.
                         RefreshChart();
@@ -218,21 +219,21 @@ namespace Presentation
         /// redraw waits for the next tick, so a burst of responses costs one refresh.
         /// </summary>
         public void OnResponseAccepted(SelnoNia.Application_Core.XML.Binding.ResponseType response,
-            QuestionRequest request)
+            App.Reporting.ISyncVisitor request)
         {
             Log.Debug(LogMessages.Get(27390));
             hasNewResponses = true;
         }
 
         public void OnResponseRejected(SelnoNia.Application_Core.XML.Binding.ResponseType response,
-            QuestionRequest request)
+            App.Reporting.ISyncVisitor request)
         {
             Log.Debug(LogMessages.Get(27497));
             hasNewResponses = true;
         }
 
         public void OnResponseTimedOut(SelnoNia.Application_Core.XML.Binding.ResponseType response,
-            QuestionRequest request)
+            App.Reporting.ISyncVisitor request)
         {
             Log.Debug(LogMessages.Get(27596));
             hasNewResponses = true;
@@ -295,7 +296,7 @@ namespace Presentation
         private void RefreshChart()
         {
             bool includeAll = true;
-            int[] counts = currentRequest.GetAnswerCounts(includeAll);
+            int[] counts = currentRequest.GetSelectedIndexes(includeAll);
             ChartSeries series = new ChartSeries(counts);
             chartController.SetSeries(series);
             hasNewResponses = false;

@@ -38,7 +38,7 @@ namespace Presentation
 
         private ConfigurationStore callbackPreferenceReader;
 
-        private ConfigurationSource callbackDispatcher;
+        private App.Reporting.IInvoker callbackDispatcher;
 
         #endregion
 
@@ -75,7 +75,7 @@ namespace Presentation
             callbackChartLabelView = ServiceLocator.Resolve<IChartLabelView>();
             callbackPreferenceReader = ServiceLocator.Resolve<ConfigurationStore>();
             callbackPreferenceWriter = ServiceLocator.Resolve<MessageBus>();
-            callbackDispatcher = ServiceLocator.Resolve<ConfigurationSource>();
+            callbackDispatcher = ServiceLocator.Resolve<App.Reporting.IInvoker>();
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Presentation
             log.Debug(@"In Reset()");
             // Reset is delegated to the worker, and the method returns true whatever the worker
             // does.
-            callbackFirstWorker.ResetSession();
+            callbackFirstWorker.ResetState();
             return true;
         }
 
@@ -215,7 +215,7 @@ namespace Presentation
 
             // The current format is read from one resolved service and the new one is written
             // through another, both under LabelFormatKey.
-            string currentFromPrefStr = callbackPreferenceReader.ReadValue(RemotePadCommandKeys.LabelFormatKey);
+            string currentFromPrefStr = callbackPreferenceReader.GetString(RemotePadCommandKeys.LabelFormatKey);
             ParseResult<ChartValueLabelFormat> parsed = LabelFormatParser.Parse(currentFromPrefStr);
             ChartValueLabelFormat currentSetting = parsed.Value;
 

@@ -1,5 +1,5 @@
 /*
- * Holds the event name string for session dirty-state changes.
+ * Holds the event names of session dirty-state changes and of the client connection.
  */
 namespace Presentation
 {
@@ -9,5 +9,13 @@ namespace Presentation
     public class SessionEventNames
     {
         public const string DirtyChangedEventName = @"SessionDirtyChanged";
+
+        /// <summary>
+        /// The client connection's events, published on the event bus.
+        /// </summary>
+        public const string Disconnected = @"ConnectionDisconnected";
+        public const string ConnectionChanged = @"ConnectionChanged";
+        public const string StatusChanged = @"ConnectionStatusChanged";
+        public const string QuestionReceived = @"ConnectionQuestionReceived";
     }
 }

@@ -15,7 +15,7 @@ using SelnoNia.Application_Core.Exception;
 
 namespace Presentation
 {
-    public class SessionQuestionStore : SessionBase
+    public class SessionQuestionStore : Analysis.SessionBase, SessionHandle
     {
 
         #region Attributes
@@ -32,20 +32,25 @@ namespace Presentation
         /// Holds the question list with its own modification flag, which IsDirty reads and
         /// Initialize resets alongside the base session's flag.
         /// </summary>
-        private ValueHolder<ORQuestionList> questionHolder;
+        private ContextWrapper<ORQuestionList> questionHolder;
+
+        /// <summary>
+        /// The package the store was read from or last written to; null until then.
+        /// </summary>
+        private string filePath;
 
         #endregion
 
         #region Constructors
         #region default
 
-        public SessionQuestionStore(ApplicationContext platform) : base (platform)
+        public SessionQuestionStore(App.Reporting.SessionContext platform) : base (platform)
         {
 
             // instantiate a empty ORQuestion
             ORQuestionList questionList = new ORQuestionList();
             QuestionListInitializer.Initialize(questionList);
-            questionHolder = new ValueHolder<ORQuestionList>();
+            questionHolder = new ContextWrapper<ORQuestionList>();
             questionHolder.Value = questionList;
             // A null path marks a store that has not yet been written to any file.
             this.filePath = null;
@@ -57,7 +62,7 @@ namespace Presentation
 
         #region string uriOrId
 
-        public SessionQuestionStore(string uriOrId, ApplicationContext platform) : base(platform)
+        public SessionQuestionStore(string uriOrId, App.Reporting.SessionContext platform) : base(platform)
         {
 
             // check parameter
@@ -98,7 +103,7 @@ namespace Presentation
                 MemoryStream orSessionStream = GetORRequestFromBackend(uriOrId, AppEnvironment.SessionEntryName);
 
                 // make the ORSession from the stream
-                SessionSerializer serializer = new SessionSerializer(this.Platform);
+                SessionSerializer serializer = new SessionSerializer(this.context);
                 ORSession orSession = serializer.ReadSession(orSessionStream);
 
                 base.Value = orSession;
@@ -109,10 +114,10 @@ namespace Presentation
             }
             catch (XmlReadException xmlReadException)
             {
-                if (xmlReadException.exceptionCode == ErrorCode.NonValidUri)
+                if (xmlReadException.Code == ErrorCode.NonValidUri)
                     throw new PreviewException(PreviewError.CurrentUriIsNonValidUri, "this.uri='" + uriOrId + "'", xmlReadException);
 
-                throw new PreviewException(PreviewError.UnableToGetORFromBackend, LogMessages.Get(29364) + xmlReadException.exceptionCode, xmlReadException);
+                throw new PreviewException(PreviewError.UnableToGetORFromBackend, LogMessages.Get(29364) + xmlReadException.Code, xmlReadException);
             }
             catch (Exception exception)
             { 
@@ -130,21 +135,21 @@ namespace Presentation
                 MemoryStream orQuestionListStream = GetORRequestFromBackend(uriOrId, AppEnvironment.QuestionsEntryName);
 
                 // make the ORQuestion from the stream
-                SessionSerializer serializer = new SessionSerializer(this.Platform);
+                SessionSerializer serializer = new SessionSerializer(this.context);
                 ORQuestionList orQuestionList = serializer.ReadQuestionList(orQuestionListStream);
 
                 // A new holder replaces the old one, so a holder obtained earlier through
                 // QuestionHolder keeps pointing to the previous list.
-                questionHolder = new ValueHolder<ORQuestionList>();
+                questionHolder = new ContextWrapper<ORQuestionList>();
                 questionHolder.Value = orQuestionList;
 
             }
             catch (XmlReadException xmlReadException)
             {
-                if (xmlReadException.exceptionCode == ErrorCode.NonValidUri)
+                if (xmlReadException.Code == ErrorCode.NonValidUri)
                     throw new PreviewException(PreviewError.CurrentUriIsNonValidUri, LogMessages.Get(29641) + uriOrId + LogMessages.Get(29720), xmlReadException);
 
-                throw new PreviewException(PreviewError.UnableToGetORFromBackend, LogMessages.Get(29924) + xmlReadException.exceptionCode, xmlReadException);
+                throw new PreviewException(PreviewError.UnableToGetORFromBackend, LogMessages.Get(29924) + xmlReadException.Code, xmlReadException);
             }
             catch (Exception exception)
             { 
@@ -219,10 +224,10 @@ namespace Presentation
             {
                 // Services are resolved on every call, so a failed resolve is caught and logged
                 // like any other backup error.
-                IFileBackup fileBackup = ServiceLocator.Resolve<IFileBackup>();
+                App.Reporting.IFileExporter fileBackup = ServiceLocator.Resolve<App.Reporting.IFileExporter>();
                 ClientSession clientSession = ServiceLocator.Resolve<ClientSession>();
                 string configFilePath = clientSession.ConfigFilePath;
-                fileBackup.Backup(new FileInfo(uriOrId), configFilePath, PREVIEW_BACKEND_URI_VALUE, AppEnvironment.SessionFileExtension);
+                fileBackup.SaveToFile(new FileInfo(uriOrId), configFilePath, PREVIEW_BACKEND_URI_VALUE, AppEnvironment.SessionFileExtension);
             }
             catch (Exception exception)
             {
@@ -233,6 +238,14 @@ namespace Presentation
         #endregion
 
         #region Accessors
+
+        public ResponseStore Repository
+        {
+            get
+            {
+                return new ResponseStore(this);
+            }
+        }
 
         public ORQuestionList Questions
         {
@@ -246,7 +259,7 @@ namespace Presentation
         /// Exposes the holder itself so callers can reach its IsModified flag; note that
         /// LoadQuestions replaces the holder rather than updating it.
         /// </summary>
-        public ValueHolder<ORQuestionList> QuestionHolder
+        public ContextWrapper<ORQuestionList> QuestionHolder
         {
             get
             {

@@ -16,6 +16,8 @@ namespace Presentation {
             remote.Start();
         }
         public void Stop() {	}
+        void IStage.Register() { Start(); }
+        void IStage.Initialize() { Reset(); }
         public string Name {
             get { return "0130429"; }
         }

@@ -2,8 +2,8 @@
  * Loads the primary worker's session question store into a question list presenter, which drives a
  * shared question editor. The constructor links the list to the editor, so RegisterHost can
  * publish the list as IStatusSource before Start runs. Start resolves its services, initializes
- * the editor and then the list, and loads and refreshes the question holder. It then marks the
- * holder as unmodified. Whenever the client connection raises Detached, the holder is loaded
+ * the editor and then the list, and loads the question holder. It then marks the
+ * holder as unmodified. Whenever the client connection raises StateChanged, the holder is loaded
  * again.
  */
 namespace Presentation {
@@ -22,7 +22,7 @@ namespace Presentation {
         
         private ClientSession clientSession;
         
-        private ConfigurationSource configurationSource;
+        private App.Reporting.IInvoker configurationSource;
         
         public ExamSessionPresenter(){
             // The editor is created first because the list presenter's constructor takes it.
@@ -45,18 +45,17 @@ namespace Presentation {
             this.primaryWorker = ServiceLocator.Resolve<IPrimaryWorker>();
             this.clientSession =
                 ServiceLocator.Resolve<ClientSession>();
-            ((IConnection)this.clientSession).Detached +=
+            ((IConnection)this.clientSession).StateChanged +=
                 new EventHandler<ProgressEventArgs>(new Action<object, ProgressEventArgs>(this.OnConnectionDetached).Invoke);
             this.examSummary = ServiceLocator.Resolve<IExamSummary>();
-            this.configurationSource = ServiceLocator.Resolve<ConfigurationSource>();
+            this.configurationSource = ServiceLocator.Resolve<App.Reporting.IInvoker>();
             // The editor is initialized before the list that uses it.
             this.questionEditorPresenter.Initialize();
             this.questionListPresenter.Initialize();
             this.LoadMainView();
             Log.Debug("Loading a core.");
-            this.questionListPresenter.Refresh();
             SessionQuestionStore store = this.primaryWorker.QuestionStore;
-            // The flag is cleared after the load and refresh, so a freshly loaded list starts as
+            // The flag is cleared after the load, so a freshly loaded list starts as
             // unmodified.
             store.QuestionHolder.IsModified = false;
         }

@@ -25,25 +25,25 @@ namespace Presentation
                 throw new ArgumentNullException("archiveAbsFilePath");
             }
             // The string.EndsWith(string) overload used here compares case-sensitively under the
-            // current culture. A path whose extension differs from ZIP_FILE_EXTENSION only in
+            // current culture. A path whose extension differs from SessionFileExtension only in
             // letter case is therefore rejected.
-            if(!archiveAbsFilePath.EndsWith(AppEnvironment.ZIP_FILE_EXTENSION)){
+            if(!archiveAbsFilePath.EndsWith(AppEnvironment.SessionFileExtension)){
                 throw new ArgumentException("The archive absolute file path \"" + archiveAbsFilePath +
-                    "\" did not end with: " + AppEnvironment.ZIP_FILE_EXTENSION);
+                    "\" did not end with: " + AppEnvironment.SessionFileExtension);
             }
-            byte[] sessionBytes = XmlDeserializer.Serialize((Object)session);
+            byte[] sessionBytes = System.Text.Encoding.Unicode.GetBytes(ArrayHelper.Serialize((Object)session));
             MemoryStream sessionStream = new MemoryStream(sessionBytes);
-            byte[] questionListBytes = XmlDeserializer.Serialize((Object)questionList);
+            byte[] questionListBytes = System.Text.Encoding.Unicode.GetBytes(ArrayHelper.Serialize((Object)questionList));
             MemoryStream questionListStream = new MemoryStream(questionListBytes);
             // streams and entryNames are parallel lists matched by index. Index 0 pairs the
-            // session bytes with SESSION_FILE_NAME and index 1 pairs the question list with
-            // QUESTION_LIST_FILE_NAME, so the two lists must be added to in the same order.
+            // session bytes with SessionEntryName and index 1 pairs the question list with
+            // QuestionsEntryName, so the two lists must be added to in the same order.
             List<Stream> streams = new List<Stream>();
             streams.Add(sessionStream);
             streams.Add(questionListStream);
             List<String> entryNames = new List<String>();
-            entryNames.Add(AppEnvironment.SESSION_FILE_NAME);
-            entryNames.Add(AppEnvironment.QUESTION_LIST_FILE_NAME);
+            entryNames.Add(AppEnvironment.SessionEntryName);
+            entryNames.Add(AppEnvironment.QuestionsEntryName);
             ZipArchiveWriter.WriteArchive(streams, entryNames, archiveAbsFilePath, null);
         }
     }

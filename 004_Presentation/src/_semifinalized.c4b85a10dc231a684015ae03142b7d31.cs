@@ -94,10 +94,15 @@ namespace Presentation {
         
         /// <summary>
         /// A remote command always replaces the shown entry and turns on the chart's add row. A
-        /// command that has no entry throws in ShowEntry.
+        /// command that has no entry (TogglePresentationWindow) is only logged.
         /// </summary>
         public void ExecuteCommand(RemotePadCommand viewId)
         {
+            if (!this.entries.ContainsKey(viewId))
+            {
+                Log.Debug("No main details entry for " + viewId);
+                return;
+            }
             this.ShowEntry(viewId, true, true);
         }
         

@@ -41,6 +41,17 @@ namespace SelnoNia.Desktop_Core
                 ServicePointConfig.ConfigureServicePoints();
             }, proxyConfigurator.Initialize);
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+
+            Presentation.PresentationShell presentation = new Presentation.PresentationShell(mainForm);
+            modules.Add("PresentationShell", presentation.Register, presentation.Initialize);
+            modules.Add(new Presentation.SingleStage());
+            modules.Add(new Presentation.DualStage());
+            modules.Add(new Presentation.PrimaryStage());
+            modules.Add(new Presentation.PlatformServiceAdapter());
+            modules.Add(new Presentation.CompletionServiceAdapter());
+            modules.Add(new Presentation.CombinedStage());
+            modules.Add(new Presentation.PadCommandSource());
+            modules.Add(new Presentation.ConnectionController(false));
         }
     }
 }
