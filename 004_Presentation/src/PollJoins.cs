@@ -1,7 +1,7 @@
 /*
  * The poll's pieces on this part's side: the session store as the question exporter sees it
  * (its respondents and its index of questions), the stored-question notice, the question editor
- * as the poll presenter sees it, and the Response App publisher.
+ * as the poll presenter sees it, and the stand-in of the Response App publisher.
  */
 using System;
 using System.Collections.Generic;
@@ -131,9 +131,8 @@ namespace Presentation
     }
 
     /// <summary>
-    /// The Response App: connected while the poll session has response channels (its endpoint is
-    /// theirs). Publishing results to the phones needs a Response Live session, which is not part
-    /// of this build yet: until it is, IsActive and Results.IsActive are false.
+    /// Stand-in for the Response App (the phones of a Response Live session) until the Response
+    /// Live session (003's IResponseSession) is in the build: not connected, not active.
     /// </summary>
     public class ResponsePublisher
     {
@@ -144,12 +143,12 @@ namespace Presentation
 
         public bool IsConnected
         {
-            get { return ServiceLocator.Resolve<ISession>().Channel != null; }
+            get { return false; }
         }
 
         public string Endpoint
         {
-            get { return ServiceLocator.Resolve<ISession>().Endpoint; }
+            get { return string.Empty; }
         }
 
         public bool IsActive

@@ -19,7 +19,7 @@ namespace Presentation
         public QuestionBankView(QuestionEditModel editor)
         {
             Dock = DockStyle.Fill;
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34 };
+            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 64 };
             buttons.Controls.Add(addButton.Control);
             buttons.Controls.Add(MoveButton("Up", -1));
             buttons.Controls.Add(MoveButton("Down", 1));

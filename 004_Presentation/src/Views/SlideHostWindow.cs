@@ -97,11 +97,11 @@ namespace Presentation
         public AnswerControl LabelInfo { get { return null; } }
 
         /// <summary>
-        /// The question bank is shown and a question of it is chosen.
+        /// A question of the question bank is chosen.
         /// </summary>
         public bool IsValidQuestionBankSelected
         {
-            get { return presenterOption.Checked && questionBank != null && questionBank.QuestionList.SelectedNodes.Count > 0; }
+            get { return questionBank != null && questionBank.QuestionList.SelectedNodes.Count > 0; }
         }
 
         /// <summary>
