@@ -15,6 +15,7 @@ namespace LivePolling.Tests.Presentation004
     /// StartPoll's later steps itself, through QuestionPresenter3's own members, on a poll whose
     /// responses are simulated.
     /// </summary>
+    [Collection("Presentation004")]
     public class LivePollTests : IDisposable
     {
         private readonly PresentationStart start = new PresentationStart();

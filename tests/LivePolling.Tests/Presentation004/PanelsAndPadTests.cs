@@ -14,6 +14,7 @@ namespace LivePolling.Tests.Presentation004
     /// states, through MainDetailsPresenter, RemotePadCommandHandler and ConnectionController as
     /// the start joins them.
     /// </summary>
+    [Collection("Presentation004")]
     public class PanelsAndPadTests : IDisposable
     {
         private readonly PresentationStart start = new PresentationStart();

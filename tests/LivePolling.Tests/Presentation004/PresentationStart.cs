@@ -9,6 +9,7 @@ using App.Reporting;
 using Presentation;
 using SelnoNia.Desktop_Core;
 using SelnoNia.Desktop_Core.UI;
+using Xunit;
 
 namespace LivePolling.Tests.Presentation004
 {
@@ -16,19 +17,16 @@ namespace LivePolling.Tests.Presentation004
     /// 004's part of the program's start, as Program.Platform.cs adds it, over the services the
     /// platform registers (event bus, invoker) and a poll session whose responses are simulated
     /// (ChannelManager with ItemProvider). File dialogs answer with the next of Files; the messages
-    /// shown are kept in Messages. The windows need a display: without one, an Xvfb of the test's
-    /// own is started.
+    /// shown are kept in Messages. The windows need a display (XvfbDisplay).
     /// </summary>
     internal sealed class PresentationStart : IDisposable
     {
-        private static Process xvfb;
         public readonly MainForm MainForm;
         public readonly Queue<string> Files = new Queue<string>();
         public readonly List<string> Messages = new List<string>();
 
         public PresentationStart()
         {
-            EnsureDisplay();
             MainForm = new MainForm();
             ServiceLocator.Register<IEventBus>(new InProcessEventBus());
             ServiceLocator.Register<IInvoker>(new DialogInvoker(new FormsInvoker(MainForm), this));
@@ -96,18 +94,6 @@ namespace LivePolling.Tests.Presentation004
             MainForm.Dispose();
         }
 
-        private static void EnsureDisplay()
-        {
-            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
-                return;
-            int number = 40 + Process.GetCurrentProcess().Id % 50;
-            xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + number + " -screen 0 1280x900x24 -nolisten tcp") { UseShellExecute = false });
-            for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + number); i++)
-                Thread.Sleep(50);
-            Environment.SetEnvironmentVariable("DISPLAY", ":" + number);
-            AppDomain.CurrentDomain.ProcessExit += delegate { xvfb.Kill(); };
-        }
-
         /// <summary>
         /// The program's invoker, with file dialogs and messages taken by the test.
         /// </summary>
@@ -161,5 +147,37 @@ namespace LivePolling.Tests.Presentation004
                 return start.Files.Count == 0 ? null : start.Files.Dequeue();
             }
         }
+    }
+
+    /// <summary>
+    /// The display of the 004 tests: without one, an Xvfb of their own, stopped after them.
+    /// </summary>
+    public sealed class XvfbDisplay : IDisposable
+    {
+        private readonly Process xvfb;
+
+        public XvfbDisplay()
+        {
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY")))
+                return;
+            int number = 40;
+            while (File.Exists("/tmp/.X" + number + "-lock"))
+                number++;
+            xvfb = Process.Start(new ProcessStartInfo("Xvfb", ":" + number + " -screen 0 1280x900x24 -nolisten tcp") { UseShellExecute = false });
+            for (int i = 0; i < 100 && !File.Exists("/tmp/.X11-unix/X" + number); i++)
+                Thread.Sleep(50);
+            Environment.SetEnvironmentVariable("DISPLAY", ":" + number);
+        }
+
+        public void Dispose()
+        {
+            if (xvfb != null)
+                xvfb.Kill();
+        }
+    }
+
+    [CollectionDefinition("Presentation004")]
+    public class PresentationCollection : ICollectionFixture<XvfbDisplay>
+    {
     }
 }

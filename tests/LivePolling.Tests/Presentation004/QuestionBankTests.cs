@@ -12,6 +12,7 @@ namespace LivePolling.Tests.Presentation004
     /// The question bank (list and editor) and the packaged session, through the presenters the
     /// start joins (ExamSessionPresenter, QuestionListPresenter, QuestionEditorPresenter2).
     /// </summary>
+    [Collection("Presentation004")]
     public class QuestionBankTests : IDisposable
     {
         private readonly PresentationStart start = new PresentationStart();
