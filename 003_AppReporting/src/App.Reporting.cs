@@ -103,9 +103,7 @@ namespace App.Reporting
         FileFilter Settings2 { get; }
         bool IsBusy { get; }
     }
-    public interface IReleasable { void Initialize(); void Release(); }
     public interface IRefreshable { void Refresh(); }
-    public interface IChannelRange { void ApplyPair(ChannelPair channelPair); int MinChannel { get; } int MaxChannel { get; }  ChannelPair Pair { get; } }
     public interface IChannelManager : IConnectionSettings { event System.EventHandler Opening;  event System.EventHandler Opened; event System.EventHandler<ItemEventArgs> MessageReceived; event System.ComponentModel.CancelEventHandler Closing; IPreferenceItem GetChannel(string channelName); void AddChannel(IPreferenceItem channel); IPreferenceItem CreateChannel(string channelName); void RemoveChannel(IPreferenceItem channelToRemove); void SetRetryLimit(int retryLimit); void Start(); System.Collections.Generic.IList<IPreferenceItem> Channels { get; } System.Collections.Generic.IList<IPreferenceItem> ActiveChannels { get; } int IndexOfChannel(IPreferenceItem channel); void Close(); System.Collections.Generic.IList<int> ChannelIds { get; }  IEventSource CreateSession(); }
     public class ResponseMessage
     {
@@ -168,12 +166,6 @@ namespace App.Reporting
             SubmitResponse result = CreateResponse(status);
             return result; }
     }
-    /// <summary>
-    /// The ref Action lets a handler hand back work for the caller to run after the response has
-    /// been produced.
-    /// </summary>
-    public delegate SubmitResponse ResponseHandler(string deviceId, string freeTextValue, int txAttempt, long timeOfReception, ref Action postResponseAction);
-    public delegate SubmitResponse ValueResponseHandler(string deviceId, int value, int txAttempt, long timeOfReception, ref Action postResponseAction);
     public interface ISessionStatus
     {
         bool IsOnline();
@@ -181,8 +173,6 @@ namespace App.Reporting
         bool IsSynced();
         bool TryUpdateSession(string sessionKey, SelnoNia.Application_Core.XML.Binding.ORSession session, string sessionPath);
     }
-    public delegate void DeviceConnectionHandler(bool deviceConnected, ConnectionInfo2 responseLinkDeviceInfo);
-    public delegate void ConfigurationHandler(bool configSuccess, ConnectionInfo2 responseLinkDeviceInfo, ChannelPair channelPair);
     public interface IDeviceLink
     {
         void SetAutoReconnect(bool enabled);
@@ -193,33 +183,6 @@ namespace App.Reporting
         IActionItem Output { get; }
         IDeviceEventSource LinkStatus { get; }
         void Reconnect();
-    }
-    public interface IStatusChecks
-    {
-        bool HasChannels();
-        bool HasResponses();
-        bool IsOpen();
-        bool IsClosed();
-        bool CanSend();
-        bool CanReceive();
-        bool IsAuthorized();
-        bool IsSyncing();
-        bool IsPaused();
-        bool IsFinished();
-        bool HasErrors();
-        bool IsRetryable();
-        bool CanCancel();
-        bool IsDirty();
-    }
-    public interface IChannelRoute
-    {
-        void Reconnect();
-        IEditableItem Channel { get; }
-        IProgressTracker Source { get; }
-        IProgressTracker Target { get; }
-        IQuestionItem Mode { get; }
-        INotifiable IsIncoming { get; }
-        INotifiable IsOutgoing { get; }
     }
     public interface IMessageBus
     {

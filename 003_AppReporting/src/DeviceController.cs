@@ -13,9 +13,9 @@ namespace App.Reporting {
     public class DeviceController : ModuleBase
     {
         private bool registerDefaultSource;
-        private DeviceSettings deviceSettings;
+        private CommLink.PacketDispatcher deviceSettings;
         private SessionClient sessionClient;
-        private DeviceStatus deviceStatus;
+        private RangeBinding deviceStatus;
         private PacketSubmitter packetSubmitter;
         private TimingMonitor timingMonitor;
         private UInt32 vendorId;
@@ -31,9 +31,9 @@ namespace App.Reporting {
             this.vendorId = vendorId;
             this.productId = productId;
 
-            this.deviceSettings = new DeviceSettings();
+            this.deviceSettings = new CommLink.PacketDispatcher();
             this.sessionClient = new SessionClient();
-            this.deviceStatus = new DeviceStatus();
+            this.deviceStatus = new RangeBinding();
             // The submitter shares deviceSettings, and its Transmit method is registered as the
             // session client's packet handler.
             this.packetSubmitter = new PacketSubmitter(deviceSettings);
@@ -50,7 +50,7 @@ namespace App.Reporting {
         /// DefaultResponseSource is registered as ISessionSource only when registerDefaultSource is
         /// true.
         /// </summary>
-        public void RegisterComponents()
+        public override void RegisterComponents()
         {
             ServiceLocator.Register<IParticipantChannel>(this.sessionClient);
             ServiceLocator.Register<IChannelRange>(this.deviceStatus);
@@ -64,7 +64,7 @@ namespace App.Reporting {
             }
         }
 
-        public void Initialize()
+        public override void Initialize()
         {
             // The driver VID/PID must be set before the session client initializes, so this step
             // comes first; other platforms skip it.

@@ -9,7 +9,7 @@ namespace App.Reporting
     /// Same shape as DeviceResponseHandler without the values array, returning poll information
     /// instead of a submit result.
     /// </summary>
-    public delegate IPollInfo ResponseDispatchHandler(string deviceId, int txAttempt, long timeOfReception, ref System.Action postResponseAction);
+    public delegate CommLink.ResponseBase ResponseDispatchHandler(string deviceId, int txAttempt, long timeOfReception, ref System.Action postResponseAction);
 
     public interface IRetryScheduler
     {

@@ -1,5 +1,6 @@
 using System;
 using log4net;
+using CommLink;
 
 namespace App.Reporting
 {
@@ -8,7 +9,7 @@ namespace App.Reporting
     /// </summary>
     public class PacketSubmitter : IConfigurationSink
     {
-        private ILinkConnection connection;
+        private PacketDispatcher connection;
         private ResponseReceivedHandler responseReceivedHandler;
         private DeviceReceptionHandler receptionHandler;
         private ResponseReceivedHandler alternateResponseReceivedHandler;
@@ -20,7 +21,7 @@ namespace App.Reporting
 
         private static readonly ILog log = LogManager.GetLogger(typeof(PacketSubmitter));
 
-        public PacketSubmitter(ILinkConnection connection)
+        public PacketSubmitter(PacketDispatcher connection)
         {
             if (connection == null)
                 throw new ArgumentNullException(StringResources.ReadString(93365));
@@ -36,34 +37,34 @@ namespace App.Reporting
         /// <param name="postResponseAction">The post response action.</param>
         /// <returns>The packet to send back, or <c>null</c>.</returns>
         /// <exception cref="System.ArgumentNullException">receivedPacket</exception>
-        public Packet Transmit(Packet receivedPacket, long receptionIdentifier, ref Action postResponseAction)
+        public Frame Transmit(Frame receivedPacket, long receptionIdentifier, ref Action postResponseAction)
         {
             if (receivedPacket == null)
                 throw new ArgumentNullException(StringResources.ReadString(88467));
 
-            Packet result = null;
+            Frame result = null;
             try
             {
                 // The order of the tests matters: packet types 1 and 4 are settled before the link
                 // and submit classifications are asked, and type 163 is matched before the general
                 // submit test, so a packet that would also pass IsSubmitPacket is handled as a
                 // response submit.
-                if (receivedPacket.Type == 1)
+                if (receivedPacket.Channel == 1)
                     result = ProcessSingleResponse(receivedPacket, receptionIdentifier, ref postResponseAction);
-                else if (receivedPacket.Type == 4)
+                else if (receivedPacket.Channel == 4)
                     NotifyDeviceReception(receivedPacket, receptionIdentifier);
-                else if (PacketKind.IsLinkPacket(receivedPacket))
-                    result = connection.HandlePacket(receivedPacket, receptionIdentifier);
-                else if (receivedPacket.Type == 163)
+                else if (PacketTypeChecks.IsSpecialFrame(receivedPacket))
+                    result = connection.ProcessRequest(receivedPacket, receptionIdentifier);
+                else if (receivedPacket.Channel == 163)
                     result = ProcessResponseSubmit(receivedPacket, receptionIdentifier, ref postResponseAction);
-                else if (PacketKind.IsSubmitPacket(receivedPacket))
+                else if (PacketTypeChecks.IsAcceptedFrame(receivedPacket))
                     result = ProcessSubmitRequest(receivedPacket, receptionIdentifier, ref postResponseAction);
-                else if (receivedPacket.Type == 174)
+                else if (receivedPacket.Channel == 174)
                     result = ProcessDispatchRequest(receivedPacket, receptionIdentifier, ref postResponseAction);
                 else
                 {
                     // Unknown packet types are logged and produce no reply.
-                    log.Error(StringResources.ReadString(88480) + receivedPacket.Type + StringResources.ReadString(88561) + receivedPacket + StringResources.ReadString(88584));
+                    log.Error(StringResources.ReadString(88480) + receivedPacket.Channel + StringResources.ReadString(88561) + receivedPacket + StringResources.ReadString(88584));
                 }
             }
             catch (Exception x)
@@ -78,74 +79,74 @@ namespace App.Reporting
         /// always in the range 0 to 255, and the device always gets an acknowledgement, negative
         /// when no handler is registered or the handler refuses.
         /// </summary>
-        private Packet ProcessSingleResponse(Packet receivedPacket, long receptionIdentifier, ref Action postResponseAction)
+        private Frame ProcessSingleResponse(Frame receivedPacket, long receptionIdentifier, ref Action postResponseAction)
         {
-            PacketHeader header = PacketHeader.Parse(receivedPacket.Data);
-            byte value = header.Data;
+            StatusPacket header = StatusPacket.Parse(receivedPacket.Payload);
+            byte value = header.SequenceNumber;
             byte txAttempt = header.TxAttempt;
-            bool isAlternateDevice = IsAlternateDevice(receivedPacket.DeviceId);
+            bool isAlternateDevice = IsAlternateDevice(receivedPacket.SourceId);
             bool isSubmission = false;
-            bool accepted = NotifyResponseReceived(receivedPacket, receivedPacket.SenderSerial, value, txAttempt, receptionIdentifier, isSubmission, isAlternateDevice, ref postResponseAction);
-            return PacketFactory.CreateAcknowledge(receivedPacket, accepted);
+            bool accepted = NotifyResponseReceived(receivedPacket, receivedPacket.SourceIdHex, value, txAttempt, receptionIdentifier, isSubmission, isAlternateDevice, ref postResponseAction);
+            return MessageFactory.EncodeFlagged(receivedPacket, accepted);
         }
 
-        private Packet ProcessResponseSubmit(Packet receivedPacket, long receptionIdentifier, ref Action postResponseAction)
+        private Frame ProcessResponseSubmit(Frame receivedPacket, long receptionIdentifier, ref Action postResponseAction)
         {
             return SubmitPacket(receivedPacket, receptionIdentifier, new SubmitRequestHandler(HandleResponseSubmit), ref postResponseAction);
         }
 
-        private Packet ProcessSubmitRequest(Packet receivedPacket, long receptionIdentifier, ref Action postResponseAction)
+        private Frame ProcessSubmitRequest(Frame receivedPacket, long receptionIdentifier, ref Action postResponseAction)
         {
             return SubmitPacket(receivedPacket, receptionIdentifier, new SubmitRequestHandler(HandleSubmitRequest), ref postResponseAction);
         }
 
-        private Packet ProcessDispatchRequest(Packet receivedPacket, long receptionIdentifier, ref Action postResponseAction)
+        private Frame ProcessDispatchRequest(Frame receivedPacket, long receptionIdentifier, ref Action postResponseAction)
         {
-            PacketDescriptor descriptor = PacketDescriptor.Parse(receivedPacket.Data);
+            SequenceHeader descriptor = SequenceHeader.FromBytes(receivedPacket.Payload);
             // With no dispatch handler the poll response is built with null poll info.
-            IPollInfo pollInfo = null;
+            ResponseBase pollInfo = null;
             if (dispatchHandler != null)
-                pollInfo = dispatchHandler(receivedPacket.SenderSerial, descriptor.TxAttempt, receptionIdentifier, ref postResponseAction);
+                pollInfo = dispatchHandler(receivedPacket.SourceIdHex, descriptor.TxAttempt, receptionIdentifier, ref postResponseAction);
 
-            return PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, receivedPacket.DeviceId, (SubmitContext)descriptor, pollInfo);
+            return MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, receivedPacket.SourceId, (ISequenced)descriptor, pollInfo);
         }
 
-        private Packet HandleSubmitRequest(Packet receivedPacket, SubmitData submitData, long receptionIdentifier, CommLink commLink, ref Action postResponseAction)
+        private Frame HandleSubmitRequest(Frame receivedPacket, IPacketPayload submitData, long receptionIdentifier, Session commLink, ref Action postResponseAction)
         {
             // Only reached through SubmitPacket, which catches these exceptions and sends a
             // negative acknowledgement.
-            if (!PacketKind.IsSubmitPacket(receivedPacket))
-                throw new ArgumentException(StringResources.ReadString(88833) + receivedPacket.Type + StringResources.ReadString(88880));
+            if (!PacketTypeChecks.IsAcceptedFrame(receivedPacket))
+                throw new ArgumentException(StringResources.ReadString(88833) + receivedPacket.Channel + StringResources.ReadString(88880));
 
-            Packet result = null;
-            if (receivedPacket.Type == 168)
+            Frame result = null;
+            if (receivedPacket.Channel == 168)
                 result = HandleSingleValueSubmit(receivedPacket, submitData, receptionIdentifier, commLink, ref postResponseAction);
-            else if (receivedPacket.Type == 171)
+            else if (receivedPacket.Channel == 171)
                 result = HandleMultipleValueSubmit(receivedPacket, submitData, receptionIdentifier, commLink, ref postResponseAction);
-            else if (receivedPacket.Type == 173)
+            else if (receivedPacket.Channel == 173)
                 result = HandleTextSubmit(receivedPacket, submitData, receptionIdentifier, commLink, ref postResponseAction);
             else
-                throw new Exception(StringResources.ReadString(89010) + receivedPacket.Type + StringResources.ReadString(89119) + receivedPacket);
+                throw new Exception(StringResources.ReadString(89010) + receivedPacket.Channel + StringResources.ReadString(89119) + receivedPacket);
 
             return result;
         }
 
-        private Packet HandleSingleValueSubmit(Packet receivedPacket, SubmitData submitData, long receptionIdentifier, CommLink commLink, ref Action postResponseAction)
+        private Frame HandleSingleValueSubmit(Frame receivedPacket, IPacketPayload submitData, long receptionIdentifier, Session commLink, ref Action postResponseAction)
         {
             // With no handler registered the device still gets a poll response with null poll
             // info, rather than an acknowledgement, so the submit is not treated as failed.
             if (valueResponseHandler == null)
             {
                 log.Debug(StringResources.ReadString(89152) + receivedPacket + StringResources.ReadString(89458));
-                return PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, commLink.DeviceId, (SubmitContext)submitData, null);
+                return MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, commLink.PeerAddress, (ISequenced)submitData, null);
             }
 
-            if (!commLink.HasValue)
+            if (!commLink.IsComplete)
                 throw new Exception(StringResources.ReadString(89650) + receivedPacket);
 
-            int value = (int)commLink.Value;
-            Packet result;
-            SubmitResponse response = valueResponseHandler(commLink.DeviceSerial, value, ((TransmitInfo)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
+            int value = (int)commLink.Result;
+            Frame result;
+            SubmitResponse response = valueResponseHandler(commLink.PeerAddressHex, value, ((ITransmittable)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
             if (response == null)
                 throw new Exception(StringResources.ReadString(90202));
 
@@ -154,12 +155,12 @@ namespace App.Reporting
             // acknowledgement.
             if (response.SubmitResult == SubmitStatus.Accepted)
             {
-                IPollInfo pollInfo = response.PollInfo;
-                if (!(pollInfo is AnswerPollInfo))
-                    throw new Exception(StringResources.ReadString(90406) + pollInfo.GetType().FullName + StringResources.ReadString(90465) + response + StringResources.ReadString(90504) + typeof(AnswerPollInfo).FullName);
+                ResponseBase pollInfo = response.PollInfo;
+                if (!(pollInfo is ScaleAnswer))
+                    throw new Exception(StringResources.ReadString(90406) + pollInfo.GetType().FullName + StringResources.ReadString(90465) + response + StringResources.ReadString(90504) + typeof(ScaleAnswer).FullName);
 
-                AnswerPollInfo answerPollInfo = (AnswerPollInfo)pollInfo;
-                result = PacketFactory.CreateAnswerResponse(receivedPacket, submitData, commLink, answerPollInfo.AnswerOptionFormat);
+                ScaleAnswer answerPollInfo = (ScaleAnswer)pollInfo;
+                result = MessageFactory.BuildAcknowledgement(receivedPacket, submitData, commLink, answerPollInfo.AnswerOptionFormat);
             }
             else
             {
@@ -169,42 +170,42 @@ namespace App.Reporting
             return result;
         }
 
-        private Packet HandleMultipleValueSubmit(Packet receivedPacket, SubmitData submitData, long receptionIdentifier, CommLink commLink, ref Action postResponseAction)
+        private Frame HandleMultipleValueSubmit(Frame receivedPacket, IPacketPayload submitData, long receptionIdentifier, Session commLink, ref Action postResponseAction)
         {
             if (deviceResponseHandler == null)
             {
                 log.Debug(StringResources.ReadString(90525) + receivedPacket + StringResources.ReadString(90827));
-                return PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, commLink.DeviceId, (SubmitContext)submitData, null);
+                return MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, commLink.PeerAddress, (ISequenced)submitData, null);
             }
 
-            if (!commLink.HasValue)
+            if (!commLink.IsComplete)
                 throw new Exception(StringResources.ReadString(91017) + receivedPacket);
 
             // The cast assumes the link holds an int array for multiple-value packets; any other
             // type throws and ends in a negative acknowledgement.
-            int[] values = (int[])commLink.Value;
-            SubmitResponse response = deviceResponseHandler(commLink.DeviceSerial, values, ((TransmitInfo)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
+            int[] values = (int[])commLink.Result;
+            SubmitResponse response = deviceResponseHandler(commLink.PeerAddressHex, values, ((ITransmittable)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
             if (response == null)
                 throw new Exception(StringResources.ReadString(91567));
 
             return CreateSubmitResponse(receivedPacket, submitData, commLink, response);
         }
 
-        private Packet HandleTextSubmit(Packet receivedPacket, SubmitData submitData, long receptionIdentifier, CommLink commLink, ref Action postResponseAction)
+        private Frame HandleTextSubmit(Frame receivedPacket, IPacketPayload submitData, long receptionIdentifier, Session commLink, ref Action postResponseAction)
         {
             if (textResponseHandler == null)
             {
                 log.Debug(StringResources.ReadString(91769) + receivedPacket + StringResources.ReadString(91969));
-                return PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, commLink.DeviceId, (SubmitContext)submitData, null);
+                return MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, commLink.PeerAddress, (ISequenced)submitData, null);
             }
 
-            Packet result;
+            Frame result;
             // A text submit without a value is acknowledged as accepted without calling the
             // handler.
-            if (commLink.HasValue)
+            if (commLink.IsComplete)
             {
-                string text = (string)commLink.Value;
-                SubmitResponse response = textResponseHandler(commLink.DeviceSerial, text, ((TransmitInfo)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
+                string text = (string)commLink.Result;
+                SubmitResponse response = textResponseHandler(commLink.PeerAddressHex, text, ((ITransmittable)submitData).TxAttempt, receptionIdentifier, ref postResponseAction);
                 // A null response from the text handler fails inside CreateSubmitResponse, which
                 // also ends in a negative acknowledgement.
                 result = CreateSubmitResponse(receivedPacket, submitData, commLink, response);
@@ -212,7 +213,7 @@ namespace App.Reporting
             else
             {
                 bool accepted = true;
-                result = PacketFactory.CreateSubmitAck(receivedPacket, submitData, commLink, accepted);
+                result = MessageFactory.BuildResponseMessage(receivedPacket, submitData, commLink, accepted);
             }
             return result;
         }
@@ -221,22 +222,22 @@ namespace App.Reporting
         /// Accepted and Rejected become an acknowledgement, UpdatePollInfo a poll response with the
         /// new poll info, NoChange a poll response with null poll info; any other status throws.
         /// </summary>
-        private Packet CreateSubmitResponse(Packet receivedPacket, SubmitData submitData, CommLink commLink, SubmitResponse response)
+        private Frame CreateSubmitResponse(Frame receivedPacket, IPacketPayload submitData, Session commLink, SubmitResponse response)
         {
-            Packet result;
+            Frame result;
             SubmitStatus status = response.SubmitResult;
             if (status == SubmitStatus.Accepted || status == SubmitStatus.Rejected)
             {
                 bool accepted = status == SubmitStatus.Accepted;
-                result = PacketFactory.CreateSubmitAck(receivedPacket, submitData, commLink, accepted);
+                result = MessageFactory.BuildResponseMessage(receivedPacket, submitData, commLink, accepted);
             }
             else if (status == SubmitStatus.UpdatePollInfo)
             {
-                result = PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, commLink.DeviceId, (SubmitContext)submitData, response.PollInfo);
+                result = MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, commLink.PeerAddress, (ISequenced)submitData, response.PollInfo);
             }
             else if (status == SubmitStatus.NoChange)
             {
-                result = PacketFactory.CreatePollResponse(receivedPacket.ReturnAddress, commLink.DeviceId, (SubmitContext)submitData, null);
+                result = MessageFactory.BuildOptionMessage(receivedPacket.DestinationId, commLink.PeerAddress, (ISequenced)submitData, null);
             }
             else
             {
@@ -245,25 +246,25 @@ namespace App.Reporting
             return result;
         }
 
-        private Packet HandleResponseSubmit(Packet receivedPacket, SubmitData submitData, long receptionIdentifier, CommLink commLink, ref Action postResponseAction)
+        private Frame HandleResponseSubmit(Frame receivedPacket, IPacketPayload submitData, long receptionIdentifier, Session commLink, ref Action postResponseAction)
         {
             // HasValue is not checked here, so a missing or non-integer value throws and
             // SubmitPacket answers with a negative acknowledgement.
-            int value = (int)commLink.Value;
-            byte txAttempt = ((TransmitInfo)submitData).TxAttempt;
-            bool isAlternateDevice = IsAlternateDevice(commLink.DeviceId);
+            int value = (int)commLink.Result;
+            byte txAttempt = ((ITransmittable)submitData).TxAttempt;
+            bool isAlternateDevice = IsAlternateDevice(commLink.PeerAddress);
             // Marks this as a submitted response, unlike the single key press path, which passes
             // false for the same handler.
             bool isSubmission = true;
-            bool accepted = NotifyResponseReceived(receivedPacket, commLink.DeviceSerial, value, txAttempt, receptionIdentifier, isSubmission, isAlternateDevice, ref postResponseAction);
-            return PacketFactory.CreateSubmitAck(receivedPacket, submitData, commLink, accepted);
+            bool accepted = NotifyResponseReceived(receivedPacket, commLink.PeerAddressHex, value, txAttempt, receptionIdentifier, isSubmission, isAlternateDevice, ref postResponseAction);
+            return MessageFactory.BuildResponseMessage(receivedPacket, submitData, commLink, accepted);
         }
 
-        private Packet SubmitPacket(Packet receivedPacket, long receptionIdentifier, SubmitRequestHandler requestHandler, ref Action postResponseAction)
+        private Frame SubmitPacket(Frame receivedPacket, long receptionIdentifier, SubmitRequestHandler requestHandler, ref Action postResponseAction)
         {
-            CommLink commLink;
-            SubmitData submitData;
-            Packet result = connection.BeginSubmit(receivedPacket, receptionIdentifier, out commLink, out submitData);
+            Session commLink;
+            IPacketPayload submitData;
+            Frame result = connection.ResolveTransaction(receivedPacket, receptionIdentifier, out commLink, out submitData);
             // A non-null packet from BeginSubmit is returned as is and no handler runs; EndSubmit
             // is not called on this path.
             if (result != null)
@@ -285,10 +286,10 @@ namespace App.Reporting
                 }
                 catch (Exception x)
                 {
-                    log.Error(StringResources.ReadString(92538) + commLink.DeviceSerial + StringResources.ReadString(92876) + receivedPacket, x);
+                    log.Error(StringResources.ReadString(92538) + commLink.PeerAddressHex + StringResources.ReadString(92876) + receivedPacket, x);
                     // A handler failure is turned into a negative acknowledgement instead of
                     // propagating, so the device still gets a reply for this submit.
-                    result = PacketFactory.CreateSubmitAck(receivedPacket, submitData, commLink, false);
+                    result = MessageFactory.BuildResponseMessage(receivedPacket, submitData, commLink, false);
                 }
             }
             finally
@@ -296,12 +297,12 @@ namespace App.Reporting
                 // EndSubmit runs on every path once BeginSubmit has produced a link, including
                 // when the handler threw, and receives whatever reply is being returned, so the
                 // connection always sees the submit closed.
-                connection.EndSubmit(receivedPacket, submitData, commLink, receptionIdentifier, result);
+                connection.StoreResponse(receivedPacket, submitData, commLink, receptionIdentifier, result);
             }
             return result;
         }
 
-        private bool NotifyResponseReceived(Packet receivedPacket, string deviceSerial, int value, byte txAttempt, long receptionIdentifier, bool isSubmission, bool isAlternateDevice, ref Action postResponseAction)
+        private bool NotifyResponseReceived(Frame receivedPacket, string deviceSerial, int value, byte txAttempt, long receptionIdentifier, bool isSubmission, bool isAlternateDevice, ref Action postResponseAction)
         {
             // Stays false when the matching handler is not registered, so the device is told the
             // response was not accepted.
@@ -327,13 +328,13 @@ namespace App.Reporting
         /// Presence packets never produce a reply; when the matching handler is not registered the
         /// packet is silently dropped.
         /// </summary>
-        private void NotifyDeviceReception(Packet receivedPacket, long receptionIdentifier)
+        private void NotifyDeviceReception(Frame receivedPacket, long receptionIdentifier)
         {
-            bool isAlternateDevice = IsAlternateDevice(receivedPacket.DeviceId);
+            bool isAlternateDevice = IsAlternateDevice(receivedPacket.SourceId);
             if (!isAlternateDevice && receptionHandler != null)
-                receptionHandler(receivedPacket.SenderSerial, receptionIdentifier);
+                receptionHandler(receivedPacket.SourceIdHex, receptionIdentifier);
             else if (isAlternateDevice && alternateReceptionHandler != null)
-                alternateReceptionHandler(receivedPacket.SenderSerial, receptionIdentifier);
+                alternateReceptionHandler(receivedPacket.SourceIdHex, receptionIdentifier);
         }
 
         private bool IsAlternateDevice(uint deviceId)
@@ -388,6 +389,6 @@ namespace App.Reporting
             set { dispatchHandler = value; }
         }
 
-        private delegate Packet SubmitRequestHandler(Packet commLinkSubmitPacket, SubmitData commLinkSubmitData, long timeOfReception, CommLink commLink, ref Action postResponseAction);
+        private delegate Frame SubmitRequestHandler(Frame commLinkSubmitPacket, IPacketPayload commLinkSubmitData, long timeOfReception, Session commLink, ref Action postResponseAction);
     }
 }

@@ -1,5 +1,5 @@
 using log4net;
-using ResponseLive;
+using CommLink;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,9 +30,9 @@ namespace App.Reporting {
 
         private IInvoker               invoker;
 
-        private Connection               outbox;
+        private IDevice               outbox;
 
-        private Connection               inbox;
+        private IDevice               inbox;
 
         private bool                                            isConnected;
 
@@ -46,11 +46,11 @@ namespace App.Reporting {
 
         private PacketHandler               packetHandler;
 
-        private ConnectionOptions               pendingOptions;
+        private PageHeader               pendingOptions;
 
         private ChannelPair               peer;
 
-        private IEndpointRegistry               endpointRegistry                       = new EndpointRegistry();
+        private IMessageService               endpointRegistry                       = new DeviceCatalog();
 
         public event DeviceConnectionHandler MessageReceived {
             // Lock-free subscribe: retries the combine until no other thread changed the delegate
@@ -114,7 +114,7 @@ namespace App.Reporting {
             this.invoker = ServiceLocator.Create2<IInvoker>();
             this.inboxSettings = CreateSettings(SessionClient.InboxPortName);
             this.outboxSettings = CreateSettings(SessionClient.OutboxPortName);
-            this.endpointRegistry.Initialize();
+            this.endpointRegistry.Start();
             this.Connect();
             bool flag = !this.isConnected;
             if (flag) {
@@ -130,7 +130,7 @@ namespace App.Reporting {
             this.isShuttingDown = true;
             bool flag = this.inbox != null;
             if (flag) {
-                this.inbox.Stop(ReconnectInterval);
+                this.inbox.Disconnect();
             }
         }
 
@@ -144,7 +144,7 @@ namespace App.Reporting {
             if (flag) {
                 throw new ArgumentNullException(StringResources.ReadString(130229));
             }
-            this.pendingOptions = new ConnectionOptions((byte)channel.Channel, (byte)channel.SubChannel, 2518);
+            this.pendingOptions = new PageHeader((byte)channel.Channel, (byte)channel.SubChannel, 2518);
             SessionClient.Logger.Debug(StringResources.ReadString(131207) + channel.Channel + StringResources.ReadString(131332) + channel.SubChannel);
         }
 
@@ -157,7 +157,7 @@ namespace App.Reporting {
         public void Connect() {
             try {
                 SessionClient.Logger.Debug(StringResources.ReadString(131369));
-                List<EndpointInfo> list =  this.endpointRegistry.GetEndpoints();
+                List<Message> list =  this.endpointRegistry.GetInbox();
                 this.inbox = this.OpenConnection(list, this.inboxSettings);
                 bool flag = this.inbox == null;
                 if (!flag) {
@@ -169,7 +169,7 @@ namespace App.Reporting {
                         string text;
                         bool flag3 = !this.TryReadSerial(this.inbox, out text);
                         if (flag3) {
-                            SessionClient.Logger.Error(StringResources.ReadString(131416) + this.inbox.Endpoint.Description + StringResources.ReadString(131499));
+                            SessionClient.Logger.Error(StringResources.ReadString(131416) + this.inbox.LastMessage + StringResources.ReadString(131499));
                             this.Disconnect();
                         } else {
                             int num;
@@ -190,10 +190,10 @@ namespace App.Reporting {
                                     this.Disconnect();
                                 } else {
                                     string description = portIndex.ToString() + StringResources.ReadString(131790);
-                                    this.inbox.SetReceiveCallback(new ReceiveCallback(this.OnPacketReceived), false);
-                                    this.inbox.SetValidateCallback(new ValidateCallback(this.OnValidate));
-                                    this.inbox.SetFailureCallback(new FailureCallback(this.OnFailure));
-                                    this.inbox.Open();
+                                    this.inbox.RegisterHandler(new PacketReceivedHandler(this.OnPacketReceived), false);
+                                    this.inbox.SetFilter(new DevicePredicate(this.OnValidate));
+                                    this.inbox.SetDeviceCallback(new DeviceCallback(this.OnFailure));
+                                    this.inbox.Connect();
                                     this.transport = new ConnectionInfo2(num, ClientVersion, ProductId, StringResources.ReadString(131799), description);
                                     // Set only after Open succeeds. RegisterReceiver relies on
                                     // this flag to know the outbox is non-null.
@@ -219,20 +219,20 @@ namespace App.Reporting {
         /// endpoint name. A name that does not match, or a group that is not a decimal int, rejects
         /// the device. On failure portIndex is -1.
         /// </summary>
-        private bool TryParsePortIndex(Connection connection, out int portIndex) {
+        private bool TryParsePortIndex(IDevice connection, out int portIndex) {
             portIndex = -1;
-            Match match = SessionClient.InboxPortPattern.Match(connection.Endpoint.Name);
+            Match match = SessionClient.InboxPortPattern.Match(connection.LastMessage.Name);
             bool flag = !match.Success;
             bool result;
             if (flag) {
-                SessionClient.Logger.Error(StringResources.ReadString(131909) + connection.Endpoint);
+                SessionClient.Logger.Error(StringResources.ReadString(131909) + connection.LastMessage);
                 result = false;
             } else {
                 Group group = match.Groups[1];
                 string value = group.Value;
                 bool flag2 = !int.TryParse(value, out portIndex);
                 if (flag2) {
-                    SessionClient.Logger.Error(StringResources.ReadString(132071) + value + StringResources.ReadString(132299) + connection.Endpoint.Name);
+                    SessionClient.Logger.Error(StringResources.ReadString(132071) + value + StringResources.ReadString(132299) + connection.LastMessage.Name);
                     result = false;
                 } else {
                     SessionClient.Logger.Debug(StringResources.ReadString(132322) + portIndex);
@@ -264,16 +264,16 @@ namespace App.Reporting {
         /// Queues a packet directly on the outbox. It throws if not connected, so callers must wait
         /// for a connected MessageReceived event.
         /// </summary>
-        public void RegisterReceiver(Packet packet) {
+        public void RegisterReceiver(Frame packet) {
             bool flag = packet == null;
             if (flag) {
                 throw new ArgumentNullException(StringResources.ReadString(88467), StringResources.ReadString(3515));
             }
             bool flag2 = !this.IsConnected;
             if (flag2) {
-                throw new InvalidStateException(StringResources.ReadString(132466));
+                throw new InvalidOperationException(StringResources.ReadString(132466));
             }
-            outbox.Enqueue(packet);
+            outbox.SendPacket(packet);
         }
 
         /// <summary>
@@ -289,13 +289,13 @@ namespace App.Reporting {
             }
         }
 
-        public Connection Inbox {
+        public IDevice Inbox {
             get {
                 return this.inbox;
             }
         }
 
-        public Connection Outbox {
+        public IDevice Outbox {
             get {
                 return this.outbox;
             }
@@ -306,7 +306,7 @@ namespace App.Reporting {
         /// and returns false. Otherwise it pushes any channel options queued by Send before
         /// reception begins.
         /// </summary>
-        private bool OnValidate(Connection connection) {
+        private bool OnValidate(IDevice connection) {
             bool flag = this.isShuttingDown;
             bool result;
             if (flag) {
@@ -323,7 +323,7 @@ namespace App.Reporting {
         /// Order matters. The transport is saved before Disconnect nulls it, so listeners still
         /// learn which device was lost. Only then is the reconnect thread started.
         /// </summary>
-        private void OnFailure(Connection connection) {
+        private void OnFailure(IDevice connection) {
             SessionClient.Logger.Debug(StringResources.ReadString(132782));
             ConnectionInfo2 c = this.transport;
             this.Disconnect();
@@ -364,61 +364,57 @@ namespace App.Reporting {
         }
 
         /// <summary>
-        /// Packets with flag 1 or zero length are logged and dropped without reaching the handler.
+        /// Packets of zero length are logged and dropped without reaching the handler. (A Frame carries
+        /// no flags on the wire, so there is no flag to drop a packet by.)
         /// </summary>
-        private void OnPacketReceived(Packet packet, Connection connection, long timestamp) {
+        private void OnPacketReceived(Frame packet, IDevice connection, long timestamp) {
             SessionClient.Logger.Debug(StringResources.ReadString(133137) + packet);
-            bool flag = packet.Flags == 1u;
-            if (flag) {
-                SessionClient.Logger.Error(StringResources.ReadString(133170) + packet);
+            bool flag2 = packet.Payload.Length == 0u;
+            if (flag2) {
+                SessionClient.Logger.Error(StringResources.ReadString(133344) + packet);
             } else {
-                bool flag2 = packet.Length == 0u;
-                if (flag2) {
-                    SessionClient.Logger.Error(StringResources.ReadString(133344) + packet);
-                } else {
-                    Packet c = null;
-                    System.Action continuation = null;
-                    bool flag3 = this.packetHandler != null;
-                    if (flag3) {
-                        // The handler may return a reply packet and may set a continuation. Either
-                        // can be null.
-                        c = this.packetHandler(packet, timestamp, ref continuation);
-                    }
-                    bool flag4 = c != null;
-                    if (flag4) {
-                        bool flag5 = this.outbox == null;
-                        if (flag5) {
-                            SessionClient.Logger.Error(StringResources.ReadString(133427) + packet + StringResources.ReadString(133601) + c);
-                            return;
-                        } else {
-                            try {
-                                this.outbox.Enqueue(c);
-                                SessionClient.Logger.Debug(StringResources.ReadString(133634));
-                                // After a reply is queued, any options requested meanwhile are
-                                // applied, which sleeps commandTimeout on the receive thread.
-                                this.ApplyPendingOptions(true);
-                            } catch (Exception ex) {
-                                SessionClient.Logger.Error(StringResources.ReadString(133729), ex);
-                            }
-                        }
+                Frame c = null;
+                System.Action continuation = null;
+                bool flag3 = this.packetHandler != null;
+                if (flag3) {
+                    // The handler may return a reply packet and may set a continuation. Either
+                    // can be null.
+                    c = this.packetHandler(packet, timestamp, ref continuation);
+                }
+                bool flag4 = c != null;
+                if (flag4) {
+                    bool flag5 = this.outbox == null;
+                    if (flag5) {
+                        SessionClient.Logger.Error(StringResources.ReadString(133427) + packet + StringResources.ReadString(133601) + c);
+                        return;
                     } else {
-                        // A missing reply is expected only for command 4; any other command
-                        // without a reply is logged as an error.
-                        bool flag6 = packet.Command != 4;
-                        if (flag6) {
-                            SessionClient.Logger.Error(StringResources.ReadString(133806) + packet);
+                        try {
+                            this.outbox.SendPacket(c);
+                            SessionClient.Logger.Debug(StringResources.ReadString(133634));
+                            // After a reply is queued, any options requested meanwhile are
+                            // applied, which sleeps commandTimeout on the receive thread.
+                            this.ApplyPendingOptions(true);
+                        } catch (Exception ex) {
+                            SessionClient.Logger.Error(StringResources.ReadString(133729), ex);
                         }
                     }
-                    bool flag7 = continuation != null;
-                    if (flag7) {
-                        // The continuation runs through the invoker, not on the receive thread, so
-                        // it may run after this method returns.
-                        this.invoker.Schedule(delegate {
-                            SessionClient.Logger.Debug(StringResources.ReadString(144553));
-                            continuation();
-                            SessionClient.Logger.Debug(StringResources.ReadString(144620));
-                        });
+                } else {
+                    // A missing reply is expected only for command 4; any other command
+                    // without a reply is logged as an error.
+                    bool flag6 = packet.Channel != 4;
+                    if (flag6) {
+                        SessionClient.Logger.Error(StringResources.ReadString(133806) + packet);
                     }
+                }
+                bool flag7 = continuation != null;
+                if (flag7) {
+                    // The continuation runs through the invoker, not on the receive thread, so
+                    // it may run after this method returns.
+                    this.invoker.Schedule(delegate {
+                        SessionClient.Logger.Debug(StringResources.ReadString(144553));
+                        continuation();
+                        SessionClient.Logger.Debug(StringResources.ReadString(144620));
+                    });
                 }
             }
         }
@@ -432,13 +428,13 @@ namespace App.Reporting {
             try {
                 bool flag = this.inbox != null;
                 if (flag) {
-                    this.inbox.Close();
-                    SessionClient.Logger.Debug(StringResources.ReadString(134040) + this.inbox.Endpoint + StringResources.ReadString(134071));
+                    this.inbox.Disconnect();
+                    SessionClient.Logger.Debug(StringResources.ReadString(134040) + this.inbox.LastMessage + StringResources.ReadString(134071));
                 }
                 bool flag2 = this.outbox != null;
                 if (flag2) {
-                    this.outbox.Close();
-                    SessionClient.Logger.Debug(StringResources.ReadString(134122) + this.outbox.Endpoint + StringResources.ReadString(134071));
+                    this.outbox.Disconnect();
+                    SessionClient.Logger.Debug(StringResources.ReadString(134122) + this.outbox.LastMessage + StringResources.ReadString(134071));
                 }
             } catch (Exception ex) {
                 SessionClient.Logger.Error(StringResources.ReadString(134155), ex);
@@ -526,7 +522,7 @@ namespace App.Reporting {
                 ConnectionInfo2 currentTransport = this.transport;
                 // The same control packet goes to both ports; only a reply with command 4 counts
                 // as acceptance in TrySendOptions.
-                Packet controlPacket = new Packet(6, 1u, 1u, this.pendingOptions.ToBytes());
+                Frame controlPacket = new Frame(6, 1u, 1u, this.pendingOptions.ToBytes());
                 flag2 = this.TrySendOptions(controlPacket, this.inbox);
                 if (flag2) {
                     flag3 = this.TrySendOptions(controlPacket, this.outbox);
@@ -534,7 +530,7 @@ namespace App.Reporting {
                 // Success needs both ports to acknowledge. The outbox is never tried if the inbox
                 // refuses, so a failed inbox leaves the outbox untouched.
                 bool success = flag2 ? flag3 : false;
-                ChannelPair channelPair = new ChannelPair((int)this.pendingOptions.Channel, (int)this.pendingOptions.SubChannel);
+                ChannelPair channelPair = new ChannelPair((int)this.pendingOptions.MajorVersion, (int)this.pendingOptions.MinorVersion);
                 bool flag5 = success;
                 if (flag5) {
                     // Peer changes only on full success. On failure StatusChanged still fires,
@@ -553,21 +549,21 @@ namespace App.Reporting {
         /// Any exception from the transfer counts as a refusal, so ApplyPendingOptions never throws
         /// from here.
         /// </summary>
-        private bool TrySendOptions(Packet request, Connection connection) {
+        private bool TrySendOptions(Frame request, IDevice connection) {
             bool result;
-            Packet controlPacket;
+            Frame controlPacket;
             try {
-                controlPacket = connection.Transfer(request);
-                bool flag = controlPacket.Command == 4;
+                controlPacket = connection.ExchangePacket(request);
+                bool flag = controlPacket.Channel == 4;
                 if (flag) {
-                    SessionClient.Logger.Debug(StringResources.ReadString(134633) + connection.Endpoint + StringResources.ReadString(134648) + this.pendingOptions.Channel + StringResources.ReadString(134749) + this.pendingOptions.SubChannel);
+                    SessionClient.Logger.Debug(StringResources.ReadString(134633) + connection.LastMessage + StringResources.ReadString(134648) + this.pendingOptions.MajorVersion + StringResources.ReadString(134749) + this.pendingOptions.MinorVersion);
                     result = true;
                 } else {
-                    SessionClient.Logger.Error(StringResources.ReadString(134788) + connection.Endpoint + StringResources.ReadString(134867) + this.pendingOptions + StringResources.ReadString(134968) + controlPacket);
+                    SessionClient.Logger.Error(StringResources.ReadString(134788) + connection.LastMessage + StringResources.ReadString(134867) + this.pendingOptions + StringResources.ReadString(134968) + controlPacket);
                     result = false;
                 }
             } catch (Exception ex) {
-                SessionClient.Logger.Error(StringResources.ReadString(134788) + connection.Endpoint, ex);
+                SessionClient.Logger.Error(StringResources.ReadString(134788) + connection.LastMessage, ex);
                 result = false;
             }
             return result;
@@ -577,24 +573,24 @@ namespace App.Reporting {
         /// Sends command 7 and expects command 8 back; serial is null on any other reply or on an
         /// exception.
         /// </summary>
-        private bool TryReadSerial(Connection connection, out string serial) {
+        private bool TryReadSerial(IDevice connection, out string serial) {
             bool result;
             try {
-                Packet controlPacket = new Packet(7, 1u, 1u);
-                SessionClient.Logger.Debug(StringResources.ReadString(135003) + connection.Endpoint.Description);
-                Packet controlPacket2 = connection.Transfer(controlPacket);
-                bool flag = controlPacket2.Command == 8;
+                Frame controlPacket = new Frame(7, 1u, 1u);
+                SessionClient.Logger.Debug(StringResources.ReadString(135003) + connection.LastMessage);
+                Frame controlPacket2 = connection.ExchangePacket(controlPacket);
+                bool flag = controlPacket2.Channel == 8;
                 if (flag) {
-                    serial = ByteFormatter.ToHexString(controlPacket2.Payload);
-                    SessionClient.Logger.Debug(StringResources.ReadString(134633) + connection.Endpoint + StringResources.ReadString(135082) + serial);
+                    serial = Bytes.ToHexString(controlPacket2.Payload);
+                    SessionClient.Logger.Debug(StringResources.ReadString(134633) + connection.LastMessage + StringResources.ReadString(135082) + serial);
                     result = true;
                 } else {
-                    SessionClient.Logger.Error(StringResources.ReadString(135159) + connection.Endpoint + StringResources.ReadString(134867) + controlPacket + StringResources.ReadString(134968) + controlPacket2);
+                    SessionClient.Logger.Error(StringResources.ReadString(135159) + connection.LastMessage + StringResources.ReadString(134867) + controlPacket + StringResources.ReadString(134968) + controlPacket2);
                     serial = null;
                     result = false;
                 }
             } catch (Exception ex) {
-                SessionClient.Logger.Error(StringResources.ReadString(135159) + connection.Endpoint, ex);
+                SessionClient.Logger.Error(StringResources.ReadString(135159) + connection.LastMessage, ex);
                 serial = null;
                 result = false;
             }
@@ -605,13 +601,13 @@ namespace App.Reporting {
         /// The first matching endpoint is taken when several match. Null means none was found, not
         /// an error.
         /// </summary>
-        private Connection OpenConnection(List<EndpointInfo> endpoints, Dictionary<string, string> settings) {
-            List<EndpointInfo> list = this.endpointRegistry.FindMatching(endpoints, settings);
+        private IDevice OpenConnection(List<Message> endpoints, Dictionary<string, string> settings) {
+            List<Message> list = this.endpointRegistry.Filter(endpoints, settings);
             bool flag = list.Count > 0;
-            Connection result;
+            IDevice result;
             if (flag) {
-                EndpointInfo iDevice = list[0];
-                result = this.endpointRegistry.CreateConnection(iDevice, settings);
+                Message iDevice = list[0];
+                result = this.endpointRegistry.FindDevice(iDevice, settings);
             } else {
                 result = null;
             }
