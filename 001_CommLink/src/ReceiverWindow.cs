@@ -76,25 +76,12 @@ namespace CommLink
         }
 
         /// <summary>
-        /// The link settings under the names DeviceSettings reads, with the values that 003's
-        /// SessionClient.CreateSettings gives the receiver's ports (two of them hidden strings, read
-        /// as it reads them); the pattern matches the chosen serial number.
+        /// The link settings that 003's SessionClient gives the receiver's ports (CreateSettings), with
+        /// a port pattern that matches the chosen serial number.
         /// </summary>
         private static Dictionary<string, string> LinkSettings(FtdiDeviceIdentity receiver)
         {
-            string[] values =
-            {
-                "^" + Regex.Escape(receiver.SerialNumber) + "$",
-                App.Reporting.StringResources.ReadString(134409),
-                "8", "0", "0", "0", "500",
-                App.Reporting.StringResources.ReadString(134622)
-            };
-            Dictionary<string, string> settings = new Dictionary<string, string>();
-            for (int i = 0; i < values.Length; i++)
-            {
-                settings[SerialSettingKeys.SettingNames[i]] = values[i];
-            }
-            return settings;
+            return new App.Reporting.SessionClient().CreateSettings("^" + Regex.Escape(receiver.SerialNumber) + "$");
         }
 
         /// <summary>

@@ -12,5 +12,18 @@ namespace App.Reporting
         {
             return text ?? string.Empty;
         }
+
+        /// <summary>
+        /// The licence state as it travels to and from the receiver: UTF-8 text.
+        /// </summary>
+        public static byte[] GetBytes(string text)
+        {
+            return System.Text.Encoding.UTF8.GetBytes(text);
+        }
+
+        public static string GetString(byte[] data)
+        {
+            return System.Text.Encoding.UTF8.GetString(data);
+        }
     }
 }

@@ -77,6 +77,15 @@ namespace App.Reporting
             get { return _height; }
         }
 
+        /// <summary>
+        /// The receiver's serial number, which SessionClient reads from the hub and keeps as the
+        /// colour value: six hex digits, as ColorHex shows them.
+        /// </summary>
+        public string DeviceLinkSerial
+        {
+            get { return _color.ToString("X6"); }
+        }
+
         public string Name
         {
             get { return _name; }

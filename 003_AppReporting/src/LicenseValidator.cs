@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using log4net;
+using CommLink;
 
 namespace App.Reporting
 {
@@ -65,7 +66,7 @@ namespace App.Reporting
             // The data is cleared first, so every failure path below leaves the validator
             // unlicensed instead of keeping the result of an earlier check.
             clearLicenseData();
-            Connection loConnection = getConnection();
+            IDevice loConnection = getConnection();
             if (loConnection == null)
             {
                 _log.Debug(StringResources.ReadString(47316));
@@ -93,7 +94,7 @@ namespace App.Reporting
             }
 
             ResponseKind loResult = null;
-            Connection loConnection = getConnection();
+            IDevice loConnection = getConnection();
             if (loConnection == null)
             {
                 _log.Debug(StringResources.ReadString(47316));
@@ -237,7 +238,7 @@ namespace App.Reporting
             {
                 case ResultStatus.Pending:
                     _log.Debug(StringResources.ReadString(49196));
-                    Connection loConnection = getConnection();
+                    IDevice loConnection = getConnection();
                     if (loConnection == null)
                     {
                         _log.Debug(StringResources.ReadString(49293));
@@ -261,7 +262,7 @@ namespace App.Reporting
             return loConfirmation;
         }
 
-        private void writeState(ComStateStore pLicenseInfo, Connection pConnection)
+        private void writeState(ComStateStore pLicenseInfo, IDevice pConnection)
         {
             string lState = pLicenseInfo.LastResult;
             // The end-of-text character U+0003 marks where the state ends on the wire, and
@@ -269,13 +270,13 @@ namespace App.Reporting
             lState = lState + '\u0003';
             byte[] lData = ByteFormatter.GetBytes(lState);
             // The connection is cleared before the write, so the receiver gets only this state.
-            pConnection.Clear();
-            pConnection.Write(lData);
+            pConnection.Flush();
+            pConnection.SendBytes(lData);
         }
 
-        private bool readState(ComStateStore pLicenseInfo, Connection pConnection)
+        private bool readState(ComStateStore pLicenseInfo, IDevice pConnection)
         {
-            byte[] lData = pConnection.Read();
+            byte[] lData = pConnection.ReadResponse();
             string lState = ByteFormatter.GetString(lData);
             int lEnd = lState.LastIndexOf('\u0003');
             if (lEnd == -1)
@@ -294,7 +295,7 @@ namespace App.Reporting
             return true;
         }
 
-        private Connection getConnection()
+        private IDevice getConnection()
         {
             // A channel is fetched on every call. Null means not connected, which callers turn
             // into kind 3, or -2 in Register.

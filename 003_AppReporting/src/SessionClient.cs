@@ -466,7 +466,7 @@ namespace App.Reporting {
         /// Both ports get identical settings apart from the port name. The timeout entry reads
         /// commandTimeout at creation, so later changes do not affect existing settings.
         /// </summary>
-        private Dictionary<string, string> CreateSettings(string portName) {
+        internal Dictionary<string, string> CreateSettings(string portName) {
             return new Dictionary<string, string> {
                 {
                     StringResources.ReadString(134329),
