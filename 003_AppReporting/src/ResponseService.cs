@@ -12,7 +12,7 @@ namespace App.Reporting {
     {
         private ResponseGateway responseGateway;
 
-        public ResponseService(ChannelHandle channel) : base(channel)
+        public ResponseService(ISyncVisitor channel) : base(channel)
         {
             this.responseGateway = new ResponseGateway(channel);
         }
@@ -27,28 +27,28 @@ namespace App.Reporting {
         /// <param name="count">Equipamento de onde a resposta foi recebida (número na linha)</param>
         /// <param name="limit">Número total de respostas num pacote (para senhas multivaloradas)</param>
         /// <param name="timestamp">Serial Number do receptor que emitiu a resposta</param>
-        public DeviceResponse Validate(string questionCode, int count, int limit, long timestamp)
+        public SubmitResponse Validate(string questionCode, int count, int limit, long timestamp)
         {
-            DeviceResponse e;
+            SubmitResponse e;
 
             Log.Debug("Valida resposta '" + questionCode + "' recebida do equipamento " + count);
-            // ValidateResponse runs through HandleResponse, which receives the question code along
+            // ValidateResponse runs through ExecuteForDevice, which receives the question code along
             // with the delegate.
-            e = HandleResponse(questionCode, () => this.ValidateResponse(questionCode, count, limit, timestamp));
+            e = ExecuteForDevice(questionCode, () => this.ValidateResponse(questionCode, count, limit, timestamp));
             return e;
         }
 
-        private DeviceResponse ValidateResponse(string questionCode, int count, int limit, long timestamp)
+        private SubmitResponse ValidateResponse(string questionCode, int count, int limit, long timestamp)
         {
             // When the service is disabled, or more than one session is counted, the response is
             // ignored before the gateway is queried.
             if (!ServiceState.IsEnabled)
             {
-                return CreateResponse(ResponseOutcome.Ignored);
+                return CreateResponse(SubmitStatus.NoChange);
             }
             if (ServiceState.SessionCount > 1)
             {
-                return CreateResponse(ResponseOutcome.Ignored);
+                return CreateResponse(SubmitStatus.NoChange);
             }
 
 
@@ -56,7 +56,7 @@ namespace App.Reporting {
             // argument.
             SelnoNia.Application_Core.XML.Binding.ResponseType responseType = this.responseGateway.GetResponseType(questionCode, timestamp);
             bool accepted = this.responseGateway.AcceptResponse(questionCode, count, timestamp, responseType);
-            DeviceResponse result = CreateResponse(accepted ? ResponseOutcome.Accepted : ResponseOutcome.Rejected);
+            SubmitResponse result = CreateResponse(accepted ? SubmitStatus.Accepted : SubmitStatus.Rejected);
             return result;
         }
     }

@@ -156,7 +156,7 @@ namespace App.Reporting
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        private IPollInfo PollResponses(string address, int value, long timestamp, ref Action retryError)
+        private CommLink.ResponseBase PollResponses(string address, int value, long timestamp, ref Action retryError)
         {
             if (channel == null)
             {
