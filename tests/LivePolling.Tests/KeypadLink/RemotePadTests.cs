@@ -29,7 +29,7 @@ namespace LivePolling.Tests.KeypadLink
             File.Delete(file);
             settings.Load(file, new Dictionary<string, string> { { DefaultSettings.NotesKey, "" } });
             InProcessEventBus bus = new InProcessEventBus();
-            ServiceLocator.Register<IInvoker>(Stand<IInvoker>.Invoker());
+            ServiceLocator.Register<IInvoker>(new Sessions.TestInvoker());
             bus.Initialize();
             bus.Subscribe<DeviceChangedEventArgs>(typeof(DeviceChangedEventArgs).Name, (sender, e) => discovered.Add(e));
             ServiceLocator.Register<IEventBus>(bus);

@@ -7,7 +7,7 @@ namespace LivePolling.Tests.KeypadLink
 {
     /// <summary>
     /// A test stand for a service interface that the program resolves and another part implements
-    /// (IStatusChecks, IInvoker): every call is recorded by name and answered by the given function.
+    /// (IStatusChecks): every call is recorded by name and answered by the given function.
     /// </summary>
     internal class Stand<T> : RealProxy
     {
@@ -29,18 +29,6 @@ namespace LivePolling.Tests.KeypadLink
             IMethodCallMessage call = (IMethodCallMessage)message;
             lock (Calls) Calls.Add(call.MethodName);
             return new ReturnMessage(answer(call.MethodName, call.Args), null, 0, call.LogicalCallContext, call);
-        }
-
-        /// <summary>
-        /// An invoker that runs scheduled and executed work at once, on the calling thread.
-        /// </summary>
-        public static App.Reporting.IInvoker Invoker()
-        {
-            return new Stand<App.Reporting.IInvoker>((name, args) =>
-            {
-                if (name == "Schedule" || name == "Execute") ((Action)args[0])();
-                return null;
-            }).Object;
         }
     }
 }

@@ -41,6 +41,8 @@ namespace SelnoNia.Desktop_Core
                 ServicePointConfig.ConfigureServicePoints();
             }, proxyConfigurator.Initialize);
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+
+            AddKeypadLink(modules, mainForm);
         }
     }
 }
