@@ -53,8 +53,8 @@ private IParticipantChannel participantChannel;
         private bool ConfigureLinkDevice()
         {
 			log.Debug((object) ("ConfigureLinkDevice"));
-			int rxChannel = channelRoute.Target.Value;
-			int txChannel = channelRoute.Source.Value;
+			int rxChannel = (int)channelRoute.Target.Current;
+			int txChannel = (int)channelRoute.Source.Current;
 
 			// Identical receive and transmit channels are refused; the user sees an error and
 			// nothing is sent to the device.
@@ -75,22 +75,22 @@ private IParticipantChannel participantChannel;
         {
 			// Each call adds another set of handlers, so calling Release twice makes every event
 			// fire twice.
-			channelRoute.IsIncoming.Triggered += new EventHandler(DelegateFactory.Create<object, EventArgs>((object sender, EventArgs args) =>
+			channelRoute.IsIncoming.Changed += new EventHandler(DelegateConverter.Create<object, EventArgs>((object sender, EventArgs args) =>
 			{
 				OnConnectionStateChanged();
 			}).Invoke);
 
-			channelRoute.IsOutgoing.Triggered += new EventHandler(DelegateFactory.Create<object, EventArgs>((object sender, EventArgs args) =>
+			channelRoute.IsOutgoing.Changed += new EventHandler(DelegateConverter.Create<object, EventArgs>((object sender, EventArgs args) =>
 			{
 				OnDisconnected();
 			}).Invoke);
 
-			channelRoute.Target.ValueChanged += new EventHandler(DelegateFactory.Create<object, EventArgs>((object sender, EventArgs args) =>
+			channelRoute.Target.ProgressChanged += new EventHandler(DelegateConverter.Create<object, EventArgs>((object sender, EventArgs args) =>
 			{
 				OnRxTxChannelChanged();
 			}).Invoke);
 
-			channelRoute.Source.ValueChanged += new EventHandler(DelegateFactory.Create<object, EventArgs>((object sender, EventArgs args) =>
+			channelRoute.Source.ProgressChanged += new EventHandler(DelegateConverter.Create<object, EventArgs>((object sender, EventArgs args) =>
 			{
 				OnRxTxChannelChanged();
 			}).Invoke);
@@ -107,8 +107,8 @@ private IParticipantChannel participantChannel;
 
         private void SetChannels(int rxChannel, int txChannel)
         {
-	        channelRoute.Target.Value = rxChannel;
-	        channelRoute.Source.Value = txChannel;
+	        channelRoute.Target.Current = rxChannel;
+	        channelRoute.Source.Current = txChannel;
         }
 
         private void UpdateMode(int rxChannel, int txChannel)
@@ -166,8 +166,8 @@ private IParticipantChannel participantChannel;
 		private void OnRxTxChannelChanged()
 		{
 			log.Debug((object) ("RxTxChannelChanged"));
-		    int rxChannel = channelRoute.Target.Value;
-			int txChannel = channelRoute.Source.Value;
+		    int rxChannel = (int)channelRoute.Target.Current;
+			int txChannel = (int)channelRoute.Source.Current;
 
 			// A value of -1 means no selection could be read; the mode text keeps its previous
 			// value.

@@ -33,9 +33,9 @@ namespace App.Reporting
             // These handlers are attached on every call, so calling Initialize twice would run
             // each update twice.
             _channel.MessageReceived += new DeviceConnectionHandler(channel_MessageReceived);
-            _surveyClient.Faulted += new EventHandler<ConnectionStateEventArgs>(DelegateFactory.Wrap<object, ConnectionStateEventArgs>(new Action<object, ConnectionStateEventArgs>(surveyClient_Faulted)).Invoke);
-            _surveyClient.Closed += new EventHandler<EventArgs>(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(surveyClient_Closed)).Invoke);
-            _surveyClient.Cancelled += new EventHandler<EventArgs>(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(surveyClient_Cancelled)).Invoke);
+            _surveyClient.Faulted += new EventHandler<ConnectionStateEventArgs>(DelegateConverter.Wrap<object, ConnectionStateEventArgs>(new Action<object, ConnectionStateEventArgs>(surveyClient_Faulted)).Invoke);
+            _surveyClient.Closed += new EventHandler<EventArgs>(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(surveyClient_Closed)).Invoke);
+            _surveyClient.Cancelled += new EventHandler<EventArgs>(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(surveyClient_Cancelled)).Invoke);
         }
 
         public void Back()
@@ -53,7 +53,7 @@ namespace App.Reporting
             // come from the refreshed source. The title is set before Show.
             _bindable.Refresh();
             _item = _bindable.Source;
-            _item.Clicked += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(item_Clicked)).Invoke);
+            _item.Clicked += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(item_Clicked)).Invoke);
             UpdateConnectionInfo();
             _item.Show();
         }
@@ -109,7 +109,7 @@ namespace App.Reporting
             {
                 // With both lines present the session line comes first, then the channel line,
                 // separated by a newline.
-                sFinalPortInfo = ByteFormatter.Join<string>(lstBase, Environment.NewLine);
+                sFinalPortInfo = string.Join<string>(Environment.NewLine, lstBase);
             }
             else
             {

@@ -26,6 +26,11 @@ namespace App.Reporting
         void Hide(DeviceRequest request);
         void Enable();
         void Disable();
+        /// <summary>
+        /// Redraws the item; ShowDialog shows it modal until it is hidden.
+        /// </summary>
+        void Refresh();
+        void ShowDialog();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

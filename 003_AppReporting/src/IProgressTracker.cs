@@ -10,6 +10,10 @@ namespace App.Reporting
     {
         event EventHandler ProgressChanged;
         object Current { get; set; }
+        /// <summary>
+        /// Adds a choice that Current can take.
+        /// </summary>
+        void AddItem(object item);
         int Total { get; set; }
         /// <summary>
         /// SetCurrent and SetTotal are method forms of the Current and Total properties.

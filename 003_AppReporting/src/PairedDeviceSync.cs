@@ -39,9 +39,9 @@ namespace App.Reporting
 
 			// Handlers are added on every Flush and never removed, so a second Flush makes each
 			// click run twice.
-			view.FooterButton.Clicked	+= OnFooterClicked;
-			view.CancelButton.Clicked	+= OnCancelClicked;
-			view.QuestionButton.Clicked	+= OnQuestionClicked;
+			view.FooterButton.Changed	+= OnFooterClicked;
+			view.CancelButton.Changed	+= OnCancelClicked;
+			view.QuestionButton.Changed	+= OnQuestionClicked;
 
 			UpdateView();
 
@@ -54,8 +54,8 @@ namespace App.Reporting
 
 		private void DeviceChanged(DeviceChangedEventArgs e)
 		{
-			log.Debug(StringResources.ReadString(105141) + e.Device);
-			pairedDevice = e.Device;
+			log.Debug(StringResources.ReadString(105141) + e.State);
+			pairedDevice = e.State;
 			UpdateView();
 		}
 
@@ -80,14 +80,14 @@ namespace App.Reporting
 		private void CloseView()
 		{
 			log.Debug(StringResources.ReadString(64619));
-			view.Header.Close();
+			view.Header.Hide();
 		}
 
 		private void ApplyAndClose()
 		{
 			log.Debug(StringResources.ReadString(105423));
 			deviceSetting.Mode = pairedDevice;
-			view.Header.Close();
+			view.Header.Hide();
 		}
 
 		private void OnSurveyFinished(object sender, DeviceChangedEventArgs e)
