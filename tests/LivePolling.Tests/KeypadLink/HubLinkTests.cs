@@ -70,8 +70,13 @@ namespace LivePolling.Tests.KeypadLink
                 Assert.Equal(0x35, client.Peer.Channel_ID);
 
                 // Reconnected, the pair is sent again with the next reply.
+                BlockingCollection<bool> states = new BlockingCollection<bool>();
+                client.MessageReceived += (connected, info) => states.Add(connected);
                 hub.Unplug();
-                Assert.Equal("3/5", Next(configured, () => hub.Feed(new Frame(1, Keypad, Hub, new byte[] { 2, 1 }))).ToString());
+                Assert.False(Next(states));
+                Assert.True(Next(states));
+                hub.Feed(new Frame(1, Keypad, Hub, new byte[] { 2, 1 }));
+                Assert.Equal("3/5", Next(configured).ToString());
             }
         }
 
@@ -100,15 +105,11 @@ namespace LivePolling.Tests.KeypadLink
             }
         }
 
-        private static T Next<T>(BlockingCollection<T> items, Action meanwhile = null)
+        private static T Next<T>(BlockingCollection<T> items)
         {
             T item;
-            for (int i = 0; i < 200; i++)
-            {
-                if (items.TryTake(out item, 100)) return item;
-                if (meanwhile != null && i % 10 == 9) meanwhile();
-            }
-            throw new TimeoutException();
+            if (!items.TryTake(out item, 20000)) throw new TimeoutException();
+            return item;
         }
     }
 }
