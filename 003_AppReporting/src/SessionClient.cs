@@ -123,8 +123,8 @@ namespace App.Reporting {
         }
 
         /// <summary>
-        /// Stopping the inbox with ReconnectInterval as its argument; the running reconnect loop
-        /// ends on its next check of the flag.
+        /// Closing the inbox stops its receive thread (001's IDevice has no timed stop); the running
+        /// reconnect loop ends on its next check of the flag.
         /// </summary>
         public void Shutdown() {
             this.isShuttingDown = true;
