@@ -15,7 +15,10 @@ namespace SelnoNia.Desktop_Core
         {
             LicenseValidator licence = new LicenseValidator();
             modules.Add("LicenseValidator", delegate { ServiceLocator.Register<IItemInfo>(licence); }, licence.Initialize);
-            modules.Add(new DeviceController(true));
+            DeviceController receiver = new DeviceController(true);
+            modules.Add(receiver);
+            // Refresh is the module's shutdown step: it ends the receiver link and its reconnects.
+            mainForm.FormClosed += delegate { receiver.Refresh(); };
             RemotePadController pad = new RemotePadController();
             modules.Add("RemotePadController", delegate { ServiceLocator.Register<IToggleable>(pad); }, pad.Initialize);
             mainForm.AddMenuItem("Receiver", "Licence...", delegate
