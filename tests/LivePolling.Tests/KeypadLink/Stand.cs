@@ -7,7 +7,7 @@ namespace LivePolling.Tests.KeypadLink
 {
     /// <summary>
     /// A test stand for a service interface that the program resolves and another part implements
-    /// (IStatusChecks): every call is recorded by name and answered by the given function.
+    /// (ISecondWorker): every call is recorded by name and answered by the given function.
     /// </summary>
     internal class Stand<T> : RealProxy
     {

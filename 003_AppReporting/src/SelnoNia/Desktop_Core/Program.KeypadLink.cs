@@ -7,7 +7,8 @@ namespace SelnoNia.Desktop_Core
     /// The keypad receiver's part of the start: the licence held in the receiver (its check runs on
     /// every connect, so it starts before the receiver module connects), the receiver module
     /// (DeviceController: the hub link, packet routing, channel pair, keypad answers) and the remote
-    /// presenter pad, with Receiver > Licence... to show the licence state.
+    /// presenter pad with its commands (RemotePadCommands), with Receiver > Licence... to show the
+    /// licence state.
     /// </summary>
     public static partial class Program
     {
@@ -20,7 +21,11 @@ namespace SelnoNia.Desktop_Core
             // Refresh is the module's shutdown step: it ends the receiver link and its reconnects.
             mainForm.FormClosed += delegate { receiver.Refresh(); };
             RemotePadController pad = new RemotePadController();
-            modules.Add("RemotePadController", delegate { ServiceLocator.Register<IToggleable>(pad); }, pad.Initialize);
+            modules.Add("RemotePadController", delegate
+            {
+                ServiceLocator.Register<IToggleable>(pad);
+                ServiceLocator.Register<IStatusChecks>(new RemotePadCommands());
+            }, pad.Initialize);
             mainForm.AddMenuItem("Receiver", "Licence...", delegate
             {
                 IItemInfo state = ServiceLocator.Resolve<IItemInfo>();
