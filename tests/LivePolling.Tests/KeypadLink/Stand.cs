@@ -7,7 +7,7 @@ namespace LivePolling.Tests.KeypadLink
 {
     /// <summary>
     /// A test stand for a service interface that the program resolves and another part implements
-    /// (ISecondWorker): every call is recorded by name and answered by the given function.
+    /// (ISecondWorker, ISurveyClient, IToggleable): every call is recorded by name and answered by the given function.
     /// </summary>
     internal class Stand<T> : RealProxy
     {

@@ -31,6 +31,12 @@ namespace SelnoNia.Desktop_Core
                 IItemInfo state = ServiceLocator.Resolve<IItemInfo>();
                 MessageBox.Show(mainForm, "Licensed: " + state.IsLicensed + "\nCustomer: " + state.Label + "\nReceiver: " + state.Details + "\nResponse devices: " + state.ItemIndex, "Licence");
             });
+            AddKeypadViews(modules, mainForm);
         }
+
+        /// <summary>
+        /// The receiver's windows that need ISurveyClient (Program.KeypadViews.cs).
+        /// </summary>
+        static partial void AddKeypadViews(ModuleStarter modules, MainForm mainForm);
     }
 }

@@ -59,6 +59,20 @@ namespace SelnoNia.Desktop_Core.UI
         public void Refresh() { control.Refresh(); }
         public void ShowDialog() { ((Form)control).ShowDialog(); }
 
+        /// <summary>
+        /// Close, ShowInstructions and ShowCreateParticipant are the IEditableItem members that the
+        /// session windows (issue 9) name: a window closes, and it has no help text or participant
+        /// form, so those show it.
+        /// </summary>
+        public void Close()
+        {
+            Form form = control as Form;
+            if (form != null) form.Close(); else Hide();
+        }
+
+        public void ShowInstructions() { Show(); }
+        public void ShowCreateParticipant() { Show(); }
+
         public bool AutoConnect
         {
             get { return control.Visible; }
