@@ -103,9 +103,7 @@ namespace App.Reporting
         FileFilter Settings2 { get; }
         bool IsBusy { get; }
     }
-    public interface IReleasable { void Initialize(); void Release(); }
     public interface IRefreshable { void Refresh(); }
-    public interface IChannelRange { void ApplyPair(ChannelPair channelPair); int MinChannel { get; } int MaxChannel { get; }  ChannelPair Pair { get; } }
     public interface IChannelManager : IConnectionSettings { event System.EventHandler Opening;  event System.EventHandler Opened; event System.EventHandler<ItemEventArgs> MessageReceived; event System.ComponentModel.CancelEventHandler Closing; IPreferenceItem GetChannel(string channelName); void AddChannel(IPreferenceItem channel); IPreferenceItem CreateChannel(string channelName); void RemoveChannel(IPreferenceItem channelToRemove); void SetRetryLimit(int retryLimit); void Start(); System.Collections.Generic.IList<IPreferenceItem> Channels { get; } System.Collections.Generic.IList<IPreferenceItem> ActiveChannels { get; } int IndexOfChannel(IPreferenceItem channel); void Close(); System.Collections.Generic.IList<int> ChannelIds { get; }  IEventSource CreateSession(); }
     public class ResponseMessage
     {
@@ -125,54 +123,6 @@ namespace App.Reporting
         public byte[] Payload { get { return payload; } }
         public string Token { get { return token; } }
     }
-    /// <summary>
-    /// Accepts keypad answers per device and stores them through a ResponseGateway built from the
-    /// same visitor as the base service.
-    /// </summary>
-    public class ResponseService2 : ResponseServiceBase
-    {
-        ResponseGateway gateway;
-        public ResponseService2(ISyncVisitor syncVisitor) : base(syncVisitor) { gateway = new ResponseGateway(syncVisitor); }
-        static readonly log4net.ILog Log = log4net.LogManager.GetLogger(typeof(ResponseService2));
-        public SubmitResponse SubmitResponse(string deviceId, int[] values, int txAttempt, long timeOfReception)
-        {
-            // An empty device id is rejected as well as null, since the id keys both the
-            // per-device execution and the stored response.
-            if (string.IsNullOrEmpty(deviceId)) throw new System.ArgumentException(StringResources.ReadString(5171));
-            // Values are joined only for the debug log; a null values array passes through here
-            // and reaches the gateway unchecked.
-            var joinedValues = string.Join(StringResources.ReadString(86565), values);
-            Log.Debug(StringResources.ReadString(138338) + deviceId + StringResources.ReadString(138552) + joinedValues);
-            // The actual store runs inside ExecuteForDevice so that the base class controls how
-            // submissions for the same device are executed.
-            SubmitResponse result = ExecuteForDevice(deviceId, delegate
-            {
-                SubmitResponse response = SubmitResponseCore(deviceId, values, txAttempt, timeOfReception);
-                return response; });
-            return result;
-        }
-        private SubmitResponse SubmitResponseCore(string deviceId, int[] values, int txAttempt, long timeOfReception)
-        {
-            // A disabled service and service mode 1 both answer Unavailable without touching the
-            // gateway, so nothing is stored in either case.
-            if (!ServiceState.IsEnabled) { SubmitResponse disabledResponse = CreateResponse(SubmitStatus.Unavailable); return disabledResponse; }
-            if (ServiceState.Mode == 1) { SubmitResponse blockedResponse = CreateResponse(SubmitStatus.Unavailable); return blockedResponse; }
-            // A response already held for this device and reception time is looked up first and
-            // passed to StoreResponse along with the new values.
-            var existing = gateway.FindResponse(deviceId, timeOfReception);
-            var stored = gateway.StoreResponse(deviceId, values, timeOfReception, existing);
-            // Any false result from the gateway is reported as Failed rather than Unavailable, so
-            // callers can tell a rejected store from a closed service.
-            var status = stored ? SubmitStatus.Success : SubmitStatus.Failed;
-            SubmitResponse result = CreateResponse(status);
-            return result; }
-    }
-    /// <summary>
-    /// The ref Action lets a handler hand back work for the caller to run after the response has
-    /// been produced.
-    /// </summary>
-    public delegate SubmitResponse ResponseHandler(string deviceId, string freeTextValue, int txAttempt, long timeOfReception, ref Action postResponseAction);
-    public delegate SubmitResponse ValueResponseHandler(string deviceId, int value, int txAttempt, long timeOfReception, ref Action postResponseAction);
     public interface ISessionStatus
     {
         bool IsOnline();
@@ -180,8 +130,6 @@ namespace App.Reporting
         bool IsSynced();
         bool TryUpdateSession(string sessionKey, SelnoNia.Application_Core.XML.Binding.ORSession session, string sessionPath);
     }
-    public delegate void DeviceConnectionHandler(bool deviceConnected, ConnectionInfo2 responseLinkDeviceInfo);
-    public delegate void ConfigurationHandler(bool configSuccess, ConnectionInfo2 responseLinkDeviceInfo, ChannelPair channelPair);
     public interface IDeviceLink
     {
         void SetAutoReconnect(bool enabled);
@@ -192,33 +140,6 @@ namespace App.Reporting
         IActionItem Output { get; }
         IDeviceEventSource LinkStatus { get; }
         void Reconnect();
-    }
-    public interface IStatusChecks
-    {
-        bool HasChannels();
-        bool HasResponses();
-        bool IsOpen();
-        bool IsClosed();
-        bool CanSend();
-        bool CanReceive();
-        bool IsAuthorized();
-        bool IsSyncing();
-        bool IsPaused();
-        bool IsFinished();
-        bool HasErrors();
-        bool IsRetryable();
-        bool CanCancel();
-        bool IsDirty();
-    }
-    public interface IChannelRoute
-    {
-        void Reconnect();
-        IEditableItem Channel { get; }
-        IProgressTracker Source { get; }
-        IProgressTracker Target { get; }
-        IQuestionItem Mode { get; }
-        INotifiable IsIncoming { get; }
-        INotifiable IsOutgoing { get; }
     }
     public interface IMessageBus
     {

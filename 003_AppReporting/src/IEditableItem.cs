@@ -27,8 +27,11 @@ namespace App.Reporting
         void Enable();
         void Disable();
         /// <summary>
-        /// Reset shows the item as a dialog afresh and returns once it is closed; Close closes it.
+        /// Redraws the item; ShowDialog shows it modal until it is hidden. Reset shows it as a
+        /// dialog in the same way; Close closes it.
         /// </summary>
+        void Refresh();
+        void ShowDialog();
         void Reset();
         void Close();
         bool AutoConnect { get; set; }

@@ -62,6 +62,7 @@ namespace SelnoNia.Desktop_Core
                 ServiceLocator.Register<IDeviceSettings>(new TermsView());
             }, responseLiveSession.Start);
             mainForm.FormClosed += delegate { responseLiveSession.Flush(); };
+            AddKeypadLink(modules, mainForm);
         }
     }
 }

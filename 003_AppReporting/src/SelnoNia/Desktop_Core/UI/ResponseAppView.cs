@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows.Forms;
 using App.Reporting;
 
@@ -13,16 +12,17 @@ namespace SelnoNia.Desktop_Core.UI
     /// (ExitButton), and then may be asked for their details (Menu); the session code is random
     /// (HelpButton) or custom (SettingsButton). Footer logs in or out, TitleLabel opens the web
     /// proxy dialog, CloseButton closes. StatusIcon shows the session code, HeaderIcon the phones
-    /// and FooterIcon the SMS devices connected. The dialog is its own Header: Reset shows it and
-    /// returns when it is closed.
+    /// and FooterIcon the SMS devices connected. Header is the dialog: Reset shows it and returns
+    /// when it is closed.
     /// </summary>
-    public class ResponseAppView : Form, ISessionView, IEditableItem
+    public class ResponseAppView : Form, ISessionView
     {
         private readonly TextItem server, user, password;
         private readonly ToggleItem keepCredentials, askForDetails;
         private readonly OptionItem appOnly, smsOnly, all, accountRequired, noAccount, randomCode, customCode;
         private readonly ButtonItem login, proxy, close;
         private readonly LabelItem sessionCode, phones, smsDevices;
+        private readonly ControlItem header;
         private int y = 10;
 
         public ResponseAppView()
@@ -54,9 +54,10 @@ namespace SelnoNia.Desktop_Core.UI
             proxy = new ButtonItem(AddButton("Web proxy...", 140));
             close = new ButtonItem(AddButton("Close", 270));
             ClientSize = new System.Drawing.Size(400, y + 46);
+            header = new ControlItem(this);
         }
 
-        public IEditableItem Header { get { return this; } }
+        public IEditableItem Header { get { return header; } }
         public IDeviceEventSource LeftPanel { get { return server; } }
         public IDeviceEventSource CenterPanel { get { return user; } }
         public IDeviceEventSource RightPanel { get { return password; } }
@@ -75,28 +76,6 @@ namespace SelnoNia.Desktop_Core.UI
         public IQuestionItem HeaderIcon { get { return phones; } }
         public IQuestionItem FooterIcon { get { return smsDevices; } }
         public IQuestionItem StatusIcon { get { return sessionCode; } }
-
-        // The dialog as the Header item.
-        public void Reset()
-        {
-            ShowDialog();
-        }
-
-        public bool IsEnabled { get { return Enabled; } set { Enabled = value; } }
-        public bool CanConnect() { return Visible; }
-        public bool AutoConnect { get { return Visible; } set { Visible = value; } }
-        public string Address { get { return Text; } set { Text = value; } }
-        public string Path { get; set; }
-        public event EventHandler<ResponseChangedEventArgs> ValueChanged;
-        event EventHandler IEditableItem.Clicked { add { Click += value; } remove { Click -= value; } }
-        event EventHandler IEditableItem.Focused { add { GotFocus += value; } remove { GotFocus -= value; } }
-        event EventHandler IEditableItem.Blurred { add { LostFocus += value; } remove { LostFocus -= value; } }
-        void IEditableItem.Show(DeviceRequest request) { Show(); }
-        void IEditableItem.Hide(DeviceRequest request) { Hide(); }
-        void IEditableItem.Enable() { Enabled = true; }
-        void IEditableItem.Disable() { Enabled = false; }
-        bool IEditableItem.IsFocusable { get { return CanFocus; } }
-        DeviceRequest IEditableItem.Parent { get { return null; } }
 
         private T Place<T>(T control, string label) where T : Control
         {
@@ -205,25 +184,6 @@ namespace SelnoNia.Desktop_Core.UI
         public bool CanConnect() { return box.Enabled; }
         public bool AutoConnect { get { return box.Visible; } set { box.Visible = value; } }
         public string Address { get { return box.AccessibleDescription; } set { box.AccessibleDescription = value; } }
-        public string Path { get; set; }
-    }
-
-    /// <summary>
-    /// A label as a question item: its text is both Text and Description.
-    /// </summary>
-    public class LabelItem : IQuestionItem
-    {
-        private readonly Label label;
-
-        public LabelItem(Label label)
-        {
-            this.label = label;
-        }
-
-        public string Text { get { return label.Text; } set { label.Text = value; } }
-        public string Description { get { return label.Text; } set { label.Text = value; } }
-        public string Name { get { return label.Name; } set { label.Name = value; } }
-        public string Address { get; set; }
         public string Path { get; set; }
     }
 }
