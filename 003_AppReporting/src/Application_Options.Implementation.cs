@@ -171,7 +171,7 @@ namespace App.Reporting
                 // reach the catch blocks below only if Invoke passes them back to this caller.
                 mvar_Creator.Invoke(delegate
                 {
-                    StreamFileWriter.Open(Session_To_Read, ResourcePaths.LogFolder, mvar_Read_Stream, null, false);
+                    Presentation.ZipArchiveWriter.Load(Session_To_Read, ResourcePaths.LogFolder, mvar_Read_Stream, null, false);
                     
                     mvar_Log.Debug(StringResources.ReadString(139600) + ResourcePaths.LogFolder + StringResources.ReadString(43661) + Session_To_Read);
                     
@@ -187,11 +187,11 @@ namespace App.Reporting
                 
                 });
             }
-            catch (ImportException mvar_V_Error)
+            catch (Analysis.ErrorCodeException mvar_V_Error)
             {
                 // Each import failure code is mapped to its own user message; codes not listed
                 // here fall through to the generic message and log the exception.
-                if (mvar_V_Error.Operation == XmlErrorCode.Doing_Open)
+                if (mvar_V_Error.Code == Analysis.ResponseStatus.Status0)
                 {
                     mvar_Log.Error(StringResources.ReadString(43700));
 
@@ -201,7 +201,7 @@ namespace App.Reporting
                     mvar_OR_Session_Result = null;
 
                 }
-                else if (mvar_V_Error.Operation == XmlErrorCode.Doing_Save)
+                else if (mvar_V_Error.Code == Analysis.ResponseStatus.Status1)
                 {
                     mvar_Log.Error(StringResources.ReadString(44118));
 
@@ -290,7 +290,7 @@ namespace App.Reporting
                 mvar_Creator.Invoke(delegate
                 {
                     // The cache folder takes the place of the log folder used by OpenSession.
-                    StreamFileWriter.Open(Question_File_To_Read, ResourcePaths.CacheFolder, mvar_Read_Stream, null, false);
+                    Presentation.ZipArchiveWriter.Load(Question_File_To_Read, ResourcePaths.CacheFolder, mvar_Read_Stream, null, false);
 
                     mvar_Log.Debug(StringResources.ReadString(139711) + ResourcePaths.CacheFolder + StringResources.ReadString(43661) + Question_File_To_Read);
 
@@ -303,9 +303,9 @@ namespace App.Reporting
                     mvar_OR_Question_List_Result = mvar_Or_Session_Reader.ReadQuestionList(mvar_Read_Stream);
                 });
             }
-            catch (ImportException mvar_V_Error)
+            catch (Analysis.ErrorCodeException mvar_V_Error)
             {
-                if (mvar_V_Error.Operation == XmlErrorCode.Doing_Open)
+                if (mvar_V_Error.Code == Analysis.ResponseStatus.Status0)
                 {
                     mvar_Log.Error(StringResources.ReadString(45407));
 
@@ -314,7 +314,7 @@ namespace App.Reporting
                     mvar_OR_Question_List_Result = null;
 
                 }
-                else if (mvar_V_Error.Operation == XmlErrorCode.Doing_Save)
+                else if (mvar_V_Error.Code == Analysis.ResponseStatus.Status1)
                 {
                     mvar_Log.Error(StringResources.ReadString(45939));
 

@@ -12,5 +12,29 @@ namespace App.Reporting
         {
             return text ?? string.Empty;
         }
+
+        /// <summary>
+        /// A value's text; null reads as empty.
+        /// </summary>
+        public static string Format(object value)
+        {
+            return value == null ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// A null text reads as empty.
+        /// </summary>
+        public static string ToSafeString(string text)
+        {
+            return text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The items' texts joined by ", ".
+        /// </summary>
+        public static string ToListString<T>(System.Collections.Generic.IList<T> items)
+        {
+            return string.Join(", ", items);
+        }
     }
 }

@@ -49,11 +49,14 @@ namespace App.Reporting
 			// stale header.
 			ResetState();
 			deviceLink.SetAutoReconnect(autoReconnect);
-			// Handlers are added on every call and never removed, so each Show adds another set of
-			// subscriptions to the same controls.
-			deviceLink.Primary.Click += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnOkClick)).Invoke);
-			deviceLink.Secondary.Click += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnCancelClick)).Invoke);
-			deviceLink.Input.CheckedChanged += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnInputCheckedChanged)).Invoke);
+			// The handlers are added for this Show and removed when the dialog has closed, so the
+			// view, which is used again, calls each of them once per click.
+			EventHandler okClick = new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnOkClick)).Invoke);
+			EventHandler cancelClick = new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnCancelClick)).Invoke);
+			EventHandler inputCheckedChanged = new EventHandler(DelegateConverter.Wrap<object, EventArgs>(new Action<object, EventArgs>(OnInputCheckedChanged)).Invoke);
+			deviceLink.Primary.Click += okClick;
+			deviceLink.Secondary.Click += cancelClick;
+			deviceLink.Input.CheckedChanged += inputCheckedChanged;
 			// Stored before any checkbox is set, because the checked-changed handler may fire from
 			// the assignments below.
 			this.isHeaderExist = isHeaderExist;
@@ -73,6 +76,9 @@ namespace App.Reporting
 			// Blocks until OK or Cancel closes the channel; results are read afterwards through
 			// the properties.
 			deviceLink.Channel.ShowDialog();
+			deviceLink.Primary.Click -= okClick;
+			deviceLink.Secondary.Click -= cancelClick;
+			deviceLink.Input.CheckedChanged -= inputCheckedChanged;
 		}
 		private void OnOkClick(object sender, EventArgs e)
 		{
@@ -91,7 +97,7 @@ namespace App.Reporting
 			}
 			else if (deviceLink.Output.Checked)
 			{
-				headerText = SystemHeaderStrings.System_Header_Voting_Weight;
+				headerText = Analysis.ResourceStrings.System_Header_Voting_Weight;
 			}
 			else
 			{

@@ -1,7 +1,9 @@
 /*
- * Event data carrying one IEditableItem as Data. The constructor rejects null.
+ * Event data carrying one IEditableItem as Data, or a question of the session as Question. The
+ * constructors reject null.
  */
 using System;
+using SelnoNia.Application_Core.XML.Binding;
 
 namespace App.Reporting
 {
@@ -16,9 +18,23 @@ namespace App.Reporting
             _data = data;
         }
 
+        public DataEventArgs(QuestionType question)
+        {
+            if (question == null) throw new ArgumentNullException("question");
+
+            _question = question;
+        }
+
+        private QuestionType _question;
+
         public IEditableItem Data
         {
             get { return _data; }
+        }
+
+        public QuestionType Question
+        {
+            get { return _question; }
         }
     }
 }

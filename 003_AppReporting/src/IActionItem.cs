@@ -9,5 +9,10 @@ namespace App.Reporting
     {
         bool IsEnabled3 { get; set; }
         event EventHandler Activated;
+        /// <summary>
+        /// Whether the item is ticked; CheckedChanged is raised when that flips.
+        /// </summary>
+        bool Checked { get; set; }
+        event EventHandler CheckedChanged;
     }
 }

@@ -10,5 +10,12 @@ namespace App.Reporting
         event System.EventHandler Connected;
         event System.EventHandler Disconnected;
         void Reconnect();
+        /// <summary>
+        /// The text typed, whether it can be typed in, and focus with all of it selected.
+        /// </summary>
+        string Text { get; set; }
+        bool Enabled { get; set; }
+        bool Focus();
+        void SelectAll();
     }
 }

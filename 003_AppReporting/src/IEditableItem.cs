@@ -26,6 +26,15 @@ namespace App.Reporting
         void Hide(DeviceRequest request);
         void Enable();
         void Disable();
+        /// <summary>
+        /// ShowDialog shows the item as a dialog and returns once it is closed; Close closes it.
+        /// ShowInstructions and ShowCreateParticipant show it with its help text or its form for a
+        /// new participant.
+        /// </summary>
+        void ShowDialog();
+        void Close();
+        void ShowInstructions();
+        void ShowCreateParticipant();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

@@ -7,9 +7,9 @@ namespace App.Reporting
             /// Headers come back as a jagged array, one object array per header.
             /// </summary>
             object[][] GetRawHeaders();
-            System.Collections.Generic.IList<RespondentRecord> Headers { get; }
-            RespondentRecord GetHeader(int index);
-            int IndexOf(RespondentRecord header);
+            System.Collections.Generic.IList<Analysis.HeaderBase> Headers { get; }
+            Analysis.HeaderBase GetHeader(int index);
+            int IndexOf(Analysis.HeaderBase header);
             int IndexOfType(System.Type type);
             void RemoveAt(int position);
             void Compact();
@@ -25,7 +25,7 @@ namespace App.Reporting
             void SetValue(int row, int value);
             int GetDeviceIdIndex(SelnoNia.Application_Core.XML.Binding.DeviceIDHeaderType deviceIdHeader);
             int GetVotingWeightIndex(SelnoNia.Application_Core.XML.Binding.VotingWeightHeaderType votingWeightHeader);
-            int FindIndex(RespondentRecord header);
+            int FindIndex(Analysis.HeaderBase header);
             int GetCustomIndex(SelnoNia.Application_Core.XML.Binding.CustomHeaderType customHeader);
             void Discard(int index);
             void AddNamed(string name, int position);

@@ -4,5 +4,10 @@ namespace App.Reporting
         {
             event System.EventHandler Changed;
             string Description { get; set; }
+            /// <summary>
+            /// The item is pressed; callers name it Click or Clicked.
+            /// </summary>
+            event System.EventHandler Click;
+            event System.EventHandler Clicked;
         }
 }

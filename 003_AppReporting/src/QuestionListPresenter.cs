@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Analysis;
 using log4net;
 using SelnoNia.Application_Core.XML.Binding;
 namespace App.Reporting

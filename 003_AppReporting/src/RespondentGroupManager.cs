@@ -96,8 +96,8 @@ namespace App.Reporting
             this.session.Begin();
             eventSource = session.Owner;
             this.channels.Closing += this.OnChannelsClosing;
-            this.renameButton = eventSource.Source.AddCommand(UiStrings.Rename_Group, this.OnRenameGroup);
-            IElementBuilder deleteButton = eventSource.Source.AddCommand(UiStrings.Delete_Group, this.OnDeleteGroup);
+            this.renameButton = eventSource.Source.Subscribe(UiStrings.Rename_Group, this.OnRenameGroup);
+            IElementBuilder deleteButton = eventSource.Source.Subscribe(UiStrings.Delete_Group, this.OnDeleteGroup);
             channels.Opening += this.OnChannelsOpening;
             channels.MessageReceived += this.OnMessageReceived;
             channels.Opened += this.OnChannelsOpened;
@@ -306,17 +306,10 @@ namespace App.Reporting
 
             // Selecting the first row or the last row reports no group. Any other row is looked up
             // by its caption, which must match a dictionary key.
-            if (index == 0 || index == this.GetLastIndex())
+            if (index != 0 && index != lastIndex)
             {
-                this.groupSelected.Invoke(null);
-            }
-            else
-            {
-                if (index != lastIndex)
-                {
-                    string name = item.Name;
-                    this.selectedGroup = this.groups[name];
-                }
+                string name = item.Name;
+                this.selectedGroup = this.groups[name];
             }
 
             this.groupSelected(this.selectedGroup);

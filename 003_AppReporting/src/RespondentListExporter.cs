@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Analysis;
 using log4net;
 using SelnoNia.Application_Core.XML.Binding;
 
@@ -70,11 +71,15 @@ namespace App.Reporting
 
 			try
 			{
-				// Only files ending in ResourcePaths.ConfigFolder are written; any other name
-				// writes nothing yet still returns true.
+				// Only files ending in ResourcePaths.ConfigFolder are written; any other name is
+				// refused like an import of another file type.
 				if (fileName.EndsWith(ResourcePaths.ConfigFolder, StringComparison.OrdinalIgnoreCase))
 				{
 					loader.SaveRespondentList(fileName, respondentListData);
+				}
+				else
+				{
+					throw new Exception("Unsupported File type for export: " + fileName);
 				}
 
 				return true;
@@ -97,7 +102,7 @@ namespace App.Reporting
 		/// </summary>
 		/// <param name="participantList">Known participants</param>
 		/// <returns>Populated RespondentDataList</returns>
-		public RespondentListType Import(List<RespondentRecord> participantList)
+		public RespondentListType Import(List<HeaderBase> participantList)
 		{
 			if (participantList == null)
 			{
@@ -123,7 +128,7 @@ namespace App.Reporting
 		/// Returns null on any failure after showing a message, so callers must treat null as both
 		/// cancel and error.
 		/// </summary>
-		private RespondentListType ImportRespondentListFile(string filename, List<RespondentRecord> participantList)
+		private RespondentListType ImportRespondentListFile(string filename, List<HeaderBase> participantList)
 		{
 			// The import folder is remembered before the read, so a failed import still changes
 			// where the next dialog opens.
@@ -149,11 +154,11 @@ namespace App.Reporting
 
 				return null;
 			}
-			catch (ImportException ex)
+			catch (ErrorCodeException ex)
 			{
-				XmlErrorCode errorCode = ex.ErrorCode;
+				ResponseStatus errorCode = ex.Code;
 				// A newer data version gets its own message instead of the generic failure text.
-				if (errorCode == XmlErrorCode.MoreRecentVersion)
+				if (errorCode == ResponseStatus.Status0)
 				{
 					log.Error("Sw cannot import from more recent XML data version. Requesting for new RespondentList.xml from Ixrito Cloud");
 					// Show errors on GUI

@@ -1,7 +1,7 @@
 using System;
 using SelnoNia.Application_Core.XML.Binding;
+using Analysis;
 using log4net;
-using ORBackend.DTO;
 namespace App.Reporting
 {
 	internal class RespondentListLoader
@@ -47,7 +47,7 @@ namespace App.Reporting
 				Logger.Info(StringResources.ReadString(123892) + path);
 				return respondentList;
 			}	
-			catch (ValidationException ex)
+			catch (AppException ex)
 			{
 				string message = path + UiStrings.Invalid_RespondentList;
 				string detail = ex.Detail;

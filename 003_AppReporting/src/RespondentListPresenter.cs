@@ -15,6 +15,7 @@ using System.Linq;
 
 using log4net;
 
+using Analysis;
 using SelnoNia.Application_Core.XML.Binding;
 using SelnoNia.Desktop_Core.UI;
 
@@ -332,12 +333,12 @@ namespace App.Reporting
             {
                 respondentList = BuildRespondentList();
             }
-            catch (ValidationException e)
+            catch (AppException e)
             {
                 LOG.Error(StringResources.ReadString(126706), e);
 
                 // Show the user an error dialog
-                userDialog.Register(e.ErrorMessage, UiStrings.Application_Name, null);
+                userDialog.Register(e.Detail, UiStrings.Application_Name, null);
                 return;
             }
 
@@ -356,17 +357,17 @@ namespace App.Reporting
             {
                 respondentList = BuildRespondentList();
             }
-            catch (ValidationException e)
+            catch (AppException e)
             {
                 LOG.Error(StringResources.ReadString(126833), e);
 
                 // Show the user an error dialog
-                userDialog.Register(e.ErrorMessage, UiStrings.Application_Name, null);
+                userDialog.Register(e.Detail, UiStrings.Application_Name, null);
                 return;
             }
 
             int nextRespondentId = GetNextRespondentId();
-            List<RespondentRecord> headers = RespondentHeaderReader.ReadHeaders(respondentList.RespondentHeaders);
+            List<HeaderBase> headers = HeaderManager.GetSortedHeaders(respondentList.RespondentHeaders);
             RespondentListType importedList = exporter.Import(headers);
             // A null result from Import ends the method and leaves the grid unchanged.
             if (importedList == null)
@@ -379,7 +380,7 @@ namespace App.Reporting
             IDictionary<int, int> columnDescriptionDict;
             Stopwatch stopWatch = new Stopwatch();
             stopWatch.Start();
-            RespondentXmlMapper.Merge(importedList, respondentList, nextRespondentId, out columnDescriptionDict);
+            RespondentListMerger.MergeRespondentLists(importedList, respondentList, nextRespondentId, out columnDescriptionDict);
             stopWatch.Stop();
             LOG.Debug(StringResources.ReadString(127067) + stopWatch.ElapsedMilliseconds + StringResources.ReadString(99271));
             stopWatch.Reset();
@@ -406,12 +407,12 @@ namespace App.Reporting
             {
                 respondentList = BuildRespondentList();
             }
-            catch (ValidationException e)
+            catch (AppException e)
             {
                 LOG.Error(StringResources.ReadString(127374), e);
 
                 // Show the user an error dialog
-                userDialog.Register(e.ErrorMessage, UiStrings.Application_Name, null);
+                userDialog.Register(e.Detail, UiStrings.Application_Name, null);
                 return false;
             }
 
@@ -435,7 +436,7 @@ namespace App.Reporting
         /// </summary>
         private void AddRows(int count)
         {
-            for (int i = 1; i < count; i++)
+            for (int i = 0; i < count; i++)
             {
                 TryAddRespondent();
             }
@@ -528,7 +529,7 @@ namespace App.Reporting
         private RespondentListType BuildRespondentList()
         {
             RespondentListType respListElement = new RespondentListType();
-            RespondentXmlMapper.CopyMetadata(respListElement);
+            RespondentListMerger.ResetList(respListElement);
             // Build the groups
             RespondentGroupType[] localRespondentGroupType = groupManager.ToGroupTypes();
             respListElement.Groups = localRespondentGroupType;
@@ -719,7 +720,7 @@ namespace App.Reporting
                 groupManager.ClearGroups();
 
                 RespondentListType respListElement = new RespondentListType();
-                RespondentXmlMapper.InitializeDefaults(respListElement);
+                RespondentListMerger.Initialize(respListElement);
                 List<ItemSet> groups = new List<ItemSet>();
                 synchronizer.Load(respListElement, groups, false);
                 LOG.Debug(StringResources.ReadString(129922));

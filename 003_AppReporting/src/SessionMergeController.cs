@@ -165,8 +165,8 @@ namespace App.Reporting
           {
             // Questions and responses are prepared across all source sessions before merging by
             // question; the change count is not used after this.
-            int changes = SessionCleanup.PrepareQuestions(orSessionList);
-            changes += SessionCleanup.PrepareResponses(orSessionList);
+            int changes = Analysis.SessionMerger.PrepareQuestions(orSessionList);
+            changes += Analysis.SessionMerger.PrepareResponses(orSessionList);
             this.mergeIntoSession(orSessionList, merged_ORSession, mergeType);
           }
           else
@@ -243,13 +243,13 @@ namespace App.Reporting
     {
       if (mergeType == SessionMergeType.MergeByQuestion)
       {
-        SessionCleanup.MergeByQuestion(orSessionList, merged_ORSession);
+        Analysis.SessionMerger.MergeSession(orSessionList, merged_ORSession);
       }
       // The two checks are separate ifs; any other merge type falls through and is published
       // unmerged.
       if (mergeType == SessionMergeType.MergeByParticipant)
       {
-        SessionCleanup.MergeByParticipant(orSessionList, merged_ORSession);
+        Analysis.SessionMerger.AppendSession(orSessionList, merged_ORSession);
       }
 
       Log.Debug(StringResources.ReadString(96783));

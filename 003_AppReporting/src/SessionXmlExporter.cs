@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Analysis;
 using log4net;
 using SelnoNia.Application_Core;
 using SelnoNia.Application_Core.XML.Binding;

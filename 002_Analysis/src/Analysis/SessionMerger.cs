@@ -518,6 +518,49 @@ namespace Analysis
             log.Debug(String.Concat(ResourceStrings.GetString(39597), RespList.Respondents.ToList().Count));
         }
 
+        /// <summary>
+        /// Removes the equivalent questions of each session before a merge by question, keeping
+        /// the last one of each, and returns how many were removed (003 calls it through
+        /// SessionCleanup).
+        /// </summary>
+        public static int PrepareQuestions(List<ORSession> Sessions)
+        {
+            if (Sessions == null) throw new ArgumentNullException(ResourceStrings.GetString(36635));
+            int Removed = 0;
+            foreach (ORSession Session in Sessions)
+            {
+                int Before = Session.Questions == null ? 0 : Session.Questions.Length;
+                RemoveDuplicateQuestions(Session);
+                Removed += Before - (Session.Questions == null ? 0 : Session.Questions.Length);
+            }
+            return Removed;
+        }
+
+        /// <summary>
+        /// Drops the answers to questions that are not anonymous whose respondent is not in the
+        /// respondent list of their session (a merge by question maps each answer to its
+        /// respondent), and returns how many were dropped.
+        /// </summary>
+        public static int PrepareResponses(List<ORSession> Sessions)
+        {
+            if (Sessions == null) throw new ArgumentNullException(ResourceStrings.GetString(36635));
+            int Removed = 0;
+            foreach (ORSession Session in Sessions.Where(X => X.Questions != null))
+            {
+                foreach (QuestionType Question in Session.Questions)
+                {
+                    if (Question.Anonymous || Question.Responses == null || Question.Responses.Response == null)
+                        continue;
+                    ResponseType[] Kept = Question.Responses.Response.Where(Response => Response.RespondentIDSpecified
+                        && RespondentListHelper.FindRespondentById(Response.RespondentID, Session.RespondentList) != null).ToArray();
+                    Removed += Question.Responses.Response.Length - Kept.Length;
+                    Question.Responses.Response = Kept;
+                    Question.Responses.Quantity = Kept.Length;
+                }
+            }
+            return Removed;
+        }
+
         private static void AppendQuestions(QuestionType[] Questions, ORSession Session, ORSession Output)
         {
             log.Debug(ResourceStrings.GetString(39981));

@@ -157,7 +157,7 @@ namespace SelnoNia.Desktop_Core.UI
     }
 
     /// <summary>
-    /// A button as INotifiable: Changed is its click, Description its text.
+    /// A button as INotifiable: Changed, Click and Clicked are its click, Description its text.
     /// </summary>
     public class ButtonItem : INotifiable
     {
@@ -169,6 +169,18 @@ namespace SelnoNia.Desktop_Core.UI
         }
 
         public event EventHandler Changed
+        {
+            add { button.Click += value; }
+            remove { button.Click -= value; }
+        }
+
+        public event EventHandler Click
+        {
+            add { button.Click += value; }
+            remove { button.Click -= value; }
+        }
+
+        public event EventHandler Clicked
         {
             add { button.Click += value; }
             remove { button.Click -= value; }

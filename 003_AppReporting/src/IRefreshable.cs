@@ -1,0 +1,4 @@
+namespace App.Reporting
+{
+    public interface IRefreshable { void Refresh(); }
+}
