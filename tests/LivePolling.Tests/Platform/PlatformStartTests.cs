@@ -149,6 +149,8 @@ namespace LivePolling.Tests.Platform
         public void Write(BackupTarget target) { }
         public INotifiable Target { get { return this; } }
         public event EventHandler Changed;
+        event EventHandler INotifiable.Click { add { } remove { } }
+        event EventHandler INotifiable.Clicked { add { } remove { } }
         string INotifiable.Description { get; set; }
         public bool IsEnabled { get; set; }
         public bool CanConnect() { return true; }
