@@ -14,6 +14,7 @@ namespace LivePolling.Tests.Sessions
         public readonly List<string> Messages = new List<string>();
         public readonly Queue<string> Files = new Queue<string>();
         public bool Answer = true;
+        public string Clipboard;
 
         public void Invoke(Action action) { action(); }
         public void Invoke<T>(Action<T> action, T arg) { action(arg); }
@@ -49,7 +50,7 @@ namespace LivePolling.Tests.Sessions
         public string Decode(string text, FileFilter filter, DeviceRequest request, string defaultValue) { return NextFile(); }
         public void Store(string key, string value) { }
         public string Load(string key) { return null; }
-        public string Describe() { return null; }
+        public string Describe() { return Clipboard; }
 
         private string NextFile()
         {

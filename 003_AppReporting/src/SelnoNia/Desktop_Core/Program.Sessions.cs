@@ -21,8 +21,10 @@ namespace SelnoNia.Desktop_Core
             ServiceLocator.Register<ISessionStatus>(session);
             ServiceLocator.Register<IRetryScheduler>(new WorkScheduler());
 
-            ResponseSyncTask respondentList = new ResponseSyncTask();
-            modules.Add(respondentList);
+            // Each opening of the respondent list gets a new window; the presenter resolves the
+            // first at start.
+            ServiceLocator.Register<IConnectionManager>(new RespondentListView());
+            modules.Add(new ResponseSyncTask());
             mainForm.AddMenuItem("Sessions", "Respondent list...", delegate
             {
                 ServiceLocator.Register<IConnectionManager>(new RespondentListView());

@@ -127,6 +127,7 @@ namespace SelnoNia.Desktop_Core.UI
             question.DateTime = poll.PollStart.Value;
             question.SlideGUID = Guid.NewGuid().ToString();
             question.SlideType = ORSlideType.OR_QUESTION_SLIDE.ToString();
+            question.PPAnswerBulletStyle = BulletStyle.ppBulletArabicPeriod.ToString();
             question.Anonymous = poll.Settings.IsAnonymous;
             question.MultipleResponses = poll.Settings.LiveFrequency;
             question.ExpectedResponses = poll.Settings.InitialRows;

@@ -279,8 +279,9 @@ namespace SelnoNia.Desktop_Core.UI
 
         public void Commit()
         {
+            int[] rows = Offsets;
             grid.CurrentCell = null;
-            foreach (int row in Offsets.Reverse()) grid.Rows.RemoveAt(row);
+            foreach (int row in rows.Reverse()) grid.Rows.RemoveAt(row);
         }
 
         public void Select(int row)
