@@ -22,6 +22,7 @@ namespace SelnoNia.Desktop_Core
             modules.Add("LogConfigurator", logConfigurator.RegisterLoader, logConfigurator.Initialize);
 
             modules.Add(new SessionReportProvider());
+            AddSessions(modules, mainForm, application);
 
             SettingsView settingsView = new SettingsView(application.Settings, application.Description);
             SettingsMonitor settingsMonitor = new SettingsMonitor();

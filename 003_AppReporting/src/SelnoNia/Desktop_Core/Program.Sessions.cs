@@ -7,37 +7,16 @@ namespace SelnoNia.Desktop_Core
 {
     /// <summary>
     /// The sessions' part of the start (003): the current session (IQuestionGroup, ISessionStatus),
-    /// the application as ISurveyClient, the respondent list (ResponseSyncTask) with its column
-    /// header dialog, the session that runs polls and its response sources, XML export, merge and
-    /// the list of questions asked, with a Sessions menu item for each.
+    /// the session that runs polls with its response sources, the column header dialog, and the
+    /// Sessions menu: Poll..., Load stored session... and the windows of Program.SessionWindows.cs.
     /// </summary>
     public static partial class Program
     {
         static void AddSessions(ModuleStarter modules, MainForm mainForm, SurveyApplication application)
         {
-            StoredSession session = new StoredSession(application.Session);
-            ServiceLocator.Register<ISurveyClient>(application);
+            StoredSession session = new StoredSession(new SessionContext(application.SessionOwner, application.SessionStart, TimeZoneInfo.Local));
             ServiceLocator.Register<IQuestionGroup>(session);
             ServiceLocator.Register<ISessionStatus>(session);
-            ServiceLocator.Register<IRetryScheduler>(new WorkScheduler());
-
-            // Each opening of the respondent list gets a new window; the presenter resolves the
-            // first at start.
-            ServiceLocator.Register<IConnectionManager>(new RespondentListView());
-            modules.Add(new ResponseSyncTask());
-            mainForm.AddMenuItem("Sessions", "Respondent list...", delegate
-            {
-                ServiceLocator.Register<IConnectionManager>(new RespondentListView());
-                RespondentListPresenter presenter = (RespondentListPresenter)ServiceLocator.Resolve<IActionRunner>();
-                presenter.ResolveDependencies();
-                presenter.Execute();
-            });
-            ColumnHeaderDialogPresenter columnHeader = new ColumnHeaderDialogPresenter();
-            modules.Add("ColumnHeaderDialogPresenter", delegate
-            {
-                ServiceLocator.Register<IDeviceLink>(new ColumnHeaderView());
-                ServiceLocator.Register(columnHeader);
-            }, columnHeader.Initialize);
 
             ChannelManager channelManager = new ChannelManager();
             modules.Add("ChannelManager", delegate
@@ -47,25 +26,14 @@ namespace SelnoNia.Desktop_Core
             }, channelManager.Close);
             mainForm.AddMenuItem("Sessions", "Poll...", delegate { new PollWindow().Show(mainForm); });
 
-            QuestionListView questionList = new QuestionListView();
-            QuestionListPresenter questions = new QuestionListPresenter();
-            modules.Add("QuestionListPresenter", delegate
+            ColumnHeaderDialogPresenter columnHeader = new ColumnHeaderDialogPresenter();
+            modules.Add("ColumnHeaderDialogPresenter", delegate
             {
-                ServiceLocator.Register<IQuestionTracker>(questionList);
-                ServiceLocator.Register<IMessageBus>(questions);
-            }, questions.Initialize);
-            mainForm.AddMenuItem("Sessions", "Questions asked...", delegate { questionList.Show(mainForm); });
+                ServiceLocator.Register<IDeviceLink>(new ColumnHeaderView());
+                ServiceLocator.Register(columnHeader);
+            }, columnHeader.Initialize);
 
-            SessionXmlExporter exporter = new SessionXmlExporter();
-            modules.Add("SessionXmlExporter", delegate { ServiceLocator.Register<IRefreshable>(exporter); }, exporter.Initialize);
-            mainForm.AddMenuItem("Sessions", "Export session as XML...", delegate { exporter.Refresh(); });
-            mainForm.AddMenuItem("Sessions", "Merge sessions...", delegate
-            {
-                ServiceLocator.Register<IPageLayout>(new MergeView());
-                SessionMergeController merge = new SessionMergeController();
-                merge.Initialize();
-                merge.Refresh();
-            });
+            AddSessionWindows(modules, mainForm, application);
             mainForm.AddMenuItem("Sessions", "Load stored session...", delegate
             {
                 using (FolderBrowserDialog folder = new FolderBrowserDialog())
@@ -84,5 +52,10 @@ namespace SelnoNia.Desktop_Core
                 }
             });
         }
+
+        /// <summary>
+        /// The windows that need the application as ISurveyClient (Program.SessionWindows.cs).
+        /// </summary>
+        static partial void AddSessionWindows(ModuleStarter modules, MainForm mainForm, SurveyApplication application);
     }
 }
