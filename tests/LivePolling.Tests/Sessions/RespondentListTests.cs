@@ -83,6 +83,27 @@ namespace LivePolling.Tests.Sessions
         }
 
         [Fact]
+        public void AChosenGroupFiltersTheGridLosesItsMembersOnDeleteAndNewGroupsAreTypedIn()
+        {
+            DataGridView groups = view.Groups.Control;
+            groups.Rows[1].Selected = true;
+            Assert.Equal(new[] { true, false }, Grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Visible));
+            view.Grid.Select(0);
+            Click(view, "Delete");
+            Assert.False(Grid.Rows[0].Visible);
+
+            groups.Rows[2].Selected = true;
+            view.Groups.Type(2, "Team B");
+            Assert.Equal(new[] { "Team A", "Team B" }, view.Groups.Channels.Skip(1).Take(2).Select(g => g.Name));
+            groups.Rows[0].Selected = true;
+            Click(view, "OK");
+            RespondentListType saved = services.Session.Document.RespondentList;
+            Assert.Equal(new[] { "Team A", "Team B" }, saved.Groups.Select(g => g.Value));
+            Assert.Equal(2, Saved.Length);
+            Assert.All(Saved, r => Assert.Empty(r.GroupReferences));
+        }
+
+        [Fact]
         public void ADuplicateDeviceIdIsRefusedWithTheValidatorsMessage()
         {
             Grid.Rows[1].Cells[0].Value = "#00000A";

@@ -68,6 +68,8 @@ namespace SelnoNia.Desktop_Core.UI
                 if (rowActivated != null) rowActivated(e.RowIndex);
             };
             respondentGrid.UserAddedRow += delegate { if (rowAdded != null) rowAdded(); };
+            // A closed window's rows go away without a choice being made.
+            FormClosed += delegate { groups.Detach(); };
         }
 
         public IEditableItem ActiveDevice { get { return this; } }
@@ -385,6 +387,17 @@ namespace SelnoNia.Desktop_Core.UI
         }
 
         public DataGridView Control { get { return grid; } }
+
+        /// <summary>
+        /// Drops the handlers of the list's events.
+        /// </summary>
+        public void Detach()
+        {
+            Opening = null;
+            Opened = null;
+            MessageReceived = null;
+            Closing = null;
+        }
 
         /// <summary>
         /// A name typed into a row: the handler decides whether the row keeps it.
