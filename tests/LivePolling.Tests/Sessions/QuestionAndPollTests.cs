@@ -17,6 +17,7 @@ namespace LivePolling.Tests.Sessions
     /// The questions asked (job 5) through QuestionListPresenter and QuestionListView, the poll
     /// window (jobs 6 and 7) and the one-time poll's rules.
     /// </summary>
+    [Collection("Presentation004")]
     public class QuestionAndPollTests : IDisposable
     {
         private readonly SessionServices services = new SessionServices("session.xml");

@@ -15,6 +15,7 @@ namespace LivePolling.Tests.Sessions
     /// The respondent list window (jobs 1 and 2) through RespondentListPresenter and the program's
     /// RespondentListView, on session.xml (Smith #00000A in Team A, Jones #00000B).
     /// </summary>
+    [Collection("Presentation004")]
     public class RespondentListTests : IDisposable
     {
         private readonly SessionServices services = new SessionServices("session.xml");

@@ -16,6 +16,7 @@ namespace LivePolling.Tests.Sessions
     /// Merge (job 3), XML export and loading a stored session (job 4) through SessionMergeController
     /// with the program's MergeView, SessionXmlExporter and StoredSession.
     /// </summary>
+    [Collection("Presentation004")]
     public class SessionFileTests : IDisposable
     {
         private readonly SessionServices services = new SessionServices("session.xml");
