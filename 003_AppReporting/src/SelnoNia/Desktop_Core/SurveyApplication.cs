@@ -12,7 +12,7 @@ namespace SelnoNia.Desktop_Core
     /// file in the user's folder with DefaultSettings as its defaults, and the caption of its
     /// messages. The folders also serve as the label set's Title (documents) and Subtitle (user).
     /// </summary>
-    public class SurveyApplication : PlatformHostBase, IDesktopContext, ILabelSet
+    public partial class SurveyApplication : PlatformHostBase, IDesktopContext, ILabelSet
     {
         public SurveyApplication(DesktopApplicationPlatform platform)
             : base(platform)
