@@ -53,6 +53,8 @@ namespace SelnoNia.Desktop_Core
             modules.Add(new Presentation.CombinedStage());
             modules.Add(new Presentation.PadCommandSource());
             modules.Add(new Presentation.ConnectionController(false));
+
+            AddKeypadLink(modules, mainForm);
         }
     }
 }
