@@ -30,6 +30,30 @@ namespace App.Reporting
         }
 
         /// <summary>
+        /// A value's text; null reads as empty.
+        /// </summary>
+        public static string Format(object value)
+        {
+            return value == null ? string.Empty : value.ToString();
+        }
+
+        /// <summary>
+        /// A null text reads as empty.
+        /// </summary>
+        public static string ToSafeString(string text)
+        {
+            return text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The items' texts joined by ", ".
+        /// </summary>
+        public static string ToListString<T>(System.Collections.Generic.IList<T> items)
+        {
+            return string.Join(", ", items);
+        }
+
+        /// <summary>
         /// The licence state as it travels to and from the receiver: UTF-8 text.
         /// </summary>
         public static byte[] GetBytes(string text)

@@ -14,5 +14,10 @@ namespace App.Reporting
         /// </summary>
         bool IsEnabled2 { get; set; }
         event EventHandler Changed;
+        /// <summary>
+        /// Whether the item is ticked; CheckedChanged is raised when that flips.
+        /// </summary>
+        bool Checked { get; set; }
+        event EventHandler CheckedChanged;
     }
 }

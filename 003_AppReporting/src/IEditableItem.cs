@@ -27,13 +27,17 @@ namespace App.Reporting
         void Enable();
         void Disable();
         /// <summary>
-        /// Redraws the item; ShowDialog shows it modal until it is hidden. Reset shows it as a
-        /// dialog in the same way; Close closes it.
+        /// ShowDialog shows the item as a dialog and returns once it is closed (hidden); Close
+        /// closes it; Refresh redraws it. ShowInstructions and ShowCreateParticipant show it with
+        /// its help text or its form for a new participant. Reset shows it as a dialog as
+        /// ShowDialog does.
         /// </summary>
-        void Refresh();
         void ShowDialog();
-        void Reset();
         void Close();
+        void Refresh();
+        void ShowInstructions();
+        void ShowCreateParticipant();
+        void Reset();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

@@ -7,7 +7,8 @@ namespace SelnoNia.Desktop_Core
     /// The platform's part of the start: the application object, the start-up folders, logging
     /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
     /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
-    /// ProxyConfigurator) and the Response Live session, with a menu item for each window.
+    /// ProxyConfigurator) and the Response Live session and login, with a menu item for each
+    /// window.
     /// </summary>
     public static partial class Program
     {
@@ -22,6 +23,7 @@ namespace SelnoNia.Desktop_Core
             modules.Add("LogConfigurator", logConfigurator.RegisterLoader, logConfigurator.Initialize);
 
             modules.Add(new SessionReportProvider());
+            AddSessions(modules, mainForm, application);
 
             SettingsView settingsView = new SettingsView(application.Settings, application.Description);
             SettingsMonitor settingsMonitor = new SettingsMonitor();
@@ -53,14 +55,18 @@ namespace SelnoNia.Desktop_Core
             modules.Add(new Presentation.PadCommandSource());
             modules.Add(new Presentation.ConnectionController(false));
 
-            // Response Live: the session with its terms page; logging out when the main window
-            // closes ends the session's polling.
+            // Response Live: the session with its terms page and its login dialog; logging out
+            // when the main window closes ends the session's polling.
             ResponseLiveSession responseLiveSession = new ResponseLiveSession();
             modules.Add("ResponseLiveSession", delegate
             {
                 ServiceLocator.Register<IResponseSession>(responseLiveSession);
                 ServiceLocator.Register<IDeviceSettings>(new TermsView());
+                ServiceLocator.Register<ISessionView>(new ResponseAppView());
             }, responseLiveSession.Start);
+            ResponseAppPresenter responseApp = new ResponseAppPresenter(responseLiveSession);
+            modules.Add("ResponseAppPresenter", delegate { }, responseApp.Play);
+            mainForm.AddMenuItem("Response Live", "Log in...", delegate { responseApp.Pause(); });
             mainForm.FormClosed += delegate { responseLiveSession.Flush(); };
             AddKeypadLink(modules, mainForm);
         }

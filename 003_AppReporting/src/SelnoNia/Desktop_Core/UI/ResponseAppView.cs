@@ -17,9 +17,9 @@ namespace SelnoNia.Desktop_Core.UI
     /// </summary>
     public class ResponseAppView : Form, ISessionView
     {
-        private readonly TextItem server, user, password;
-        private readonly ToggleItem keepCredentials, askForDetails;
-        private readonly OptionItem appOnly, smsOnly, all, accountRequired, noAccount, randomCode, customCode;
+        private readonly TextBoxItem server, user, password;
+        private readonly RadioItem keepCredentials, askForDetails;
+        private readonly RadioItem appOnly, smsOnly, all, accountRequired, noAccount, randomCode, customCode;
         private readonly ButtonItem login, proxy, close;
         private readonly LabelItem sessionCode, phones, smsDevices;
         private readonly ControlItem header;
@@ -30,23 +30,23 @@ namespace SelnoNia.Desktop_Core.UI
             Text = "Response Live";
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterScreen;
-            server = new TextItem(Place(new TextBox(), "Server"));
-            user = new TextItem(Place(new TextBox(), "User"));
+            server = new TextBoxItem(Place(new TextBox(), "Server"));
+            user = new TextBoxItem(Place(new TextBox(), "User"));
             TextBox passwordBox = new TextBox();
             passwordBox.UseSystemPasswordChar = true;
-            password = new TextItem(Place(passwordBox, "Password"));
-            keepCredentials = new ToggleItem(Place(new CheckBox(), "Remember"));
+            password = new TextBoxItem(Place(passwordBox, "Password"));
+            keepCredentials = new RadioItem(Place(new CheckBox(), "Remember"));
             GroupBox responses = Group("Responses");
-            appOnly = new OptionItem(Choice(responses, new RadioButton(), "App only", 0));
-            smsOnly = new OptionItem(Choice(responses, new RadioButton(), "SMS only", 1));
-            all = new OptionItem(Choice(responses, new RadioButton(), "App and SMS", 2));
+            appOnly = new RadioItem(Choice(responses, new RadioButton(), "App only", 0));
+            smsOnly = new RadioItem(Choice(responses, new RadioButton(), "SMS only", 1));
+            all = new RadioItem(Choice(responses, new RadioButton(), "App and SMS", 2));
             GroupBox participants = Group("Participants");
-            accountRequired = new OptionItem(Choice(participants, new RadioButton(), "Account required", 0));
-            noAccount = new OptionItem(Choice(participants, new RadioButton(), "No account", 1));
-            askForDetails = new ToggleItem(Choice(participants, new CheckBox(), "Ask for details", 2));
+            accountRequired = new RadioItem(Choice(participants, new RadioButton(), "Account required", 0));
+            noAccount = new RadioItem(Choice(participants, new RadioButton(), "No account", 1));
+            askForDetails = new RadioItem(Choice(participants, new CheckBox(), "Ask for details", 2));
             GroupBox code = Group("Session code");
-            randomCode = new OptionItem(Choice(code, new RadioButton(), "Random", 0));
-            customCode = new OptionItem(Choice(code, new RadioButton(), "Custom", 1));
+            randomCode = new RadioItem(Choice(code, new RadioButton(), "Random", 0));
+            customCode = new RadioItem(Choice(code, new RadioButton(), "Custom", 1));
             sessionCode = new LabelItem(Place(new Label(), "Session code"));
             phones = new LabelItem(Place(new Label(), "Phones"));
             smsDevices = new LabelItem(Place(new Label(), "SMS devices"));
@@ -115,75 +115,5 @@ namespace SelnoNia.Desktop_Core.UI
             Controls.Add(button);
             return button;
         }
-    }
-
-    /// <summary>
-    /// A text box as a device event source: Description is its text.
-    /// </summary>
-    public class TextItem : IDeviceEventSource
-    {
-        private readonly TextBox box;
-
-        public TextItem(TextBox box)
-        {
-            this.box = box;
-        }
-
-        public string Description { get { return box.Text; } set { box.Text = value; } }
-        public event EventHandler TextChanged { add { box.TextChanged += value; } remove { box.TextChanged -= value; } }
-        public event EventHandler Connected { add { box.Enter += value; } remove { box.Enter -= value; } }
-        public event EventHandler Disconnected { add { box.Leave += value; } remove { box.Leave -= value; } }
-        public void Reconnect() { box.Focus(); }
-        public bool IsEnabled { get { return box.Enabled; } set { box.Enabled = value; } }
-        public bool CanConnect() { return box.Enabled; }
-        public bool AutoConnect { get { return box.Visible; } set { box.Visible = value; } }
-        public string Address { get { return box.Text; } set { box.Text = value; } }
-        public string Path { get; set; }
-    }
-
-    /// <summary>
-    /// One of a group of options (a radio button): IsEnabled2 is whether it is chosen, Address
-    /// its description.
-    /// </summary>
-    public class OptionItem : IActionItem
-    {
-        private readonly RadioButton option;
-
-        public OptionItem(RadioButton option)
-        {
-            this.option = option;
-        }
-
-        public bool IsEnabled2 { get { return option.Checked; } set { option.Checked = value; } }
-        public event EventHandler Changed { add { option.CheckedChanged += value; } remove { option.CheckedChanged -= value; } }
-        public bool IsEnabled3 { get { return option.Visible; } set { option.Visible = value; } }
-        public event EventHandler Activated { add { option.Click += value; } remove { option.Click -= value; } }
-        public bool IsEnabled { get { return option.Enabled; } set { option.Enabled = value; } }
-        public bool CanConnect() { return option.Enabled; }
-        public bool AutoConnect { get { return option.Visible; } set { option.Visible = value; } }
-        public string Address { get { return option.AccessibleDescription; } set { option.AccessibleDescription = value; } }
-        public string Path { get; set; }
-    }
-
-    /// <summary>
-    /// A check box as a named toggle: IsEnabled2 is whether it is ticked.
-    /// </summary>
-    public class ToggleItem : INamedToggle
-    {
-        private readonly CheckBox box;
-
-        public ToggleItem(CheckBox box)
-        {
-            this.box = box;
-        }
-
-        public bool IsEnabled2 { get { return box.Checked; } set { box.Checked = value; } }
-        public string Name { get { return box.Name; } set { box.Name = value; } }
-        public event EventHandler Changed { add { box.CheckedChanged += value; } remove { box.CheckedChanged -= value; } }
-        public bool IsEnabled { get { return box.Enabled; } set { box.Enabled = value; } }
-        public bool CanConnect() { return box.Enabled; }
-        public bool AutoConnect { get { return box.Visible; } set { box.Visible = value; } }
-        public string Address { get { return box.AccessibleDescription; } set { box.AccessibleDescription = value; } }
-        public string Path { get; set; }
     }
 }
