@@ -16,7 +16,7 @@ namespace SelnoNia.Desktop_Core
         {
             LicenseValidator licence = new LicenseValidator();
             modules.Add("LicenseValidator", delegate { ServiceLocator.Register<IItemInfo>(licence); }, licence.Initialize);
-            DeviceController receiver = new DeviceController(true);
+            DeviceController receiver = new DeviceController(false);
             modules.Add(receiver);
             // Refresh is the module's shutdown step: it ends the receiver link and its reconnects.
             mainForm.FormClosed += delegate { receiver.Refresh(); };

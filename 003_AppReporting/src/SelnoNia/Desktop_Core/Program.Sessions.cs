@@ -18,12 +18,7 @@ namespace SelnoNia.Desktop_Core
             ServiceLocator.Register<IQuestionGroup>(session);
             ServiceLocator.Register<ISessionStatus>(session);
 
-            ChannelManager channelManager = new ChannelManager();
-            modules.Add("ChannelManager", delegate
-            {
-                ServiceLocator.Register<ISession>(channelManager);
-                ServiceLocator.Register<ISessionSource>(new ItemProvider());
-            }, channelManager.Close);
+            modules.Add(new ResponseRegistrar(true));
             mainForm.AddMenuItem("Sessions", "Poll...", delegate { new PollWindow().Show(mainForm); });
 
             ColumnHeaderDialogPresenter columnHeader = new ColumnHeaderDialogPresenter();
