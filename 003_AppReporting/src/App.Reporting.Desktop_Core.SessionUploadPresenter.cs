@@ -59,7 +59,7 @@ namespace App.Reporting
 
             // Builds the suggested session name as the current document's file name, a separator,
             // then a timestamp. With no document path, only the timestamp is used.
-            String lastDocPath = questionGroup.Current.DocumentPath;
+            String lastDocPath = questionGroup.Current.FilePath;
 
             String tmp = String.Empty;
 
@@ -97,7 +97,7 @@ namespace App.Reporting
             // The password is not trimmed, so a password made only of spaces gets through the
             // empty check.
             String enteredPassword = view.RightPanel.Text;
-            Boolean isSessionEncrypted = view.Progress.Checked;
+            Boolean isSessionEncrypted = view.Progress.IsEnabled2;
 
             if (String.Empty.Equals(enteredUsername))
             {
@@ -274,7 +274,7 @@ namespace App.Reporting
                 isCacheValid = true;
             }
 
-            view.Progress.Checked = isCacheValid;
+            view.Progress.IsEnabled2 = isCacheValid;
 
             if (isCacheValid)
             {
@@ -295,7 +295,7 @@ namespace App.Reporting
             view.BackButton.Checked = false;
 
             view.CenterPanel.Enabled = false;
-            view.SkipButton.Enabled = false;
+            view.SkipButton.IsEnabled = false;
             view.SkipButton.Click += new EventHandler(OnSkipButtonClick);
 
             view.Menu.Click += new EventHandler(OnMenuClick);
@@ -333,7 +333,7 @@ namespace App.Reporting
 
             // An unchecked remember box makes Close run before Save, so the stored credentials are
             // not kept.
-            if (!view.Progress.Checked)
+            if (!view.Progress.IsEnabled2)
             {
                 Log.Debug(StringResources.ReadString(125403));
 
@@ -369,7 +369,7 @@ namespace App.Reporting
             // The file box and its browse button are always enabled together, and only for the
             // file source.
             view.CenterPanel.Enabled = view.BackButton.Checked;
-            view.SkipButton.Enabled = view.CenterPanel.Enabled;
+            view.SkipButton.IsEnabled = view.CenterPanel.Enabled;
         }
 
         private void OnTitleLabelClick(object sender, EventArgs e)

@@ -3,6 +3,7 @@
  * question or type is rejected.
  */
 using System;
+using Analysis;
 using SelnoNia.Application_Core.XML.Binding;
 
 namespace App.Reporting

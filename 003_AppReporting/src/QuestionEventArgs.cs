@@ -3,6 +3,7 @@
  * always set.
  */
 using System;
+using Analysis;
 
 namespace App.Reporting
 {

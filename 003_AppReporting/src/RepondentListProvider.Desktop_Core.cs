@@ -1,3 +1,4 @@
+using Analysis;
 using log4net;
 using SelnoNia.Application_Core.XML.Binding;
 
@@ -14,7 +15,7 @@ namespace App.Reporting
         /// </summary>
         public RespondentListProvider() : base(new RespondentListValidator())
         {
-            ProviderRegistry.Register(base.Context);
+            ServiceLocator.Register(base.Context);
         }
     }
 }

@@ -1,7 +1,7 @@
 /*
  * The poll's pieces on this part's side: the session store as the question exporter sees it
  * (its respondents and its index of questions), the stored-question notice, the question editor
- * as the poll presenter sees it, and the stand-in of the Response App publisher.
+ * as the poll presenter sees it, and the Response App publisher.
  */
 using System;
 using System.Collections.Generic;
@@ -131,8 +131,9 @@ namespace Presentation
     }
 
     /// <summary>
-    /// Stand-in for the Response App (the phones of a Response Live session) until the Response
-    /// Live session (003's IResponseSession) is in the build: not connected, not active.
+    /// The Response App: the phones of the Response Live session (003's IResponseSession). It is
+    /// connected while the session's channel to the service is open (its endpoint is the session
+    /// code the phones join with) and active while a session runs.
     /// </summary>
     public class ResponsePublisher
     {
@@ -143,39 +144,47 @@ namespace Presentation
 
         public bool IsConnected
         {
-            get { return false; }
+            get { return Session.IsActive; }
         }
 
         public string Endpoint
         {
-            get { return string.Empty; }
+            get { return Session.Locale; }
         }
 
         public bool IsActive
         {
-            get { return false; }
+            get { return Session.IsEnabled; }
         }
 
         public ResultsPublisher Results { get; private set; }
+
+        internal static IResponseSession Session
+        {
+            get { return ServiceLocator.Resolve<IResponseSession>(); }
+        }
     }
 
     /// <summary>
-    /// Stand-in for the results shown on the phones until the Response Live session is in the
-    /// build: not active, so the poll presenter neither clears nor sets them.
+    /// The results shown on the phones, through the running Response Live session: the totals of a
+    /// question (its title, answers, values and the number of responses the values are shares of)
+    /// are shown (SessionManager.SubmitValuedAnswer), Clear sets the phones idle (CloseSession).
     /// </summary>
     public class ResultsPublisher
     {
         public bool IsActive
         {
-            get { return false; }
+            get { return ResponsePublisher.Session.IsEnabled; }
         }
 
         public void Clear()
         {
+            ResponsePublisher.Session.Options.CloseSession();
         }
 
         public void SetTotalResponses(string question, string[] answers, int[] values, int responseCount, SelnoNia.ORBackend.DTO.ResponseLive.Session.AnswerBulletStyleDTO bulletStyle, SelnoNia.ORBackend.DTO.ResponseLive.Session.ResultValueFormatDTO format)
         {
+            ResponsePublisher.Session.Options.SubmitValuedAnswer(question, answers, values, responseCount, bulletStyle, format);
         }
     }
 }

@@ -49,6 +49,7 @@ namespace Presentation
             ServiceLocator.Register<QuizSession>(quiz);
             ServiceLocator.Register<IQuizHost>(quiz);
             ServiceLocator.Register<QuestionWidget>(quiz.Widget);
+            ServiceLocator.Register<App.Reporting.IAnswerSubmitter>(quiz.Widget);
             ServiceLocator.Register<ResultsPanel>(new ResultsPanel());
             ServiceLocator.Register<ResponsePublisher>(new ResponsePublisher());
             ServiceLocator.Register<Connectivity>(connectivity);

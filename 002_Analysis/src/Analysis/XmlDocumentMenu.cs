@@ -20,7 +20,7 @@ namespace Analysis
         private readonly IWin32Window owner;
         private readonly TimeZoneContext context = new TimeZoneContext(string.Empty, string.Empty, TimeZoneInfo.Local);
         private readonly ContextWrapper<ORSession> session = new ContextWrapper<ORSession>(new SessionValidator());
-        private readonly ContextWrapper<RespondentListType> respondentList = new ContextWrapper<RespondentListType>(new RespondentListValidator());
+        private readonly ContextWrapper<RespondentListType> respondentList = new App.Reporting.RespondentListProvider();
         private readonly ContextWrapper<ORQuestionList> questionList = new ContextWrapper<ORQuestionList>();
 
         public XmlDocumentMenu(IWin32Window owner)

@@ -236,9 +236,12 @@ namespace Presentation
     }
 
     /// <summary>
-    /// Shows the polled question in the quiz view: its text and its answers with their bullets.
+    /// Shows the polled question in the quiz view: its text and its answers with their bullets. It is
+    /// also the question that Response Live pushes to the phones when a poll starts
+    /// (IAnswerSubmitter): the text, the answers (none for a free-text question, which is then no
+    /// multiple-choice question: IsValid is false) and the settings last shown.
     /// </summary>
-    public class QuestionWidget
+    public class QuestionWidget : App.Reporting.IAnswerSubmitter
     {
         private readonly Label question;
         private readonly Label answers;
@@ -251,6 +254,12 @@ namespace Presentation
 
         public void ShowMultipleChoice(string text, string[] answerTexts, SelnoNia.ORBackend.DTO.ResponseLive.Session.AnswerBulletStyleDTO bulletStyle, bool prioRanking, int multipleResponses, bool duplicatesAllowed)
         {
+            AnswerText = text;
+            Choices = answerTexts;
+            BulletStyle = bulletStyle;
+            AllowMultiple = prioRanking;
+            MaxLength = multipleResponses;
+            IsRequired = duplicatesAllowed;
             question.Text = text;
             Analysis.BulletStyleInfo bullets = Analysis.BulletStyleInfo.FromStyle((SelnoNia.Application_Core.BulletStyle)bulletStyle);
             System.Text.StringBuilder lines = new System.Text.StringBuilder();
@@ -261,8 +270,29 @@ namespace Presentation
 
         public void ShowText(string text)
         {
+            AnswerText = text;
+            Choices = null;
+            BulletStyle = null;
             question.Text = text;
             answers.Text = string.Empty;
         }
+
+        public void Submit(string id, string[] choices, SelnoNia.ORBackend.DTO.ResponseLive.Session.AnswerBulletStyleDTO bulletStyle, bool allowMultiple, int maxLength, bool isRequired)
+        {
+            ShowMultipleChoice(id, choices, bulletStyle, allowMultiple, maxLength, isRequired);
+        }
+
+        public void Remove(string id)
+        {
+            ShowText(id);
+        }
+
+        public bool IsValid { get { return Choices != null; } }
+        public string AnswerText { get; private set; }
+        public string[] Choices { get; private set; }
+        public SelnoNia.ORBackend.DTO.ResponseLive.Session.AnswerBulletStyleDTO? BulletStyle { get; private set; }
+        public bool AllowMultiple { get; private set; }
+        public int MaxLength { get; private set; }
+        public bool IsRequired { get; private set; }
     }
 }

@@ -70,7 +70,7 @@ namespace LivePolling.Tests.XmlDocuments
         [Fact]
         public void RespondentListVersion1IsUpgradedFromItsTextByBothLoaders()
         {
-            var list = new ContextWrapper<RespondentListType>(new RespondentListValidator());
+            var list = new App.Reporting.RespondentListProvider();
 
             XmlDocumentMenu.Upgrade(list, RespondentListChain(), PathOf("respondentlist_v1.xml"), Context);
 
@@ -126,7 +126,7 @@ namespace LivePolling.Tests.XmlDocuments
         [Fact]
         public void RespondentListValidatorRejectsADeviceIdUsedTwice()
         {
-            var list = new ContextWrapper<RespondentListType>(new RespondentListValidator());
+            var list = new App.Reporting.RespondentListProvider();
             list.LoadFromFile(PathOf("respondentlist_current.xml"));
 
             var error = Assert.Throws<AppException>(() => list.LoadFromFile(PathOf("respondentlist_invalid.xml")));

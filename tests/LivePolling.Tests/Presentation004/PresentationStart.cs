@@ -34,6 +34,7 @@ namespace LivePolling.Tests.Presentation004
             ServiceLocator.Register<ISessionSource>(new ItemProvider());
             ChannelManager channels = new ChannelManager();
             ServiceLocator.Register<ISession>(channels);
+            ServiceLocator.Register<IResponseSession>(new ResponseLiveSession());
             channels.Close();
             ModuleStarter modules = new ModuleStarter();
             PresentationShell presentation = new PresentationShell(MainForm);

@@ -69,6 +69,7 @@ namespace SelnoNia.Desktop_Core
             mainForm.AddMenuItem("Response Live", "Log in...", delegate { responseApp.Pause(); });
             mainForm.FormClosed += delegate { responseLiveSession.Flush(); };
             AddKeypadLink(modules, mainForm);
+            AddStatusAndUpload(modules, mainForm);
         }
     }
 }
