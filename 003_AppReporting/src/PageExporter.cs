@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using Analysis;
 using FlexCel.Report;
 using SelnoNia.Application_Core.XML.Binding;
 using log4net;
@@ -16,8 +17,8 @@ namespace App.Reporting
 
 		/// <summary>
 		/// Runs the four export steps in a fixed order against one report: photo shapes, charts,
-		/// response tables, then custom shapes. Each step's time and the overall time go to the
-		/// debug log.
+		/// response tables, then custom shapes, and adds the respondent header and questionnaire
+		/// tables. Each step's time and the overall time go to the debug log.
 		/// </summary>
 		public static void ExportPages(FlexCelReport flexcelReport, SessionBase param, bool detailed)
 		{
@@ -29,11 +30,11 @@ namespace App.Reporting
 			{
 				throw new ArgumentNullException("param");
 			}
-			List<PageRecord> pageRecords = new List<PageRecord>();
+			List<CountDistribution> pageRecords = new List<CountDistribution>();
 			List<PageBlock> pageBlocks = new List<PageBlock>();
 			List<QuestionSummary> questionSummaries = new List<QuestionSummary>();
-			List<PageLink> pageLinks = new List<PageLink>();
-			ReportLayout detailType = param.Layout;
+			List<QuestionAnalysis> pageLinks = new List<QuestionAnalysis>();
+			Analysis.Presentation detailType = param.Cache;
 			// Throws InvalidCastException when param is not a ContextWrapper<ORSession>, even
 			// though the null check passed.
 			ORSession session = ((ContextWrapper<ORSession>)param).Session;
@@ -42,7 +43,7 @@ namespace App.Reporting
 			Stopwatch stepStopwatch = new Stopwatch();
 			Log.Debug("UpdateImageReport: adding photoshapes");
 			stepStopwatch.Start();
-			ReportLoader.AddPhotoShapes(flexcelReport, param.Layout, pageLinks);
+			ReportLoader.AddPhotoShapes(flexcelReport, param.Cache, pageLinks);
 			stepStopwatch.Stop();
 			Log.Debug("UpdateImageReport: add photoshapes " + stepStopwatch.ElapsedMilliseconds + " ms");
 			// Reset zeroes the step timer so each logged figure covers only its own step; without
@@ -67,6 +68,10 @@ namespace App.Reporting
 			ReportBuilder.PopulateReport(flexcelReport, detailType, detailed, pageBlocks, questionSummaries, pageLinks);
 			stepStopwatch.Stop();
 			Log.Debug("UpdateImageReport: add shapes " + stepStopwatch.ElapsedMilliseconds + " ms");
+			// The respondent headers, then a row per answer of each categorising question and per
+			// respondent group, complete the report's tables.
+			ReportTableBuilder.AddRespondentTable(flexcelReport, session, new List<RequiredText>());
+			ReportBuilder2.AddQuestionnaireTables(flexcelReport, detailType, new List<ReportRow>());
 			stopwatch.Stop();
 			Log.Debug("UpdateImageReport: Overall " + stopwatch.ElapsedMilliseconds + " ms");
 		}

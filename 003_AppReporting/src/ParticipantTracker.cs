@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ORBackend.DTO;
 namespace App.Reporting
 {
 	public class ParticipantTracker

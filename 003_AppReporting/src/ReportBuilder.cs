@@ -1,3 +1,4 @@
+using Analysis;
 using FlexCel.Report;
 using SelnoNia.Application_Core;
 using SelnoNia.Application_Core.XML.Binding;
@@ -12,10 +13,10 @@ namespace App.Reporting
   /// </summary>
   internal class ReportBuilder
   {
-    public static void PopulateReport(FlexCelReport resultReportModel, ReportLayout sessionResults,
+    public static void PopulateReport(FlexCelReport resultReportModel, Analysis.Presentation sessionResults,
       bool includeCandidateAndGroups, List<PageBlock> participantResponses,
       List<QuestionSummary> pointsAndResponsesAndResults,
-      List<PageLink> sessionResultsQuestions)
+      List<QuestionAnalysis> sessionResultsQuestions)
     {
       if (resultReportModel == null)
       {
@@ -43,12 +44,12 @@ namespace App.Reporting
       // The tiers are built once from the whole session and then shared by every question's index
       // calculation.
       SplitParticipants(participantResponses, lowerGroup, upperGroup);
-      QuestionSet questionSet = sessionResults.QuestionSet;
-      List<QuestionEntry> questions = ReportCalculator.LoadSlides(questionSet, includeCandidateAndGroups);
+      Analysis.Presentation questionSet = sessionResults;
+      List<QuestionResult> questions = ReportCalculator.LoadSlides(questionSet, includeCandidateAndGroups);
       //build score responses collection.
-      List<QuestionEntry> questionsWithRespondents = new List<QuestionEntry>();
+      List<QuestionResult> questionsWithRespondents = new List<QuestionResult>();
       List<QuestionSummary> includedQuestionsPointsAndResponses = new List<QuestionSummary>();
-      foreach (QuestionEntry column in questions)
+      foreach (QuestionResult column in questions)
       {
         QuestionSummary columnData = BuildResponsesForColumnData(column, sessionResults, lowerGroup, upperGroup,
           sessionResultsQuestions);
@@ -67,7 +68,7 @@ namespace App.Reporting
       // question.
       for (int i = 0; i < questionsWithRespondents.Count; i++)
       {
-        QuestionEntry result = questionsWithRespondents[i];
+        QuestionResult result = questionsWithRespondents[i];
         QuestionSummary points = includedQuestionsPointsAndResponses[i];
         AddKnownParticipantResponses(result, points, i, anonymousExcluded);
       }
@@ -76,53 +77,48 @@ namespace App.Reporting
     }
 
     private static QuestionSummary BuildResponsesForColumnData(
-      QuestionEntry column, ReportLayout sessionResults,
+      QuestionResult column, Analysis.Presentation sessionResults,
       ParticipantGroup lowerGroup, ParticipantGroup upperGroup,
-      List<PageLink> sessionResultsQuestions)
+      List<QuestionAnalysis> sessionResultsQuestions)
     {
       ORSession session = sessionResults.Session;
       QuestionType result = column.Question;
       ParticipantTracker lowerTierParticipants = new ParticipantTracker();
       ParticipantTracker upperTierParticipants = new ParticipantTracker();
       QuestionTypeEnum questionType;
-      if (QuestionKinds.IsMultipleChoiceQuestion(result))
+      if (ResponseScoring.IsSupportedQuestion(result))
       {
         questionType = QuestionTypeEnum.MultipleChoice;
       }
-      else if (QuestionKinds.IsOpenQuestion(result))
+      else if (ResponseScoring.IsFreeTextQuestion(result))
       {
-        questionType = QuestionTypeEnum.OpenEnded;
+        questionType = QuestionTypeEnum.FreeText;
       }
       else
       {
         throw new Exception("" + result.SlideType);
       }
-      // "hh" is the 12-hour clock with no AM/PM marker, so 01:00 and 13:00 format the same way.
-      string questionDateTime = result.DateTime.ToString("yyyy-MM-dd hh:mm:ss");
-      var anonymousResponses = false;
-      // Poll slides are flagged as having anonymous responses whatever the question's own
-      // Anonymous setting is.
-      if (result.SlideType == ORSlideType.ORPoll.ToString())
-      {
-        anonymousResponses = true;
-      }
-      ResponseOptions2 score = column.Score;
-      double questionMinScore = score.MinScore;
-      double questionMaxScore = score.MaxScore;
-      int questionIndex = column.QuestionIndex;
+      // "HH" is the 24-hour clock, so 01:00 and 13:00 format apart.
+      string questionDateTime = result.DateTime.ToString("yyyy-MM-dd HH:mm:ss");
+      // Attendance slides are flagged as such in the summary.
+      bool attendance = result.SlideType == ORSlideType.OR_ATTENDANCE_SLIDE.ToString();
+      Interval score = column.Score;
+      double questionMinScore = score.Min;
+      double questionMaxScore = score.Max;
+      int responsesQuantity = result.Responses.Quantity;
       QuestionSummary output = new QuestionSummary(
         result.Text,
         questionDateTime,
         questionMinScore,
         questionMaxScore,
-        questionIndex,
+        responsesQuantity,
           result.Anonymous,
-        anonymousResponses,
+        attendance,
         questionType);
 
       AddParticipantResultsToColumnData(column, output);
-      output.AchievedAvgScore = column.ResponseAverage;
-      if (QuestionKinds.IsOpenQuestion(result))
+      output.AchievedAvgScore = column.AverageScore;
+      if (ResponseScoring.IsFreeTextQuestion(result))
       {
         CalculateResponsesForOpenQuestion(output, column,
           sessionResults, sessionResultsQuestions);
@@ -130,7 +126,7 @@ namespace App.Reporting
         output.DiscriminationIndex = 0.0;
         output.DifficultyIndex = 0.0;
       }
-      else if (QuestionKinds.IsMultipleChoiceQuestion(result))
+      else if (ResponseScoring.IsSupportedQuestion(result))
       {
         CalculateScores(column, lowerGroup, upperGroup, lowerTierParticipants, upperTierParticipants, output,
           sessionResultsQuestions, session);
@@ -164,15 +160,15 @@ namespace App.Reporting
     }
 
     private static void CalculateResponsesForOpenQuestion(QuestionSummary out1,
-      QuestionEntry question,
-      ReportLayout sessionResults, List<PageLink> sessionResultsQuestions)
+      QuestionResult question,
+      Analysis.Presentation sessionResults, List<QuestionAnalysis> sessionResultsQuestions)
     {
       int noOfTopResponses = 10;
       bool includeAllResponses = true;
       bool sortAscending = true;
-      ResultsType poserResults = ResultsBuilder.GetResults(question, sessionResults);
+      ResultsType poserResults = ResultsBuilder.BuildResults(question, sessionResults);
       ResultsType resultsType =
-        ResultsBuilder.FetchOpenQuestionResults(poserResults, noOfTopResponses, includeAllResponses, sortAscending);
+        ResultsBuilder.SelectTopResults(poserResults, noOfTopResponses, includeAllResponses, sortAscending);
       ResultType[] all = resultsType.Results;
       int len = all.Length;
       // The results are fetched with a limit of noOfTopResponses. When exactly that many come
@@ -242,7 +238,7 @@ namespace App.Reporting
       return answer;
     }
 
-    private static void AddParticipantResultsToColumnData(QuestionEntry q,
+    private static void AddParticipantResultsToColumnData(QuestionResult q,
       QuestionSummary columnData)
     {
       if (q == null)
@@ -256,61 +252,64 @@ namespace App.Reporting
       AddTheseScoreResulstToColumn(q, columnData);
     }
 
-    private static void AddTheseScoreResulstToColumn(QuestionEntry q, QuestionSummary out1)
+    private static void AddTheseScoreResulstToColumn(QuestionResult q, QuestionSummary out1)
     {
       QuestionType result = q.Question;
-      List<QuestionScore> scores = q.ParticipantScores;
-      ResponseOptions2 type1 = q.Score;
-      double questionMinScore = type1.MinScore;
-      double questionMaxScore = type1.MaxScore;
+      // The participants' own responses; default answers of those who gave none have no response.
+      List<QuestionAnswer> scores = q.Responses.FindAll(answer => !answer.HasNoResponse);
+      Interval type1 = q.Score;
+      double questionMinScore = type1.Min;
+      double questionMaxScore = type1.Max;
 
       bool isAnonymous = q.IsAnonymous;
       //add the participants
-      foreach (QuestionScore participantScores in scores)
+      foreach (QuestionAnswer participantScores in scores)
       {
         //read participant score properties.
         ResponseType response = participantScores.Response;
-        double participantScore = participantScores.Score;
-        double rank = participantScores.Rank;
+        double participantScore = participantScores.FinalScore;
+        // The response time in milliseconds (BaseScore is the seconds since the poll started).
+        double responseTime = participantScores.BaseScore * 1000;
 
 
-        if (QuestionKinds.IsOpenQuestion(result))
+        if (ResponseScoring.IsFreeTextQuestion(result))
         {
-          bool isRanking = false;
-          bool isSingleChoice = true;
-          IEnumerable<string> values = QuestionKinds.CreateAnswerTextForResponses(response);
-          string answerText = ReportCalculator.CreateAnswerString(values.ToList(), result);
+          bool isAbstention = false;
+          bool isFreeText = true;
+          IEnumerable<string> values = ResponseScoring.GetPartStringValues(response);
+          string answerText = ReportCalculator.FormatValues(values.ToList(), result);
           if (isAnonymous)
           {
-            out1.Responses.Add(new SurveyResponse(answerText, null, null, answerText, isRanking, isSingleChoice,
-              participantScore, questionMinScore, questionMaxScore, rank, isAnonymous, UiStrings.Anonymous));
+            out1.Responses.Add(new SurveyResponse(answerText, null, null, answerText, isAbstention, isFreeText,
+              participantScore, questionMinScore, questionMaxScore, responseTime, isAnonymous, UiStrings.Anonymous));
           }
           else
           {
-            out1.Responses.Add(new SurveyResponse(answerText, null, null, answerText, isRanking, isSingleChoice,
-              participantScore, questionMinScore, questionMaxScore, rank, isAnonymous, response.ID));
+            out1.Responses.Add(new SurveyResponse(answerText, null, null, answerText, isAbstention, isFreeText,
+              participantScore, questionMinScore, questionMaxScore, responseTime, isAnonymous, response.ID));
           }
         }
-        else if (QuestionKinds.IsMultipleChoiceQuestion(result))
+        else if (ResponseScoring.IsSupportedQuestion(result))
         {
-          bool isSingleChoice = false;
-          bool isRanking = participantScores.IsRanking;
+          bool isFreeText = false;
+          bool isAbstention = participantScores.HasNoResponse;
+          bool isRanking = result.PrioRanking;
           List<int> answerIndexes = participantScores.SelectedIndexes;
-          var answer = ReportCalculator.CreateStringFromIndexes(answerIndexes, result);
-          string imageAnswerFilename = ReportCalculator.CreateAnswerString(answerIndexes, result);
+          var answer = ReportCalculator.FormatTexts(answerIndexes, result);
+          string imageAnswerFilename = ReportCalculator.FormatValues(answerIndexes, result);
           if (isAnonymous)
           {
-            out1.Responses.Add(new SurveyResponse(answer, imageAnswerFilename, imageAnswerFilename, null, isRanking,
-              isSingleChoice, participantScore, questionMinScore, questionMaxScore, rank, isAnonymous,
+            out1.Responses.Add(new SurveyResponse(answer, imageAnswerFilename, imageAnswerFilename, null, isAbstention,
+              isFreeText, participantScore, questionMinScore, questionMaxScore, responseTime, isAnonymous,
               UiStrings.Anonymous));
           }
           else
           {
             // Ranking responses are given an empty identifier, while other responses carry the
             // participant's response ID.
-            string responseString = participantScores.IsRanking ? "" : response.ID;
-            out1.Responses.Add(new SurveyResponse(answer, imageAnswerFilename, imageAnswerFilename, null, isRanking,
-              isSingleChoice, participantScore, questionMinScore, questionMaxScore, rank, isAnonymous, responseString));
+            string responseString = isRanking ? "" : response.ID;
+            out1.Responses.Add(new SurveyResponse(answer, imageAnswerFilename, imageAnswerFilename, null, isAbstention,
+              isFreeText, participantScore, questionMinScore, questionMaxScore, responseTime, isAnonymous, responseString));
           }
         }
         else
@@ -320,7 +319,7 @@ namespace App.Reporting
       }
     }
 
-    private static void AddKnownParticipantResponses(QuestionEntry question, QuestionSummary summary,
+    private static void AddKnownParticipantResponses(QuestionResult question, QuestionSummary summary,
       int questionIndex, List<PageBlock> anonymousExcluded)
     {
       if (summary.Anonymous)
@@ -383,10 +382,10 @@ namespace App.Reporting
       upperGroup.Participants = scoredParticipants.GetRange(upperStart, tierSize);
     }
 
-    private static void CalculateScores(QuestionEntry column, ParticipantGroup lowerGroup,
+    private static void CalculateScores(QuestionResult column, ParticipantGroup lowerGroup,
       ParticipantGroup upperGroup, ParticipantTracker lowerTierParticipants,
       ParticipantTracker upperTierParticipants, QuestionSummary columnData,
-      List<PageLink> sessionResultsQuestions, ORSession session)
+      List<QuestionAnalysis> sessionResultsQuestions, ORSession session)
     {
       if (column == null)
       {
@@ -419,11 +418,11 @@ namespace App.Reporting
       QuestionType qType = column.Question;
       AnswerType[] answers = qType.Answers;
       int correctAnswers = answers.Length;
-      ScoringData scoring = column.Scoring;
+      CountDistribution scoring = column.SlideScoreData;
       int answerNumber = 65; //A
       int bulletCount = 1;
-      double[] scores = scoring.WeightedScores;
-      int[] weightedCountScores = scoring.WeightedCounts;
+      double[] scores = scoring.Ratios;
+      int[] weightedCountScores = scoring.Counts;
       List<AnswerSummary> answerList = new List<AnswerSummary>();
       for (int i = 0; i < correctAnswers; i++)
       {
@@ -433,8 +432,8 @@ namespace App.Reporting
         double score = scores[i];
         AnswerType a = answers[i];
         string bullet = bulletCount.ToString();
-        BulletStyle style = BulletStyle.ReadAnswerStyle(qType.PPAnswerBulletStyle);
-        if (style.IsAnswerStyleBullet())
+        BulletStyleInfo style = BulletStyleInfo.ParseStyle(qType.PPAnswerBulletStyle);
+        if (style.IsAlpha())
         {
           // Letter bullets start at code point 65 and go up by one per answer, so A, B, C... Past
           // 26 answers they continue into the characters that follow Z.
@@ -461,7 +460,7 @@ namespace App.Reporting
       columnData.Answers.AddRange(answerList);
     }
 
-    private static void AddCorrectRespondersToTiers(QuestionEntry q,
+    private static void AddCorrectRespondersToTiers(QuestionResult q,
       AnswerType answerType, ParticipantGroup lowerGroup, ParticipantGroup upperGroup,
       ParticipantTracker lowerTierParticipants, ParticipantTracker upperTierParticipants)
     {
@@ -489,7 +488,7 @@ namespace App.Reporting
       {
         throw new ArgumentNullException("upperTierParticipants", "Should not be null");
       }
-      List<int> participantIds = QuestionKinds.GetParticipantIdsForAnswer(q, answerType.ID);
+      List<int> participantIds = ResponseScoring.GetRespondentIdsForSlide(q, answerType.ID);
       foreach (int participantId in participantIds)
       {
         if (lowerGroup.Participants.Any(p => p.ID == participantId))

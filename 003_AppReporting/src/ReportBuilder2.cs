@@ -7,29 +7,29 @@
  */
 namespace App.Reporting{
   class ReportBuilder2{
-    public static void AddQuestionnaireTables(FlexCel.Report.FlexCelReport report,ReportLayout layout,System.Collections.Generic.List<ReportRow> rows){
+    public static void AddQuestionnaireTables(FlexCel.Report.FlexCelReport report,Analysis.Presentation layout,System.Collections.Generic.List<ReportRow> rows){
       if(rows==null)throw new System.ArgumentNullException(StringResources.ReadString(6981));
-      Questionnaire questionnaire=layout.Questionnaire;
-      System.Collections.Generic.List<Section> sections=questionnaire.Sections;
+      Analysis.CategorizationSource questionnaire=layout.Responses;
+      System.Collections.Generic.List<Analysis.QuestionView> sections=questionnaire.Sections;
       // Section rows are added before group rows, and this order is the order of the table.
-      foreach(Section section in sections)AddQuestionRows(section,rows);
+      foreach(Analysis.QuestionView section in sections)AddQuestionRows(section,rows);
       AddRespondentGroupRows(questionnaire,rows);
       // The table is registered after every row has been added.
       report.AddTable<ReportRow>(StringResources.ReadString(6994),rows);}
-    public static void AddQuestionRows(Section section,System.Collections.Generic.List<ReportRow> rows){
+    public static void AddQuestionRows(Analysis.QuestionView section,System.Collections.Generic.List<ReportRow> rows){
       if(section==null)throw new System.ArgumentNullException(StringResources.ReadString(7007));
       if(rows==null)throw new System.ArgumentNullException(StringResources.ReadString(6981));
-      System.Collections.Generic.List<Question> questions=section.Questions;
-      foreach(Question question in questions){
-      SelnoNia.Application_Core.XML.Binding.AnswerType answer=question.Answer;
+      System.Collections.Generic.List<Analysis.QuestionAnalysis> questions=section.Answers;
+      foreach(Analysis.QuestionAnalysis question in questions){
+      SelnoNia.Application_Core.XML.Binding.AnswerType answer=question.AnswerFormat;
       // The answer text becomes the row name, so each question's answer must carry non-empty text.
       ReportRow row=new ReportRow(answer.Text,question);
       rows.Add(row);}}
-    public static void AddRespondentGroupRows(Questionnaire questionnaire,System.Collections.Generic.List<ReportRow> rows){
+    public static void AddRespondentGroupRows(Analysis.CategorizationSource questionnaire,System.Collections.Generic.List<ReportRow> rows){
       if(questionnaire==null)throw new System.ArgumentNullException(StringResources.ReadString(7038));
       if(rows==null)throw new System.ArgumentNullException(StringResources.ReadString(6981));
-      System.Collections.Generic.List<Question> questions=questionnaire.GroupQuestions;
-      foreach(Question question in questions){
+      System.Collections.Generic.List<Analysis.QuestionAnalysis> questions=questionnaire.GroupQuestions;
+      foreach(Analysis.QuestionAnalysis question in questions){
       SelnoNia.Application_Core.XML.Binding.RespondentGroupType group=question.RespondentGroup;
       // Group rows take their name from the respondent group value and their count and anonymity
       // from the question.

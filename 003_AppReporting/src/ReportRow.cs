@@ -5,18 +5,18 @@
  */
 namespace App.Reporting{
   public class ReportRow{
-    Question question;
+    Analysis.QuestionAnalysis question;
     string name;
     bool anonymous;
     int count;
-    public ReportRow(string name,Question question){
+    public ReportRow(string name,Analysis.QuestionAnalysis question){
       if(question==null)throw new System.ArgumentNullException(StringResources.ReadString(6886));
       if(name==null)throw new System.ArgumentNullException(StringResources.ReadString(6925));
       if(string.Empty.Equals(name))throw new System.ArgumentException(StringResources.ReadString(6934));
       this.question=question;
       Name=name;
-      Anonymous=question.Anonymous;
-      Count=question.Count;}
+      Anonymous=question.IsAnonymous;
+      Count=question.RespondentCount;}
     public string Name{
       get{return name;}
       private set{name=value;}}
@@ -26,6 +26,6 @@ namespace App.Reporting{
     public int Count{
       get{return count;}
       private set{count=value;}}
-    public Question SourceQuestion{
+    public Analysis.QuestionAnalysis SourceQuestion{
       get{return question;}}}
 }

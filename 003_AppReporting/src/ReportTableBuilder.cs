@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Analysis;
 using FlexCel.Report;
 using SelnoNia.Application_Core.XML.Binding;
 using System.Linq;
@@ -31,11 +32,11 @@ namespace App.Reporting
             }
 
             RespondentHeadersType respondentHeaders = desiredSession.RespondentList.RespondentHeaders;
-            List<RespondentRecord> actualHeaders = RespondentHeaderReader.ReadHeaders(respondentHeaders);
+            List<HeaderBase> actualHeaders = HeaderManager.GetSortedHeaders(respondentHeaders);
 
             // Special case: if there are no respondent headers, we generate a header matching the
             // previous hidden default.
-            foreach (RespondentRecord desiredHeader in actualHeaders)
+            foreach (HeaderBase desiredHeader in actualHeaders)
             {
                 desiredHeaders.Add(new RequiredText(desiredHeader.DisplayName));
             }

@@ -4,6 +4,8 @@ namespace App.Reporting
     using System.Collections.Generic;
     using System.Linq;
 
+    using Analysis;
+
     using FlexCel.Report;
 
     using SelnoNia.Application_Core;
@@ -24,10 +26,10 @@ namespace App.Reporting
         /// </summary>
         public static List<PageBlock> FillResponseTables(
             FlexCelReport fr,
-            ReportLayout sessionBuildResult,
+            Presentation sessionBuildResult,
             bool anonymous,
             List<PageBlock> bcXMLLiveEvalViews,
-            List<PageLink> bcXMLLiveEvalResponseViews)
+            List<QuestionAnalysis> bcXMLLiveEvalResponseViews)
         {
             if (fr == null)
             { throw new ArgumentNullException(nameof(fr), ExceptionMessages.ArgumentNullException); }
@@ -38,34 +40,34 @@ namespace App.Reporting
             if (bcXMLLiveEvalResponseViews == null)
             { throw new ArgumentNullException(nameof(bcXMLLiveEvalResponseViews)); }
 
-            ORSession session = sessionBuildResult.OrSession;
-            SessionPage responses = sessionBuildResult.OrResponsesFile;
-            List<SlideEntry> metricOrders = responses.ResponseOrder;
+            ORSession session = sessionBuildResult.Session;
+            RespondentDirectory responses = sessionBuildResult.Respondents;
+            List<Respondent> metricOrders = responses.AllRespondents;
             RespondentListType commandmentList = session.RespondentList;
-            List<RespondentRecord> commandmentListHeader = RespondentHeaderReader.ReadHeaders(commandmentList.RespondentHeaders);
+            List<HeaderBase> commandmentListHeader = HeaderManager.GetSortedHeaders(commandmentList.RespondentHeaders);
             int commandmentListHeaderCount = commandmentListHeader.Count;
-            QuestionSet compiledModel = sessionBuildResult.CompiledModel;
-            List<QuestionEntry> jMMetrics = ReportCalculator.LoadSlides(compiledModel, anonymous);
+            Presentation compiledModel = sessionBuildResult;
+            List<QuestionResult> jMMetrics = ReportCalculator.LoadSlides(compiledModel, anonymous);
             // Both filters are deferred, so each re-scans the question list every time a row
             // enumerates it.
-            IEnumerable<QuestionEntry> jMSlideMetrics = jMMetrics.Where(jMMetric => jMMetric.IsSlide);
-            IEnumerable<QuestionEntry> jMQuestionMetrics = jMMetrics.Where(jMMetric => !jMMetric.IsSlide);
+            IEnumerable<QuestionResult> jMSlideMetrics = jMMetrics.Where(jMMetric => jMMetric.IsAnonymous);
+            IEnumerable<QuestionResult> jMQuestionMetrics = jMMetrics.Where(jMMetric => !jMMetric.IsAnonymous);
             // False marks respondent rows; it is set to true before the slide rows and passed into
             // every row, property and response built in each phase.
             bool metrics = false;
-            foreach (SlideEntry metricOrder in metricOrders)
+            foreach (Respondent metricOrder in metricOrders)
             {
-                RespondentType respondentType = metricOrder.Respondent;
+                RespondentType respondentType = metricOrder.RespondentData;
                 int id = respondentType.ID;
-                List<string> columnHeaders = RespondentIdentifiers.ToColumnHeaders(respondentType);
+                List<string> columnHeaders = RespondentListHelper.GetDeviceValues(respondentType);
                 // Respondent rows carry the respondent ID, which AddResponses later reads through
                 // ID.Value.
                 PageBlock bcXMLLiveEvalView = new PageBlock(id, columnHeaders, metrics, false);
-                string[] propertyHeaders = RespondentIdentifiers.ToPropertyHeaders(respondentType, commandmentList);
+                string[] propertyHeaders = RespondentListHelper.GetRespondentValues(respondentType, commandmentList);
                 // Pads to the respondent list's header count so every respondent row has at least
                 // as many property columns as there are headers.
                 AddPropertyColumns(propertyHeaders, bcXMLLiveEvalView, metrics, commandmentListHeaderCount);
-                AddResponses(bcXMLLiveEvalView, metrics, jMQuestionMetrics, metricOrder, compiledModel.RespondentOptions);
+                AddResponses(bcXMLLiveEvalView, metrics, jMQuestionMetrics, metricOrder, compiledModel.Aggregator.IdentifiedTotals);
                 bcXMLLiveEvalViews.Add(bcXMLLiveEvalView);
             }
 
@@ -74,14 +76,14 @@ namespace App.Reporting
             ReportCalculator.AddNullColumnHeader(bcXMLLiveEvalViews, metrics);
 
             metrics = true;
-            foreach (SlideEntry slide in responses.SlideOrder)
+            foreach (Respondent slide in responses.AnonymousRespondents)
             {
                 List<string> columnHeaders = new List<string>();
-                columnHeaders.Add(slide.Metric.Prompt);
+                columnHeaders.Add(slide.Key.Hex);
                 // Slide rows have no ID, and AddResponses only reads ID.Value when the flag is
                 // false, so this null is never dereferenced.
                 PageBlock bcXMLLiveEvalView = new PageBlock(null, columnHeaders, metrics, false);
-                AddResponses(bcXMLLiveEvalView, metrics, jMSlideMetrics, slide, compiledModel.SlideOptions);
+                AddResponses(bcXMLLiveEvalView, metrics, jMSlideMetrics, slide, compiledModel.Aggregator.AnonymousTotals);
 
                 bcXMLLiveEvalViews.Add(bcXMLLiveEvalView);
             }
@@ -108,9 +110,9 @@ namespace App.Reporting
         private static void AddResponses(
             PageBlock bcXMLLiveEvalView,
             bool metrics,
-            IEnumerable<QuestionEntry> jMMetrics,
-            SlideEntry respondent,
-            ResponseOptions2 sessionOptions)
+            IEnumerable<QuestionResult> jMMetrics,
+            Respondent respondent,
+            Interval sessionOptions)
         {
             if (jMMetrics == null)
             { throw new ArgumentNullException(nameof(jMMetrics), ExceptionMessages.ArgumentNullException); }
@@ -121,44 +123,45 @@ namespace App.Reporting
             // Declared outside the loop and reset at the top of each pass, so no value carries
             // over from the previous question.
             string responseString, responseValue;
-            double responseScoreValue, maximumResponsePossibleScale;
-            foreach (QuestionEntry jMMetric in jMMetrics)
+            double responseScoreValue, responseTime;
+            foreach (QuestionResult jMMetric in jMMetrics)
             {
-                ResponseOptions2 options = jMMetric.Options;
-                double number = options.Points;
-                double possibleResponse = options.MaxPoints;
+                Interval options = jMMetric.Score;
+                double number = options.Min;
+                double possibleResponse = options.Max;
                 #region Number of Correct/Points/Outcomes Values
                 responseString = string.Empty;
                 responseValue = string.Empty;
                 responseScoreValue = 0;
-                maximumResponsePossibleScale = 0;
+                responseTime = 0;
                 #endregion
                 QuestionType metric = jMMetric.Question;
                 // A null score means the entry has no answer for this question; the row still gets
                 // a response with empty text and zero score.
-                QuestionScore respondentResponseCompileResult = respondent.GetScore(metric.ID);
+                QuestionAnswer respondentResponseCompileResult = respondent.GetAnswer(metric.ID);
                 if (respondentResponseCompileResult != null)
                 {
-                    maximumResponsePossibleScale = respondentResponseCompileResult.MaximumScale;
-                    responseScoreValue = respondentResponseCompileResult.Score;
+                    // In milliseconds; BaseScore is the seconds since the poll started.
+                    responseTime = respondentResponseCompileResult.BaseScore * 1000;
+                    responseScoreValue = respondentResponseCompileResult.FinalScore;
                 }
 
                 // Each question must be free text or choice; any other kind aborts the whole table
                 // with an ArgumentException.
-                if (QuestionKinds.IsFreeText(metric))
+                if (ResponseScoring.IsFreeTextQuestion(metric))
                 {
                     bool response2 = false;
                     bool attended = true;
 
                     if (respondentResponseCompileResult != null)
                     {
-                        IEnumerable<string> texts = respondentResponseCompileResult.Texts;
+                        IEnumerable<string> texts = respondentResponseCompileResult.SelectedTexts;
                         responseString = ReportCalculator.FormatValues(texts.ToList(), metric);
                     }
 
                     // Slide rows are labelled as anonymous rather than with a response type.
                     if (metrics == true)
-                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, null, null, responseString, response2, attended, responseScoreValue, number, possibleResponse, maximumResponsePossibleScale, metrics, UiStrings.Anonymous));
+                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, null, null, responseString, response2, attended, responseScoreValue, number, possibleResponse, responseTime, metrics, UiStrings.Anonymous));
                     else
                     {
                         int responseViewId = bcXMLLiveEvalView.ID.Value;
@@ -166,27 +169,27 @@ namespace App.Reporting
                         // supplies its response type.
                         string responseType1 = "N/A";
                         if (respondentResponseCompileResult != null)
-                            responseType1 = respondentResponseCompileResult.ResponseType.ID;
+                            responseType1 = respondentResponseCompileResult.Response.ID;
 
-                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, null, null, responseString, response2, attended, responseScoreValue, number, possibleResponse, maximumResponsePossibleScale, metrics, responseType1));
+                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, null, null, responseString, response2, attended, responseScoreValue, number, possibleResponse, responseTime, metrics, responseType1));
                     }
                     continue;
                 }
-                else if (QuestionKinds.IsChoice(metric))
+                else if (ResponseScoring.IsSupportedQuestion(metric))
                 {
                     bool attended = false;
                     bool noAnswer = false;
                     if (respondentResponseCompileResult != null)
                     {
-                        noAnswer = respondentResponseCompileResult.NoAnswer;
-                        List<int> respondentResponsesId = respondentResponseCompileResult.SelectedChoices;
+                        noAnswer = respondentResponseCompileResult.HasNoResponse;
+                        List<int> respondentResponsesId = respondentResponseCompileResult.SelectedIndexes;
                         responseString = ReportCalculator.FormatTexts(respondentResponsesId, metric);
                         responseValue = ReportCalculator.FormatValues(respondentResponsesId, metric);
                     }
 
                     // Attendance is set only from a real answer and never reset to false, so one
                     // answered attendance question marks the row as attended for all later ones.
-                    if (metric.SlideType == ORSlideType.Attendance.ToString())
+                    if (metric.SlideType == ORSlideType.OR_ATTENDANCE_SLIDE.ToString())
                     {
                         if (respondentResponseCompileResult != null && !noAnswer)
                             bcXMLLiveEvalView.Attended = true;
@@ -197,16 +200,16 @@ namespace App.Reporting
                     }
 
                     if (metrics == true)
-                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, responseValue, responseValue, null, noAnswer, attended, responseScoreValue, number, possibleResponse, maximumResponsePossibleScale, metrics, UiStrings.Anonymous));
+                        bcXMLLiveEvalView.Responses.Add(new SurveyResponse(responseString, responseValue, responseValue, null, noAnswer, attended, responseScoreValue, number, possibleResponse, responseTime, metrics, UiStrings.Anonymous));
                     else
                     {
                         int responseViewId = bcXMLLiveEvalView.ID.Value;
                         string responseType2 = "N/A";
 
                         // A score flagged NoAnswer keeps "N/A" even though it exists.
-                        if (respondentResponseCompileResult != null && !respondentResponseCompileResult.NoAnswer)
+                        if (respondentResponseCompileResult != null && !respondentResponseCompileResult.HasNoResponse)
                         {
-                            responseType2 = respondentResponseCompileResult.ResponseType.ID;
+                            responseType2 = respondentResponseCompileResult.Response.ID;
                         }
 
                         bcXMLLiveEvalView.Responses.Add(
@@ -220,7 +223,7 @@ namespace App.Reporting
                                 responseScoreValue,
                                 number,
                                 possibleResponse,
-                                maximumResponsePossibleScale,
+                                responseTime,
                                 metrics,
                                 responseType2));
                     }
@@ -235,7 +238,7 @@ namespace App.Reporting
             // Totals come from the entry and the supplied options, not from summing the responses
             // added above.
             bcXMLLiveEvalView.ResponseScoreSessionTotal = respondent.TotalScore;
-            bcXMLLiveEvalView.SessionMaxPoints = sessionOptions.MaxPoints;
+            bcXMLLiveEvalView.SessionMaxPoints = sessionOptions.Max;
         }
 
         /// <summary>
@@ -265,10 +268,11 @@ namespace App.Reporting
                 }
             }
 
-            // The loop runs count - current + 1 times, so it adds one more column than the
-            // shortfall: 3 headers and 1 value give 3 empty columns and 4 in all.
-            if (bcXMLLiveEvalView.Properties.Count() < commandmentListHeaderCount)
-                for (int i = 1; i <= (commandmentListHeaderCount - bcXMLLiveEvalView.Properties.Count() + 1); i++)
+            // The shortfall is taken once, before the loop adds to Properties: 3 headers and 1 value
+            // give 2 empty columns and 3 in all.
+            int shortfall = commandmentListHeaderCount - bcXMLLiveEvalView.Properties.Count();
+            if (shortfall > 0)
+                for (int i = 1; i <= shortfall; i++)
                 {
                     bcXMLLiveEvalView.Properties.Add(new ColumnOption(string.Empty, metrics));
                 }

@@ -43,5 +43,21 @@ namespace Analysis
         {
             get { return synchronizer.Session; }
         }
+
+        /// <summary>
+        /// The session's respondents, named and anonymous, with their answers (the reports' rows).
+        /// </summary>
+        public RespondentDirectory Respondents
+        {
+            get { return synchronizer.Respondents; }
+        }
+
+        /// <summary>
+        /// The categorising questions and the respondent groups, tallied (the reports' breakdowns).
+        /// </summary>
+        public CategorizationSource Responses
+        {
+            get { return synchronizer.Responses; }
+        }
     }
 }

@@ -75,6 +75,20 @@ namespace Analysis
         /// <summary>
         /// The answer to the question with the given ID, or null.
         /// </summary>
+        /// <summary>
+        /// The points of all this respondent's answers, default answers included.
+        /// </summary>
+        public double TotalScore
+        {
+            get
+            {
+                double total = 0;
+                foreach (QuestionAnswer answer in answers.Values)
+                    total += answer.FinalScore;
+                return total;
+            }
+        }
+
         public QuestionAnswer GetAnswer(int questionId)
         {
             QuestionAnswer answer;

@@ -84,5 +84,14 @@ namespace Analysis
         {
             get { return new List<Respondent>(byId.Values); }
         }
+
+        /// <summary>
+        /// The devices that answered anonymous questions, one respondent each, in the order they
+        /// first answered.
+        /// </summary>
+        public List<Respondent> AnonymousRespondents
+        {
+            get { return new List<Respondent>(anonymous.Values); }
+        }
     }
 }
