@@ -26,6 +26,7 @@ namespace App.Reporting
         void Hide(DeviceRequest request);
         void Enable();
         void Disable();
+        void Close();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

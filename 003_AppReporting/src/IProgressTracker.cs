@@ -26,5 +26,11 @@ namespace App.Reporting
         /// Reset sits beside the counters, history and flags it is meant to affect.
         /// </summary>
         void Reset();
+        /// <summary>
+        /// The tracker as a list to choose from: AddItem adds a choice, SelectedIndex is the chosen
+        /// one's position and Current the chosen item.
+        /// </summary>
+        void AddItem(object item);
+        int SelectedIndex { get; set; }
     }
 }

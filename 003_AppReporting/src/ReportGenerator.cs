@@ -6,6 +6,7 @@ using System.Threading;
 using log4net;
 using System.IO;
 using System.Diagnostics;
+using Analysis;
 using FlexCel.Report;
 using FlexCel.XlsAdapter;
 using FlexCel.Render;
@@ -106,11 +107,11 @@ namespace App.Reporting
             _Radio_Button_Controllers.First().IsEnabled3 = true;
             _Current_Report_Type = _Report_Types.First();
 
-            _Results_View_Controller.SubmitButton.Click += delegate (Object sender, EventArgs args) {
+            _Results_View_Controller.SubmitButton.Changed += delegate (Object sender, EventArgs args) {
                 Handle_Generate_Report_Clicked();
             };
 
-            _Results_View_Controller.CloseButton.Click += delegate (Object sender, EventArgs args) {
+            _Results_View_Controller.CloseButton.Changed += delegate (Object sender, EventArgs args) {
                 Handle_Close_Clicked();
             };
 
@@ -173,7 +174,7 @@ namespace App.Reporting
                 Log.Debug("User refused to write report files. Abort.");
                 return;
             }
-            string reportFormat = (string)_Results_View_Controller.Answers.SelectedItem;
+            string reportFormat = (string)_Results_View_Controller.Answers.Current;
             // The values read from the UI (session data, format and path) are captured here,
             // before the job is scheduled. Later changes in the dialog therefore do not affect a
             // report that is already running.
@@ -254,8 +255,9 @@ namespace App.Reporting
 
         private void WritePdfOutputFile(XlsFile _Workbook, string outputFilePath) {
             Log.Debug("Writing Report File with PDF Converter @ Path" + outputFilePath);
-            FileStream file = new FileStream(outputFilePath, FileMode.Create);
-            ExcelRenderer.ExportToPdf(_Workbook, file);
+            using (FileStream file = new FileStream(outputFilePath, FileMode.Create)) {
+                ReportExporter.ExportPdf(_Workbook, file);
+            }
             Log.Debug("Report File has been Generated The following path: " + outputFilePath);
         }
 
@@ -276,7 +278,7 @@ namespace App.Reporting
         /// <returns></returns>
         private string GetOutputFilePath() {
 
-            string reportFormat = (string)_Results_View_Controller.Answers.SelectedItem;
+            string reportFormat = (string)_Results_View_Controller.Answers.Current;
             string extension;
 
             if (reportFormat == UiStrings.Report_Format_Excel) {
@@ -291,7 +293,7 @@ namespace App.Reporting
             
             FileFilter fileSelectionConfig = new FileFilter(reportFormat, extension);
 
-            string subjectName = _Application_Data.Current.FileName;
+            string subjectName = _Application_Data.Current.FilePath;
             string subject = string.Empty;
             // The default file name is "<session file name without
             // extension>_<DeviceId>_<timestamp>". The session part is omitted when the session has
@@ -342,7 +344,7 @@ namespace App.Reporting
                     Log.Debug("We are trying to load the embedded template in order to write " + _Current_Report_Type.DeviceId + " to it");
                     reportBytes = _Current_Report_Type.Payload;
                 }
-                ExcelRenderer.Render(reportBytes, finalDestination, _Flex_CELL_Report_Engine);
+                ReportExporter.RunReport(reportBytes, finalDestination, _Flex_CELL_Report_Engine);
                 sw.Stop();
                 Log.Debug("Render complete, elapsed: " + sw.ElapsedMilliseconds + " ms.");
                 // Only an Excel report has already been written straight to the output file by the
@@ -372,15 +374,16 @@ namespace App.Reporting
             bool result = true;
             //Determines which kind of question data the session holds.
             ORSession session = _Application_Data.Session;
-            SessionDataState answerCount = QuestionKinds.GetDataState(session);
-            if (answerCount == SessionDataState.Empty) {
+            // Option0: the session has no questions; Option1: every question is anonymous.
+            ExportFormat answerCount = ResponseScoring.GetQuestionSetKind(session);
+            if (answerCount == ExportFormat.Option0) {
                 _Error_Report_View_Controller.Register(UiStrings.Current_Session_Contains_No_Question_Data, _Report_Configuration.Caption, null);
                 Log.Debug("Response Session has no questions answered");
                 result = false;
             } else {
                 // Reports that list or score participants are refused when the session holds only
                 // anonymous answers, because they would have no identifiable data to show.
-                if (answerCount == SessionDataState.AnonymousOnly && (
+                if (answerCount == ExportFormat.Option1 && (
                  reportType == UiStrings.Participant_Grade_Report ||
                  reportType == UiStrings.Participant_List_With_Total_Score   ||
                  reportType == UiStrings.Attendance_Report    ||
@@ -399,7 +402,7 @@ namespace App.Reporting
         private void Open_The_Generated_Report(string outputFilePath) {
             Log.Debug("Render Finished (file is at " + outputFilePath);
 
-            DeviceRequest owner = _Results_View_Controller.Header.Owner;
+            DeviceRequest owner = _Results_View_Controller.Header.Parent;
             if (_Error_Report_View_Controller.Contains(owner, UiStrings.Do_You_Want_To_Open_The_Generated_Report, _Report_Configuration.Caption, null)) {
                 Log.Debug("Requesting OS open file (" + outputFilePath);
                 Process p = Process.Start(outputFilePath);
@@ -415,7 +418,7 @@ namespace App.Reporting
         /// false, and the caller aborts the report.
         /// </summary>
         private bool Report_Participant_List_Choice(out bool report_Participant_List_Choice_) {
-            DeviceRequest owner = _Results_View_Controller.Header.Owner;
+            DeviceRequest owner = _Results_View_Controller.Header.Parent;
             _Report_Participant_List_Choice_Controller.Show(owner);
             UIDialogResult result = _Report_Participant_List_Choice_Controller.Result;
             if (result == UIDialogResult.OK) {

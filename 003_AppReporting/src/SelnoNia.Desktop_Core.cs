@@ -28,8 +28,8 @@ namespace App.Reporting
 
             // Each button is subscribed once per Attach call, so calling Attach again creates a
             // new view with its own handlers.
-            doublePanther.SubmitButton.Click += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(ContinueHandler).Invoke);
-            doublePanther.FooterButton.Click += new EventHandler(DelegateFactory.Wrap<object, EventArgs>(CancelHandler).Invoke);
+            doublePanther.SubmitButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(ContinueHandler).Invoke);
+            doublePanther.FooterButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(CancelHandler).Invoke);
         }
 
         public void Show( DeviceRequest subject )
@@ -45,10 +45,10 @@ namespace App.Reporting
             // reports Cancel and not accepted.
             ClearForm();
 
-            doublePanther.TotalLabel.Enabled = true;
-            doublePanther.ScoreLabel.Enabled = false;
+            doublePanther.TotalLabel.IsEnabled3 = true;
+            doublePanther.ScoreLabel.IsEnabled3 = false;
             
-            doublePanther.Header.Display(subject);
+            doublePanther.Header.Show(subject);
 
         }
         
@@ -71,7 +71,7 @@ namespace App.Reporting
         {
             // Accepted is true only when the score label was enabled at the moment Continue was
             // clicked; Show leaves it disabled.
-            eventFired = doublePanther.ScoreLabel.Enabled;
+            eventFired = doublePanther.ScoreLabel.IsEnabled3;
             Log.Debug(StringResources.ReadString(64409) + eventFired);
             dialogResult = UIDialogResult.OK;
 
@@ -90,7 +90,7 @@ namespace App.Reporting
 
         public void SetAutoClose( bool autoClose )
         {
-            doublePanther.SubmitButton.AutoClose = autoClose;
+            doublePanther.SubmitButton.AutoConnect = autoClose;
         }
     }
 }
