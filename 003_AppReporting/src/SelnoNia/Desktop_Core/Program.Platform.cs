@@ -7,7 +7,7 @@ namespace SelnoNia.Desktop_Core
     /// The platform's part of the start: the application object, the start-up folders, logging
     /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
     /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
-    /// ProxyConfigurator), with a menu item for each window.
+    /// ProxyConfigurator) and the report window, with a menu item for each window.
     /// </summary>
     public static partial class Program
     {
@@ -41,6 +41,17 @@ namespace SelnoNia.Desktop_Core
                 ServicePointConfig.ConfigureServicePoints();
             }, proxyConfigurator.Initialize);
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+
+            // Reports: the report window and the anonymous-answers dialog that ReportGenerator
+            // (started by SessionModule) fills and asks; closing the window finishes the job.
+            ReportView reportView = new ReportView();
+            modules.Add("Reports", delegate
+            {
+                ServiceLocator.Register<IAnswerPanel>(reportView);
+                ServiceLocator.Register<IScoreView>(new AnonymousAnswersView());
+            }, delegate { });
+            reportView.CloseButton.Changed += delegate { ServiceLocator.Resolve<IFinishable>().Complete(); };
+            mainForm.AddMenuItem("Reports", "Generate report...", delegate { reportView.Show(mainForm); });
         }
     }
 }
