@@ -43,14 +43,13 @@ namespace SelnoNia.Desktop_Core
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
 
             // Reports: the report window and the anonymous-answers dialog that ReportGenerator
-            // (started by SessionModule) fills and asks; closing the window finishes the job.
+            // (started by SessionModule) fills and asks.
             ReportView reportView = new ReportView();
             modules.Add("Reports", delegate
             {
                 ServiceLocator.Register<IAnswerPanel>(reportView);
                 ServiceLocator.Register<IScoreView>(new AnonymousAnswersView());
             }, delegate { });
-            reportView.CloseButton.Changed += delegate { ServiceLocator.Resolve<IFinishable>().Complete(); };
             mainForm.AddMenuItem("Reports", "Generate report...", delegate { reportView.Show(mainForm); });
         }
     }
