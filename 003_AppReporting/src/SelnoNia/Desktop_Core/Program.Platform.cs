@@ -51,6 +51,17 @@ namespace SelnoNia.Desktop_Core
                 ServiceLocator.Register<IScoreView>(new AnonymousAnswersView());
             }, delegate { });
             mainForm.AddMenuItem("Reports", "Generate report...", delegate { reportView.Show(mainForm); });
+
+            Presentation.PresentationShell presentation = new Presentation.PresentationShell(mainForm);
+            modules.Add("PresentationShell", presentation.Register, presentation.Initialize);
+            modules.Add(new Presentation.SingleStage());
+            modules.Add(new Presentation.DualStage());
+            modules.Add(new Presentation.PrimaryStage());
+            modules.Add(new Presentation.PlatformServiceAdapter());
+            modules.Add(new Presentation.CompletionServiceAdapter());
+            modules.Add(new Presentation.CombinedStage());
+            modules.Add(new Presentation.PadCommandSource());
+            modules.Add(new Presentation.ConnectionController(false));
         }
     }
 }
