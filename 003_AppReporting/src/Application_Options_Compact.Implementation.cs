@@ -23,13 +23,13 @@ namespace App.Reporting
 
         private static readonly log4net.ILog mvar_Log = log4net.LogManager.GetLogger(typeof(SessionModule));
 
-        public void Register()
+        public override void Register()
         {
             // The cast fails at run time unless the generator implements IFinishable.
             ServiceLocator.Add<IFinishable>((IFinishable)mvar_Setup);
         }
 
-        public void Initialize()
+        public override void Initialize()
         {
             // Initialize assumes the constructor has already built the generator; Register and
             // Initialize both act on that same instance.

@@ -10,6 +10,10 @@ namespace App.Reporting
     {
         event EventHandler ProgressChanged;
         object Current { get; set; }
+        /// <summary>
+        /// Adds a choice that Current can take.
+        /// </summary>
+        void AddItem(object item);
         int Total { get; set; }
         /// <summary>
         /// SetCurrent and SetTotal are method forms of the Current and Total properties.
@@ -26,11 +30,5 @@ namespace App.Reporting
         /// Reset sits beside the counters, history and flags it is meant to affect.
         /// </summary>
         void Reset();
-        /// <summary>
-        /// The tracker as a list to choose from: AddItem adds a choice, SelectedIndex is the chosen
-        /// one's position and Current the chosen item.
-        /// </summary>
-        void AddItem(object item);
-        int SelectedIndex { get; set; }
     }
 }

@@ -74,7 +74,7 @@ namespace App.Reporting
             if (_Results_View_Controller.IsReadOnly)
                 _Results_View_Controller.Answers.AddItem(UiStrings.Report_Format_PDF);
 
-            _Results_View_Controller.Answers.SelectedIndex = 0;
+            _Results_View_Controller.Answers.Current = _Results_View_Controller.Answers.GetValue(0);
 
             //Register event handlers for the presentation layer.
             bool hasReportTypes = false;
@@ -107,11 +107,11 @@ namespace App.Reporting
             _Radio_Button_Controllers.First().IsEnabled3 = true;
             _Current_Report_Type = _Report_Types.First();
 
-            _Results_View_Controller.SubmitButton.Changed += delegate (Object sender, EventArgs args) {
+            _Results_View_Controller.SubmitButton.Click += delegate (Object sender, EventArgs args) {
                 Handle_Generate_Report_Clicked();
             };
 
-            _Results_View_Controller.CloseButton.Changed += delegate (Object sender, EventArgs args) {
+            _Results_View_Controller.CloseButton.Click += delegate (Object sender, EventArgs args) {
                 Handle_Close_Clicked();
             };
 

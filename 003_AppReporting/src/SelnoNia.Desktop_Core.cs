@@ -28,8 +28,8 @@ namespace App.Reporting
 
             // Each button is subscribed once per Attach call, so calling Attach again creates a
             // new view with its own handlers.
-            doublePanther.SubmitButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(ContinueHandler).Invoke);
-            doublePanther.FooterButton.Changed += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(CancelHandler).Invoke);
+            doublePanther.SubmitButton.Click += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(ContinueHandler).Invoke);
+            doublePanther.FooterButton.Click += new EventHandler(DelegateConverter.Wrap<object, EventArgs>(CancelHandler).Invoke);
         }
 
         public void Show( DeviceRequest subject )
@@ -48,7 +48,7 @@ namespace App.Reporting
             doublePanther.TotalLabel.IsEnabled3 = true;
             doublePanther.ScoreLabel.IsEnabled3 = false;
             
-            doublePanther.Header.Show(subject);
+            doublePanther.Header.ShowDialog();
 
         }
         

@@ -22,6 +22,7 @@ namespace SelnoNia.Desktop_Core
             modules.Add("LogConfigurator", logConfigurator.RegisterLoader, logConfigurator.Initialize);
 
             modules.Add(new SessionReportProvider());
+            AddSessions(modules, mainForm, application);
 
             SettingsView settingsView = new SettingsView(application.Settings, application.Description);
             SettingsMonitor settingsMonitor = new SettingsMonitor();
@@ -43,13 +44,17 @@ namespace SelnoNia.Desktop_Core
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
 
             // Reports: the report window and the anonymous-answers dialog that ReportGenerator
-            // (started by SessionModule) fills and asks.
+            // fills and asks; SessionModule makes the generator of ReportCatalog's report types,
+            // whose texts and templates are hidden (see the README).
             ReportView reportView = new ReportView();
-            modules.Add("Reports", delegate
+            SessionModule reports = null;
+            modules.Add("SessionModule", delegate
             {
                 ServiceLocator.Register<IAnswerPanel>(reportView);
                 ServiceLocator.Register<IScoreView>(new AnonymousAnswersView());
-            }, delegate { });
+                reports = new SessionModule(ReportCatalog.AllReports);
+                reports.Register();
+            }, delegate { if (reports != null) reports.Initialize(); });
             mainForm.AddMenuItem("Reports", "Generate report...", delegate { reportView.Show(mainForm); });
 
             Presentation.PresentationShell presentation = new Presentation.PresentationShell(mainForm);
@@ -62,6 +67,8 @@ namespace SelnoNia.Desktop_Core
             modules.Add(new Presentation.CombinedStage());
             modules.Add(new Presentation.PadCommandSource());
             modules.Add(new Presentation.ConnectionController(false));
+
+            AddKeypadLink(modules, mainForm);
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Forms;
 using App.Reporting;
 
@@ -7,13 +6,12 @@ namespace SelnoNia.Desktop_Core.UI
     /// <summary>
     /// The plain WinForms dialog that asks whether a report exports the anonymous answers, as
     /// ResponseDialogPresenter uses it: leave them out (TotalLabel) or export them (ScoreLabel),
-    /// Continue (SubmitButton) and Cancel (FooterButton). The dialog is its own Header: showing it
-    /// for an owner waits until it is closed.
+    /// Continue (SubmitButton) and Cancel (FooterButton). The dialog is its own Header.
     /// </summary>
-    public class AnonymousAnswersView : Form, IScoreView, IEditableItem
+    public class AnonymousAnswersView : WindowItem, IScoreView
     {
-        private readonly ReportOption leaveOut, export;
-        private readonly ReportButton continueButton, cancel;
+        private readonly RadioItem leaveOut, export;
+        private readonly ButtonItem continueButton, cancel;
 
         public AnonymousAnswersView()
         {
@@ -27,17 +25,11 @@ namespace SelnoNia.Desktop_Core.UI
             RadioButton exportOption = new RadioButton();
             exportOption.Text = "Export the anonymous answers";
             exportOption.SetBounds(10, 40, 300, 22);
-            Button continueControl = new Button();
-            continueControl.Text = "Continue";
-            continueControl.SetBounds(110, 82, 95, 26);
-            Button cancelControl = new Button();
-            cancelControl.Text = "Cancel";
-            cancelControl.SetBounds(215, 82, 95, 26);
-            Controls.AddRange(new Control[] { leaveOutOption, exportOption, continueControl, cancelControl });
-            leaveOut = new ReportOption(leaveOutOption);
-            export = new ReportOption(exportOption);
-            continueButton = new ReportButton(continueControl);
-            cancel = new ReportButton(cancelControl);
+            Controls.AddRange(new Control[] { leaveOutOption, exportOption });
+            leaveOut = new RadioItem(leaveOutOption);
+            export = new RadioItem(exportOption);
+            continueButton = new ButtonItem(AddButton("Continue", 110, 82, 95));
+            cancel = new ButtonItem(AddButton("Cancel", 215, 82, 95));
         }
 
         public IEditableItem Header { get { return this; } }
@@ -45,22 +37,5 @@ namespace SelnoNia.Desktop_Core.UI
         public IActionItem TotalLabel { get { return leaveOut; } }
         public INotifiable SubmitButton { get { return continueButton; } }
         public INotifiable FooterButton { get { return cancel; } }
-
-        // The dialog as the Header item.
-        public bool IsEnabled { get { return Enabled; } set { Enabled = value; } }
-        public bool CanConnect() { return Visible; }
-        public bool AutoConnect { get { return Visible; } set { Visible = value; } }
-        public string Address { get { return Text; } set { Text = value; } }
-        public string Path { get; set; }
-        public event EventHandler<ResponseChangedEventArgs> ValueChanged;
-        event EventHandler IEditableItem.Clicked { add { Click += value; } remove { Click -= value; } }
-        event EventHandler IEditableItem.Focused { add { GotFocus += value; } remove { GotFocus -= value; } }
-        event EventHandler IEditableItem.Blurred { add { LostFocus += value; } remove { LostFocus -= value; } }
-        void IEditableItem.Show(DeviceRequest request) { ShowDialog(); }
-        void IEditableItem.Hide(DeviceRequest request) { Hide(); }
-        void IEditableItem.Enable() { Enabled = true; }
-        void IEditableItem.Disable() { Enabled = false; }
-        bool IEditableItem.IsFocusable { get { return CanFocus; } }
-        DeviceRequest IEditableItem.Parent { get { return null; } }
     }
 }
