@@ -23,12 +23,12 @@ namespace LivePolling.Tests.Reports
         }
 
         /// <summary>
-        /// The row of a sheet whose first cell is the given text, and the rows of its nested lists
-        /// up to the next such row.
+        /// The first row of a sheet whose cell in the given column is the given text, and the rows
+        /// of its nested lists up to the next row of the sheet.
         /// </summary>
-        public static List<string[]> Block(List<string[]> rows, string first)
+        public static List<string[]> Block(List<string[]> rows, string text, int column = 0)
         {
-            int start = rows.FindIndex(row => row[0] == first);
+            int start = rows.FindIndex(row => row[0] != string.Empty && row.Length > column && row[column] == text);
             return rows.Skip(start).TakeWhile((row, index) => index == 0 || row[0] == string.Empty).ToList();
         }
 
