@@ -17,8 +17,10 @@ namespace LivePolling.Tests.Reports
     /// weights 1, 2 and 1; Ada and Ben in the group "Team A"), a choice question asked at 13:05
     /// with letter bullets (Ada and Cy chose Paris, worth 2 points; Ben Rome), an anonymous
     /// free-text question ("Good", "good") and a priority ranking that only Cy answered (Plum,
-    /// then Apple).
+    /// then Apple). The program's scheduler needs a display: the tests run with the Xvfb of
+    /// the 004 tests.
     /// </summary>
+    [Collection("Presentation004")]
     public class ReportJobTests
     {
         internal static SessionBase OpenSession()

@@ -37,7 +37,7 @@ namespace LivePolling.Tests.Reports
         /// </summary>
         public static List<string[]> Items(List<string[]> block, string list)
         {
-            int heading = block.FindIndex(row => row.Contains(list));
+            int heading = block.FindIndex(row => row.SkipWhile(cell => cell == string.Empty).FirstOrDefault() == list);
             int depth = System.Array.IndexOf(block[heading], list);
             double number;
             return block.Skip(heading + 1)
