@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using App.Reporting;
 
@@ -14,7 +16,7 @@ namespace SelnoNia.Desktop_Core.UI
     {
         private readonly FlowLayoutPanel types;
         private readonly ComboBox formatBox;
-        private readonly ListItem formats;
+        private readonly FormatList formats;
         private readonly ButtonItem generate, close;
         private readonly DeviceRequest owner = new DeviceRequest();
 
@@ -39,7 +41,7 @@ namespace SelnoNia.Desktop_Core.UI
             formatBox = new ComboBox();
             formatBox.SetBounds(75, 250, 200, 22);
             Controls.AddRange(new Control[] { typeBox, formatLabel, formatBox });
-            formats = new ListItem(formatBox);
+            formats = new FormatList(formatBox);
             generate = new ButtonItem(AddButton("Generate...", 210, 292, 95));
             close = new ButtonItem(AddButton("Close", 315, 292, 95));
         }
@@ -47,7 +49,7 @@ namespace SelnoNia.Desktop_Core.UI
         public void Clear()
         {
             types.Controls.Clear();
-            formatBox.Items.Clear();
+            formats.Reset();
         }
 
         public IEditableItem Header { get { return this; } }
@@ -88,5 +90,67 @@ namespace SelnoNia.Desktop_Core.UI
                 Hide();
             }
         }
+    }
+
+    /// <summary>
+    /// The list of formats as IProgressTracker: its choices (AddItem, History, GetValue) and the
+    /// one chosen (Current). The choices are kept as the presenter gives them: a format's name is a
+    /// hidden string that reads null, which the drop-down list shows as an empty line.
+    /// </summary>
+    public class FormatList : IProgressTracker
+    {
+        private readonly ComboBox box;
+        private readonly List<object> items = new List<object>();
+
+        public FormatList(ComboBox box)
+        {
+            this.box = box;
+            box.DropDownStyle = ComboBoxStyle.DropDownList;
+        }
+
+        public event EventHandler ProgressChanged
+        {
+            add { box.SelectedIndexChanged += value; }
+            remove { box.SelectedIndexChanged -= value; }
+        }
+
+        public object Current
+        {
+            get { return box.SelectedIndex < 0 ? null : items[box.SelectedIndex]; }
+            set { box.SelectedIndex = items.IndexOf(value); }
+        }
+
+        public void AddItem(object item)
+        {
+            items.Add(item);
+            box.Items.Add(item == null ? string.Empty : item);
+        }
+
+        public void SetCurrent(object value) { Current = value; }
+        public bool IsComplete { get { return box.SelectedIndex >= 0; } }
+        public object GetValue(int position) { return items[position]; }
+        public List<object> History { get { return new List<object>(items); } }
+
+        public void Reset()
+        {
+            items.Clear();
+            box.Items.Clear();
+        }
+
+        public int Total
+        {
+            get { return items.Count; }
+            set { throw new NotSupportedException("A list counts its choices"); }
+        }
+
+        public void SetTotal(int index) { Total = index; }
+        public void SetFlag(int index, bool value) { throw new NotSupportedException("A list holds no flags"); }
+        public bool HasFlag(int index) { return false; }
+        public int Attempts { get { return 0; } }
+        public bool IsEnabled { get { return box.Enabled; } set { box.Enabled = value; } }
+        public bool CanConnect() { return box.Enabled && box.Visible; }
+        public bool AutoConnect { get { return box.Visible; } set { box.Visible = value; } }
+        public string Address { get { return box.Text; } set { box.Text = value; } }
+        public string Path { get; set; }
     }
 }
