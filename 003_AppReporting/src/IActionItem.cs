@@ -10,6 +10,11 @@ namespace App.Reporting
         bool IsEnabled3 { get; set; }
         event EventHandler Activated;
         /// <summary>
+        /// Whether the item is chosen; Changed is raised when that flips.
+        /// </summary>
+        bool IsEnabled2 { get; set; }
+        event EventHandler Changed;
+        /// <summary>
         /// Whether the item is ticked; CheckedChanged is raised when that flips.
         /// </summary>
         bool Checked { get; set; }

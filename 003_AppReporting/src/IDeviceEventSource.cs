@@ -10,6 +10,7 @@ namespace App.Reporting
         event System.EventHandler Connected;
         event System.EventHandler Disconnected;
         void Reconnect();
+        event System.EventHandler TextChanged;
         /// <summary>
         /// The text typed, whether it can be typed in, and focus with all of it selected.
         /// </summary>

@@ -29,13 +29,15 @@ namespace App.Reporting
         /// <summary>
         /// ShowDialog shows the item as a dialog and returns once it is closed (hidden); Close
         /// closes it; Refresh redraws it. ShowInstructions and ShowCreateParticipant show it with
-        /// its help text or its form for a new participant.
+        /// its help text or its form for a new participant. Reset shows it as a dialog as
+        /// ShowDialog does.
         /// </summary>
         void ShowDialog();
         void Close();
         void Refresh();
         void ShowInstructions();
         void ShowCreateParticipant();
+        void Reset();
         bool AutoConnect { get; set; }
         string Name { get; set; }
         bool IsFocusable { get; }

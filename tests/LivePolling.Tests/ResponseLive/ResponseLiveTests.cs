@@ -5,7 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
+using Analysis;
 using App.Reporting;
+using SelnoNia.Application_Core;
+using SelnoNia.Application_Core.XML.Binding;
 using global::ResponseLive;
 using SelnoNia.Desktop_Core.Module.ResponseLive;
 using SelnoNia.ORBackend.DTO.ResponseLive.Session;
@@ -20,9 +23,11 @@ namespace LivePolling.Tests.ResponseLive
     /// against the stand-in service started here on 127.0.0.1; the phones act through the
     /// stand-in's console commands.
     /// </summary>
-    public class ResponseLiveTests : IDisposable
+    public class ResponseLiveTests : IDisposable, IEventBus, ISessionSource
     {
-        private readonly ResponseLiveService service = new ResponseLiveService(new StringWriter());
+        private readonly StringWriter serviceLog = new StringWriter();
+        private readonly ResponseLiveService service;
+        private readonly string settingsFile = Path.Combine(Path.GetTempPath(), "responselive-" + Guid.NewGuid().ToString("N") + ".xml");
         private readonly ServiceHost host;
         private readonly Commands phones;
         private readonly IResponseLiveService channel;
@@ -31,6 +36,7 @@ namespace LivePolling.Tests.ResponseLive
 
         public ResponseLiveTests()
         {
+            service = new ResponseLiveService(serviceLog);
             service.AddUser("ann", "secret");
             host = global::ResponseLive.Program.Open(service, FreePort());
             phones = new Commands(service);
@@ -44,6 +50,33 @@ namespace LivePolling.Tests.ResponseLive
             manager.StopSession();
             ((ICommunicationObject)channel).Abort();
             host.Close();
+            File.Delete(settingsFile);
+        }
+
+        [Fact]
+        public void LoginRefusesAWrongPasswordThenAsksForTheTermsAndLogsOutUntilTheyAreAccepted()
+        {
+            TermsPage terms = new TermsPage();
+            ResponseLiveSession session = StartResponseLiveSession(terms);
+            string address = host.BaseAddresses[0].ToString();
+
+            Assert.Equal(SyncState.Queued, session.Respond(address, "ann", "wrong", ResponseOptions.AppOnly, false, false, false, false));
+            Assert.False(session.IsActive);
+            Assert.False(terms.IsOpen);
+            // The reachable server is kept in the settings file although the login failed (E.13).
+            Assert.Equal(address, LoadSettings().GetString(DefaultSettings.ColorKey));
+
+            Assert.Equal(SyncState.Cancelled, session.Respond(address, "ann", "secret", ResponseOptions.AppOnly, false, false, false, false));
+            Assert.True(terms.IsOpen);
+            Assert.Contains("ann logged out", serviceLog.ToString());
+            Assert.False(session.IsLive || session.IsActive);
+
+            terms.Accept.Press();
+            Assert.True(terms.IsOpen);
+            terms.Agree.Checked = true;
+            terms.Accept.Press();
+            Assert.False(terms.IsOpen);
+            Assert.Contains("ann", LoadSettings().GetString(DefaultSettings.CaptionKey).Split(';'));
         }
 
         [Fact]
@@ -52,6 +85,39 @@ namespace LivePolling.Tests.ResponseLive
             Assert.False(Login("bob", "secret").LoginInfo.Success);
             Assert.False(Login("ann", "wrong").LoginInfo.Success);
             Assert.True(Login("ann", "secret").LoginInfo.Success);
+        }
+
+        [Fact]
+        public void AnswersFromPhonesArriveAsResponsesInTheRunningPoll()
+        {
+            ResponseLiveSession live = StartResponseLiveSession(new TermsPage());
+            // The login stops before the session (see the test above), so it is started here.
+            Assert.True(live.Options.StartSession(channel, Login("ann", "secret").LoginInfo.UserTicket, ResponseOptions.AppOnly, true, false, false));
+            ServiceLocator.Register<IResponseSession>(live);
+            ShownQuestion question = new ShownQuestion();
+            question.Submit("Colour?", new[] { "Red", "Blue", "Green" }, AnswerBulletStyleDTO.ppBulletAlphaUCParenRight, false, 1, false);
+            ServiceLocator.Register<IAnswerSubmitter>(question);
+            ServiceLocator.Register<ISessionSource>(this);
+            ChannelManager polls = new ChannelManager();
+            polls.Close();
+            Assert.Equal("ok", phones.Execute("connect " + live.Locale + " phone1"));
+            Assert.Equal("ok", phones.Execute("connect " + live.Locale + " phone2"));
+
+            StoredSession session = new StoredSession(new SessionContext(string.Empty, string.Empty, TimeZoneInfo.Local));
+            QuestionConfig config = new QuestionConfig(QuestionTypeEnum.MultipleChoice, false, 3, 1, false, DefaultAnswerOption.None, false, -1);
+            List<string> received = new List<string>();
+            ISyncVisitor poll = polls.Attach(new SessionConfig(config, 10000, ResponseDenominatorOption.FromEnum(ResponseDenominator.Responses), 0, true, session),
+                null, null, (sender, e) => received.Add(e.ResponseKind.ID), null, null, null);
+            Assert.Contains("polling", service.Describe());
+            Assert.Equal("ok", phones.Execute("answer phone1 3"));
+            TickUntil(() => received.Count == 1);
+            Assert.Equal("ok", phones.Execute("answer phone2 1"));
+            // Stopping the poll fetches the answers still at the service.
+            polls.Detach();
+            Assert.DoesNotContain("polling", service.Describe());
+            Assert.Equal(new[] { "phone1", "phone2" }, received);
+            Assert.Equal(new[] { 1, 0, 1 }, poll.GetSelectedIndexes(true));
+            Assert.Equal(2, live.RetryCount);
         }
 
         [Fact]
@@ -127,6 +193,34 @@ namespace LivePolling.Tests.ResponseLive
             Assert.False(manager.IsRunning);
         }
 
+        /// <summary>
+        /// The Response Live session as the program starts it, over a settings store of its own.
+        /// Its events go to this test: the program's bus refuses their names, which read blank.
+        /// </summary>
+        private ResponseLiveSession StartResponseLiveSession(TermsPage terms)
+        {
+            ServiceLocator.Register<IConfigStore>(LoadSettings());
+            ServiceLocator.Register<IEventBus>(this);
+            ServiceLocator.Register<IDeviceSettings>(terms);
+            ResponseLiveSession session = new ResponseLiveSession();
+            session.Start();
+            return session;
+        }
+
+        private PersistentSettings LoadSettings()
+        {
+            PersistentSettings settings = new PersistentSettings();
+            settings.Load(settingsFile, DefaultSettings.Defaults);
+            return settings;
+        }
+
+        public IList<IChannel> GetSessions()
+        {
+            return new List<IChannel> { new ResponseLiveProvider() };
+        }
+
+        public string SourceName { get { return "Response Live"; } }
+
         private LoginResponse Login(string user, string password)
         {
             LoginRequest request = new LoginRequest();
@@ -150,6 +244,12 @@ namespace LivePolling.Tests.ResponseLive
                 invoker.Tick();
             }
         }
+
+        public void Initialize() { }
+        public void Publish<T>(string name, object sender, T args) where T : EventArgs { }
+        public void Dispatch<T>(string name, object sender, T args) where T : EventArgs { }
+        public void Subscribe<T>(string name, EventHandler<T> handler) where T : EventArgs { }
+        public void Unsubscribe<T>(string name, EventHandler<T> handler) where T : EventArgs { }
 
         private static int FreePort()
         {

@@ -7,7 +7,8 @@ namespace SelnoNia.Desktop_Core
     /// The platform's part of the start: the application object, the start-up folders, logging
     /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
     /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
-    /// ProxyConfigurator) and the report window, with a menu item for each window.
+    /// ProxyConfigurator), the Response Live session and login and the report window, with a menu
+    /// item for each window.
     /// </summary>
     public static partial class Program
     {
@@ -68,6 +69,19 @@ namespace SelnoNia.Desktop_Core
             modules.Add(new Presentation.PadCommandSource());
             modules.Add(new Presentation.ConnectionController(false));
 
+            // Response Live: the session with its terms page and its login dialog; logging out
+            // when the main window closes ends the session's polling.
+            ResponseLiveSession responseLiveSession = new ResponseLiveSession();
+            modules.Add("ResponseLiveSession", delegate
+            {
+                ServiceLocator.Register<IResponseSession>(responseLiveSession);
+                ServiceLocator.Register<IDeviceSettings>(new TermsView());
+                ServiceLocator.Register<ISessionView>(new ResponseAppView());
+            }, responseLiveSession.Start);
+            ResponseAppPresenter responseApp = new ResponseAppPresenter(responseLiveSession);
+            modules.Add("ResponseAppPresenter", delegate { }, responseApp.Play);
+            mainForm.AddMenuItem("Response Live", "Log in...", delegate { responseApp.Pause(); });
+            mainForm.FormClosed += delegate { responseLiveSession.Flush(); };
             AddKeypadLink(modules, mainForm);
         }
     }

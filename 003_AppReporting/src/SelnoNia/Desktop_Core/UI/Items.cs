@@ -58,6 +58,7 @@ namespace SelnoNia.Desktop_Core.UI
         public void Disable() { control.Enabled = false; }
         public void Refresh() { control.Refresh(); }
         public void ShowDialog() { ((Form)control).ShowDialog(); }
+        public void Reset() { ShowDialog(); }
 
         /// <summary>
         /// Close, ShowInstructions and ShowCreateParticipant are the IEditableItem members that the
@@ -174,7 +175,7 @@ namespace SelnoNia.Desktop_Core.UI
     }
 
     /// <summary>
-    /// A label as IQuestionItem: Text is what it shows.
+    /// A label as IQuestionItem: Text, and Description alike, is what it shows.
     /// </summary>
     public class LabelItem : IQuestionItem
     {
@@ -197,7 +198,12 @@ namespace SelnoNia.Desktop_Core.UI
             set { label.Name = value; }
         }
 
-        public string Description { get; set; }
+        public string Description
+        {
+            get { return label.Text; }
+            set { label.Text = value; }
+        }
+
         public string Address { get; set; }
         public string Path { get; set; }
     }

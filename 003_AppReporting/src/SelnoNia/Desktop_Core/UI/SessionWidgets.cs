@@ -20,6 +20,7 @@ namespace SelnoNia.Desktop_Core.UI
         void IEditableItem.Show(DeviceRequest request) { Show(); }
         void IEditableItem.Hide(DeviceRequest request) { Hide(); }
         void IEditableItem.ShowDialog() { ShowDialog(); }
+        public void Reset() { ShowDialog(); }
         public void Enable() { Enabled = true; }
         public void Disable() { Enabled = false; }
         public virtual void ShowInstructions() { Show(); }
@@ -46,10 +47,11 @@ namespace SelnoNia.Desktop_Core.UI
     }
 
     /// <summary>
-    /// A radio button or check box as IActionItem: Checked and IsEnabled3 are whether it is
-    /// ticked, Activated its click, Address its text.
+    /// A radio button or check box as IActionItem and INamedToggle: Checked, IsEnabled2 and
+    /// IsEnabled3 are whether it is ticked, CheckedChanged and Changed its change, Activated its
+    /// click, Address its text.
     /// </summary>
-    public class RadioItem : IActionItem
+    public class RadioItem : IActionItem, INamedToggle
     {
         private readonly CheckBox check;
         private readonly RadioButton radio;
@@ -78,7 +80,10 @@ namespace SelnoNia.Desktop_Core.UI
             remove { if (radio != null) radio.CheckedChanged -= value; else check.CheckedChanged -= value; }
         }
 
+        public bool IsEnabled2 { get { return Checked; } set { Checked = value; } }
         public bool IsEnabled3 { get { return Checked; } set { Checked = value; } }
+        public event EventHandler Changed { add { CheckedChanged += value; } remove { CheckedChanged -= value; } }
+        public string Name { get { return Control.Name; } set { Control.Name = value; } }
         public event EventHandler Activated { add { Control.Click += value; } remove { Control.Click -= value; } }
         public bool IsEnabled { get { return Control.Enabled; } set { Control.Enabled = value; } }
         public bool CanConnect() { return Control.Enabled; }
@@ -108,6 +113,7 @@ namespace SelnoNia.Desktop_Core.UI
         public void Reconnect() { Focus(); SelectAll(); }
         public event EventHandler Connected { add { box.Enter += value; } remove { box.Enter -= value; } }
         public event EventHandler Disconnected { add { box.Leave += value; } remove { box.Leave -= value; } }
+        public event EventHandler TextChanged { add { box.TextChanged += value; } remove { box.TextChanged -= value; } }
         public bool IsEnabled { get { return box.Enabled; } set { box.Enabled = value; } }
         public bool CanConnect() { return box.Enabled; }
         public bool AutoConnect { get { return box.Visible; } set { box.Visible = value; } }
