@@ -40,7 +40,9 @@ namespace LivePolling.Tests.Reports
         public void Refresh() { }
         public void ShowInstructions() { Show(); }
         public void ShowCreateParticipant() { Show(); }
+        public void Reset() { Show(); }
         public bool IsEnabled3 { get; set; }
+        public bool IsEnabled2 { get; set; }
         public bool Checked { get; set; }
         public string Description { get; set; }
         public bool IsEnabled { get; set; }
