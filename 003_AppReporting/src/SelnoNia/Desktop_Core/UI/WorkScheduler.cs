@@ -8,8 +8,8 @@ namespace SelnoNia.Desktop_Core.UI
     /// <summary>
     /// The IRetryScheduler of the WinForms program: runs the work at once on the main window's
     /// thread under the wait cursor. Work that fails is logged and its error shown (ScheduleOnce),
-    /// run again up to the given number of attempts (ScheduleRetry) or handed to its failure
-    /// handler (ScheduleWithFailure).
+    /// run again up to the given number of attempts (ScheduleRetry) or handed to its completion
+    /// handler (ScheduleWithFailure), which gets the error, or null when the work succeeded.
     /// </summary>
     public class WorkScheduler : IRetryScheduler
     {
@@ -19,7 +19,10 @@ namespace SelnoNia.Desktop_Core.UI
         {
             ScheduleWithFailure(action, delegate(Exception e)
             {
-                ServiceLocator.Resolve<IInvoker>().Register(e.Message, name, null);
+                if (e != null)
+                {
+                    ServiceLocator.Resolve<IInvoker>().Register(e.Message, name, null);
+                }
             }, name);
         }
 
@@ -51,7 +54,9 @@ namespace SelnoNia.Desktop_Core.UI
             {
                 log.Error(name + " failed", e);
                 onFailure(e);
+                return;
             }
+            onFailure(null);
         }
 
         public void CancelAll()
