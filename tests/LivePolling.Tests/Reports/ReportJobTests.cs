@@ -73,7 +73,8 @@ namespace LivePolling.Tests.Reports
             List<string> messages;
             Dictionary<string, List<string[]>> sheets = Generate(Document(), false, null, out messages);
 
-            Assert.Empty(messages);
+            // The only question asked is whether to open the written report (its text is hidden).
+            Assert.Equal(new[] { UiStrings.Do_You_Want_To_Open_The_Generated_Report }, messages);
             List<string[]> questions = sheets["otResponses"];
             // Text, time, score range, average score, anonymous, type, number of responses.
             List<string[]> capital = Workbook.Block(questions, "Capital of France?");
