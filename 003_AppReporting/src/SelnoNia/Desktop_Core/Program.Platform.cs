@@ -7,8 +7,8 @@ namespace SelnoNia.Desktop_Core
     /// The platform's part of the start: the application object, the start-up folders, logging
     /// and settings (LogConfigurator), the event bus and backup service (SessionReportProvider),
     /// the settings window and its monitor, and the web proxy (ServicePointConfig first, then
-    /// ProxyConfigurator) and the Response Live session and login, with a menu item for each
-    /// window.
+    /// ProxyConfigurator), the Response Live session and login and the report window, with a menu
+    /// item for each window.
     /// </summary>
     public static partial class Program
     {
@@ -43,6 +43,20 @@ namespace SelnoNia.Desktop_Core
                 ServicePointConfig.ConfigureServicePoints();
             }, proxyConfigurator.Initialize);
             mainForm.AddMenuItem("Tools", "Web proxy...", delegate { proxyConfigurator.Start(); });
+
+            // Reports: the report window and the anonymous-answers dialog that ReportGenerator
+            // fills and asks; SessionModule makes the generator of ReportCatalog's report types,
+            // whose texts and templates are hidden (see the README).
+            ReportView reportView = new ReportView();
+            SessionModule reports = null;
+            modules.Add("SessionModule", delegate
+            {
+                ServiceLocator.Register<IAnswerPanel>(reportView);
+                ServiceLocator.Register<IScoreView>(new AnonymousAnswersView());
+                reports = new SessionModule(ReportCatalog.AllReports);
+                reports.Register();
+            }, delegate { if (reports != null) reports.Initialize(); });
+            mainForm.AddMenuItem("Reports", "Generate report...", delegate { reportView.Show(mainForm); });
 
             Presentation.PresentationShell presentation = new Presentation.PresentationShell(mainForm);
             modules.Add("PresentationShell", presentation.Register, presentation.Initialize);
