@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
+using System.Threading;
 using Analysis;
 using App.Reporting;
 using LivePolling.Tests.Presentation004;
@@ -63,6 +64,10 @@ namespace LivePolling.Tests.ResponseLive
         /// </summary>
         private void StartSession()
         {
+            // Under Mono a call to the service from a thread that holds the windows'
+            // synchronization context now and then waits for its time-out; the calls below and the
+            // poll's are made without one.
+            SynchronizationContext.SetSynchronizationContext(null);
             PersistentSettings settings = new PersistentSettings();
             settings.Load(settingsFile, DefaultSettings.Defaults);
             ServiceLocator.Register<IConfigStore>(settings);
