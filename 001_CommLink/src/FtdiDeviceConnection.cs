@@ -246,9 +246,9 @@ namespace CommLink
 
         /// <summary>
         /// Runs until Disconnect or another Connect's thread replaces it. Timestamps are DateTime
-        /// ticks, as PageRecord counts them. A handler that throws is logged and the others still
-        /// get the frame; a device that fails ends the thread and is reported to the device
-        /// callback.
+        /// ticks, as PageRecord counts them. A frame the codec refuses is logged and dropped; a
+        /// handler that throws is logged and the others still get the frame; a device that fails
+        /// ends the thread and is reported to the device callback.
         /// </summary>
         private void ReceiveLoop()
         {
@@ -256,7 +256,16 @@ namespace CommLink
             {
                 while (receiveThread == Thread.CurrentThread)
                 {
-                    Frame frame = reader.ReadFrame();
+                    Frame frame;
+                    try
+                    {
+                        frame = reader.ReadFrame();
+                    }
+                    catch (ArgumentException e)
+                    {
+                        Log.Error("Dropped a frame from " + identity.SerialNumber + " that the codec refuses", e);
+                        continue;
+                    }
                     if (frame == null) continue;
                     long time = DateTime.Now.Ticks;
                     KeyValuePair<PacketReceivedHandler, bool>[] current;

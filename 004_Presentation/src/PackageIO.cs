@@ -12,8 +12,9 @@ using SelnoNia.Application_Core.XML.Binding;
 namespace Presentation
 {
     /// <summary>
-    /// Reads current-version session and question list documents. A document of a newer version
-    /// than this program knows is refused with ErrorCode.NewerVersion.
+    /// Reads current-version session and question list documents. A document that cannot be read
+    /// is refused with ErrorCode.InvalidDocument, one of a newer version than this program knows
+    /// with ErrorCode.NewerVersion.
     /// </summary>
     public class SessionSerializer
     {
@@ -26,14 +27,14 @@ namespace Presentation
 
         public ORSession ReadSession(Stream stream)
         {
-            ORSession session = (ORSession)new XmlSerializer(typeof(ORSession)).Deserialize(stream);
+            ORSession session = Deserialize<ORSession>(stream);
             CheckVersion(session.SessionVersion, Analysis.SessionSchemaCache.SessionCurrent.Version);
             return session;
         }
 
         public ORQuestionList ReadQuestionList(Stream stream)
         {
-            ORQuestionList list = (ORQuestionList)new XmlSerializer(typeof(ORQuestionList)).Deserialize(stream);
+            ORQuestionList list = Deserialize<ORQuestionList>(stream);
             CheckVersion(list.QuestionListVersion, Analysis.SessionSchemaCache.QuestionListCurrent.Version);
             return list;
         }
@@ -43,6 +44,18 @@ namespace Presentation
             using (FileStream stream = File.OpenRead(path))
             {
                 return ReadQuestionList(stream);
+            }
+        }
+
+        private static T Deserialize<T>(Stream stream)
+        {
+            try
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(stream);
+            }
+            catch (InvalidOperationException e)
+            {
+                throw new XmlReadException(ErrorCode.InvalidDocument, e.Message, e);
             }
         }
 
@@ -58,12 +71,13 @@ namespace Presentation
     public enum ErrorCode
     {
         NonValidUri,
-        NewerVersion
+        NewerVersion,
+        InvalidDocument
     }
 
     public class XmlReadException : Exception
     {
-        public XmlReadException(ErrorCode code, string message) : base(message)
+        public XmlReadException(ErrorCode code, string message, Exception innerException = null) : base(message, innerException)
         {
             Code = code;
         }

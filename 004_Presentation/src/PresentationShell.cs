@@ -5,6 +5,8 @@
  */
 using System;
 using App.Reporting;
+using log4net;
+using SelnoNia.Application_Core.Exception;
 using SelnoNia.Desktop_Core;
 using SelnoNia.Desktop_Core.Module.DesktopApplication;
 
@@ -12,6 +14,7 @@ namespace Presentation
 {
     public class PresentationShell
     {
+        private static readonly ILog log = LogManager.GetLogger(typeof(PresentationShell));
         private readonly DesktopApplication2 application = new DesktopApplication2(SurveyApplication.CurrentPlatform == DesktopApplicationPlatform.DESKTOP_APPLICATION_PLATFORM_UNIX);
         private readonly ConfigurationStore settings = new ConfigurationStore();
         private readonly QuestionEditModel editor = new QuestionEditModel();
@@ -70,11 +73,25 @@ namespace Presentation
             connectivity.Start();
         }
 
+        /// <summary>
+        /// A package that cannot be read is logged and reported with the program's message: one
+        /// without its entries as not a session file, any other as an unexpected error.
+        /// </summary>
         private void OpenPackage()
         {
-            string path = ServiceLocator.Resolve<IInvoker>().Encode(application.DataDirectory, application.Session);
-            if (path != null)
+            IInvoker invoker = ServiceLocator.Resolve<IInvoker>();
+            string path = invoker.Encode(application.DataDirectory, application.Session);
+            if (path == null)
+                return;
+            try
+            {
                 ServiceLocator.Resolve<ISecondaryWorker>().Open(path);
+            }
+            catch (PreviewException e)
+            {
+                log.Error("Could not open the session package " + path, e);
+                invoker.Register(e.Error == PreviewError.CurrentUriIsNonValidUri ? UiStrings.The_Specified_File_Is_Not_A_Session_File : UiStrings.Unexpected_Error_Occurred, CommandKind.Ixrito_Response_360, null);
+            }
         }
 
         private void SavePackage()

@@ -112,12 +112,13 @@ namespace Analysis
             text.AppendLine("Scores per participant (points of the chosen answers, default answers included):");
             var answersByRespondent = aggregator.Questions.SelectMany(result => result.Responses)
                 .Where(answer => !answer.Scoring.IsAnonymous)
-                .GroupBy(answer => answer.Scoring.RespondentData)
-                .OrderBy(group => group.Key.ID);
+                .GroupBy(answer => answer.Scoring)
+                .OrderBy(group => group.Key.RespondentData.ID);
             foreach (var answers in answersByRespondent)
             {
-                string name = string.Join(" ", new[] { answers.Key.FirstName, answers.Key.LastName }.Where(part => !string.IsNullOrEmpty(part)));
-                text.AppendLine("  " + answers.Key.ID + " " + name + ": " + answers.Sum(answer => answer.FinalScore)
+                RespondentType respondent = answers.Key.RespondentData;
+                string name = string.Join(" ", new[] { respondent.FirstName, respondent.LastName }.Where(part => !string.IsNullOrEmpty(part)));
+                text.AppendLine("  " + respondent.ID + " " + name + ": " + answers.Key.TotalScore
                     + " (" + answers.Count(answer => answer.HasNoResponse) + " default answers)");
             }
             return text.ToString();
@@ -155,11 +156,12 @@ namespace Analysis
             }
             else if (ResponseScoring.IsFreeTextQuestion(question) && result.ResponseCount > 0)
             {
-                // The ten most frequent texts, the rest summed up in one row, by voting weight.
+                // Ten rows at most, by voting weight: with ten texts or more, the nine most frequent
+                // and the rest summed up in an Others row; with fewer, every text.
                 ResultsType top = ResultsBuilder.SelectTopResults(ResultsBuilder.BuildResults(result, presentation), 10, true, true);
                 string[] texts;
                 CountDistribution counts = ResultsCounter.CountResults(top, true, out texts);
-                text.AppendLine("  Answers: " + Pairs(texts, counts.Counts));
+                text.AppendLine("  Answers (the nine most frequent texts and Others, or every text when there are fewer than ten): " + Pairs(texts, counts.Counts));
                 text.AppendLine("  " + top.NoOfResponders + " responders of " + top.NoOfParticipants + " participants");
             }
         }

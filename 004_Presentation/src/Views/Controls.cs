@@ -134,9 +134,16 @@ namespace Presentation
         }
     }
 
+    /// <summary>
+    /// The option of a detail panel: a click ticks it and never clears it, so the box of the shown
+    /// panel stays ticked; the presenter clears the others.
+    /// </summary>
     public class DetailsCheckBox : ControlPanelState, IDetailsCheckBox
     {
-        public DetailsCheckBox(string text) : base(new CheckBox { Text = text, AutoSize = true }) { }
+        public DetailsCheckBox(string text) : base(new CheckBox { Text = text, AutoSize = true, AutoCheck = false })
+        {
+            Control.Click += delegate { Checked = true; };
+        }
 
         public bool Checked
         {

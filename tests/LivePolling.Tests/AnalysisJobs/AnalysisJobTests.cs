@@ -140,7 +140,7 @@ namespace LivePolling.Tests.AnalysisJobs
             // Brown gave no answer to "Which team?" and falls in the category of its default answer.
             Assert.Contains("    Green (1): Poor 0, Fair 0, Good 1", text);
             Assert.Contains("    All: Soup 2, Pasta 0, Cake 1", text);
-            Assert.Contains("  Answers: GREAT 2, COFFEE 1, MORE BREAKS 1, TOO LONG 1", text);
+            Assert.Contains("every text when there are fewer than ten): GREAT 2, COFFEE 1, MORE BREAKS 1, TOO LONG 1", text);
             Assert.Contains("  3 Brown: 5 (1 default answers)", text);
         }
 

@@ -30,8 +30,9 @@ namespace LivePolling.Tests
                 Assert.Empty(catalog.GetOutbox());
                 Assert.Equal("SIM0001", catalog.GetHistory().Single().Name);
 
-                // Payload length, channel 1, source 123456, destination 000001, one payload byte.
-                File.WriteAllBytes(input, new byte[] { 1, 1, 0x12, 0x34, 0x56, 0, 0, 1, 0x31 });
+                // Payload length, channel, source 123456, destination 000001, one payload byte: a
+                // frame on channel 0, which the codec refuses and the link drops, then one on channel 1.
+                File.WriteAllBytes(input, new byte[] { 1, 0, 0x12, 0x34, 0x56, 0, 0, 1, 0x30, 1, 1, 0x12, 0x34, 0x56, 0, 0, 1, 0x31 });
                 Frame request;
                 Assert.True(received.TryTake(out request, 5000));
                 Assert.Equal(0x123456u, request.SourceId);

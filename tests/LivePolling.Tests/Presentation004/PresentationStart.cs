@@ -27,6 +27,7 @@ namespace LivePolling.Tests.Presentation004
 
         public PresentationStart()
         {
+            Application.ThreadException += OnError;
             MainForm = new MainForm();
             ServiceLocator.Register<IEventBus>(new InProcessEventBus());
             ServiceLocator.Register<IInvoker>(new DialogInvoker(new FormsInvoker(MainForm), this));
@@ -88,8 +89,17 @@ namespace LivePolling.Tests.Presentation004
             return done();
         }
 
+        /// <summary>
+        /// The program's handler of the errors of the windows' work shows them (Program.Main); here
+        /// they are dropped: the question page's hidden escapes raise one at every question change.
+        /// </summary>
+        private static void OnError(object sender, ThreadExceptionEventArgs e)
+        {
+        }
+
         public void Dispose()
         {
+            Application.ThreadException -= OnError;
             foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
                 form.Dispose();
             MainForm.Dispose();

@@ -139,14 +139,25 @@ namespace LivePolling.Tests.Presentation004
             Click("Open session package...");
             Assert.True(PresentationStart.WaitFor(() => bank.QuestionList.Nodes.Count == 1));
             Assert.Equal(new[] { "Saved question" }, Texts());
+
+            // A file that is no package is refused with the program's message; the session stays.
+            File.WriteAllText(package, "no archive");
+            start.Files.Enqueue(package);
+            Click("Open session package...");
+            Assert.Single(start.Messages);
+            Assert.Equal(new[] { "Saved question" }, Texts());
             File.Delete(package);
         }
 
         [Fact]
-        public void QuestionListOfANewerVersionIsRefusedWithAMessage()
+        public void QuestionListThatCannotBeReadIsLoggedAndOneOfANewerVersionRefusedWithAMessage()
         {
-            // E20: the reader's error code is read under one name, so a newer list is told apart.
             string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<ORQuestionList><broken");
+            start.Files.Enqueue(file);
+            ((ClipboardMenu)bank.Menu.ContextMenu).Menu.Items[0].PerformClick();
+            Assert.Empty(start.Messages);
+            // E20: the reader's error code is read under one name, so a newer list is told apart.
             File.WriteAllText(file, "<ORQuestionList xmlns=\"http://www.responsesystem.example/response/questionlist\" QuestionListVersion=\"99\"><Questions /></ORQuestionList>");
             start.Files.Enqueue(file);
             ((ClipboardMenu)bank.Menu.ContextMenu).Menu.Items[0].PerformClick();

@@ -121,7 +121,8 @@ namespace LivePolling.Tests.Sessions
             }
             Assert.StartsWith("Responses: 4 (received 4,", window.Status);
             Assert.Equal(4, window.Counts.Substring("Choices: ".Length).Split(',').Sum(int.Parse));
-            window.StopButton.PerformClick();
+            // Closing the window during the poll ends it as Stop does.
+            window.Close();
 
             QuestionType added = services.Session.Document.Questions.Last();
             Assert.Equal(3, added.ID);

@@ -22,16 +22,22 @@ namespace SelnoNia.Desktop_Core
             log.Info("Starting");
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // An error in a window's handler is logged and shown, and the program goes on.
-            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
-            {
-                log.Error("Unhandled error", e.Exception);
-                MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            };
 
             RegisterServices();
             using (MainForm mainForm = new MainForm())
             {
+                // An error in a window's handler or in work queued to the window's thread is logged
+                // and shown, and the program goes on. The message shows once the handler has
+                // returned: under Mono an error that comes while the handler runs (in the message's
+                // own loop) ends the program.
+                Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+                {
+                    log.Error("Unhandled error", e.Exception);
+                    mainForm.BeginInvoke((Action)delegate
+                    {
+                        MessageBox.Show(e.Exception.Message, e.Exception.GetType().Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    });
+                };
                 mainForm.AddMenuItem("Receiver", "Receivers...", delegate { new CommLink.ReceiverWindow().Show(mainForm); });
                 new Analysis.XmlDocumentMenu(mainForm).AddItems(mainForm.AddMenuItem);
                 ServiceLocator.Register<IInvoker>(new FormsInvoker(mainForm));

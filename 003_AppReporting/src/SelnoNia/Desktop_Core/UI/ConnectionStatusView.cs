@@ -7,7 +7,7 @@ namespace SelnoNia.Desktop_Core.UI
     /// The plain connection status window of ConnectionStatusMonitor: its text (Title) is the
     /// Response Live session code and the receiver's channel code, or no connection. Source is the
     /// window itself: a click on it is the item's click, and it shows (AutoConnect) while it is
-    /// open. Closing it only hides it, so it can be shown again.
+    /// open. Closing it hides it and counts as a click, so the next showing shows it again.
     /// </summary>
     public class ConnectionStatusView : WindowItem, IBindable
     {
@@ -27,6 +27,7 @@ namespace SelnoNia.Desktop_Core.UI
                 {
                     e.Cancel = true;
                     Hide();
+                    OnClick(System.EventArgs.Empty);
                 }
             };
         }

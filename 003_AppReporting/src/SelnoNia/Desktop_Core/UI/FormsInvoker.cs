@@ -151,9 +151,23 @@ namespace SelnoNia.Desktop_Core.UI
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// Queues the work to the window's thread. An error it throws goes to the program's
+        /// handler (Application.ThreadException), which logs and shows it.
+        /// </summary>
         public void Schedule(Action action)
         {
-            owner.BeginInvoke(action);
+            owner.BeginInvoke((Action)delegate
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    Application.OnThreadException(e);
+                }
+            });
         }
 
         public void Execute(Action action)

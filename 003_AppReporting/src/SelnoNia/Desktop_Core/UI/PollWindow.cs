@@ -13,7 +13,8 @@ namespace SelnoNia.Desktop_Core.UI
     /// A poll of one multiple-choice question in the current session: Start attaches it to the
     /// registered ISession, so every response source (the simulation among them) answers it; a
     /// one-time poll (ResponsePoll) counts the choices of the single answers received. Stop detaches
-    /// it and adds the question, with the poll's responses (QuestionPollMapper), to the session.
+    /// it and adds the question, with the poll's responses (QuestionPollMapper), to the session;
+    /// closing the window during a poll stops it the same way.
     /// </summary>
     public class PollWindow : Form
     {
@@ -54,6 +55,7 @@ namespace SelnoNia.Desktop_Core.UI
             Controls.AddRange(new Control[] { anonymous, start, stop, status, counts });
             start.Click += delegate { Start(); };
             stop.Click += delegate { Stop(); };
+            FormClosing += delegate { if (stop.Enabled) Stop(); };
         }
 
         public Button StartButton { get { return start; } }
