@@ -11,7 +11,7 @@ namespace CommLink
         /// Nominal serialized size. ToBytes writes the device ID bytes followed by one channel
         /// byte.
         /// </summary>
-        public const int SerializedLength = 4;
+        public const int SerializedLength = 5;
         private byte channelIndex;
         private uint deviceId;
 
