@@ -124,12 +124,15 @@ namespace CommLink
         {
             if( di == null )
                 throw new ArgumentNullException( "di" );
-            // The peer map is changed before the address check, so if the second removal throws,
-            // the two maps no longer agree.
-            if( !byPeerAddress.Remove( di.PeerAddress ) )
+            // Both maps are checked for this very session before either is changed, so a throw
+            // leaves the two maps in agreement.
+            Session cur;
+            if( !byPeerAddress.TryGetValue( di.PeerAddress, out cur ) || !object.ReferenceEquals( cur, di ) )
                 throw new Exception( "Could not find entry for " + di.PeerAddressHex + "\t VendorAssigned ID=" + di.AddressHex );
-            if( !byAddress.Remove( di.Address ) )
+            if( !byAddress.TryGetValue( di.Address, out cur ) || !object.ReferenceEquals( cur, di ) )
                 throw new Exception( "Could not find entry for " + di.PeerAddressHex + "\t VendorAssigned ID=" + di.AddressHex );
+            byPeerAddress.Remove( di.PeerAddress );
+            byAddress.Remove( di.Address );
 
             if( PageCache.log.IsDebugEnabled )
                 PageCache.log.Debug( "Remove di.vendorAssignedID=" + di.AddressHex + " di.cp1=" + di.PeerAddressHex + " vendorAssignedID.Count=" + byPeerAddress.Count + " tcpContactPoint.Count=" + byAddress.Count );
