@@ -61,9 +61,20 @@ namespace CommLink
             }
             PageRecord record;
             Frame result = null;
-            if (this.records.TryGetValue(request.SourceId, out record) && record.IsValidUpdate(request, timestamp, sequenceNumber, payload, txAttempt))
+            if (this.records.TryGetValue(request.SourceId, out record))
             {
-                result = record.Owner;
+                try
+                {
+                    if (record.IsValidUpdate(request, timestamp, sequenceNumber, payload, txAttempt))
+                    {
+                        result = record.Owner;
+                    }
+                }
+                catch (System.ArgumentException)
+                {
+                    // A request older than the stored record is not a valid update.
+                    result = null;
+                }
             }
             return result;
         }
