@@ -193,10 +193,9 @@ namespace Analysis
             List<RespondentKey> headerKeys = FindRespondentHeaders(respondent, respondentList);
             keys.AddRange(headerKeys);
             List<RespondentKey> propertyKeys = BuildCustomPropertyEntries(respondent, respondentList);
-            keys.AddRange(propertyKeys);
+            keys.AddRange(propertyKeys.Where(k => k.Header != null));
             // Every entry is sorted by its header's index, so each entry must carry a non-null
-            // Header; a custom property whose header was not found would make this comparison
-            // throw.
+            // Header; a custom property whose header was not found is left out above.
             keys.Sort(SortInterfaceType);
             return keys;
         }
