@@ -69,9 +69,9 @@ namespace Analysis
             //Convert custom headers to a list (easier to work with)
             logger.Debug("Start fixing custom headers order");
             List<CustomHeaderType> headerList = customHeaders.ToList();
-            // The comparison uses HeaderIndex on one side and Index on the other, so the resulting
-            // order depends on both fields.
-            headerList.Sort(delegate(CustomHeaderType d1, CustomHeaderType d2) { return d1.HeaderIndex.CompareTo(d2.Index); });
+            // The comparison uses HeaderIndex on both sides, so the resulting order follows the
+            // current header order.
+            headerList.Sort(delegate(CustomHeaderType d1, CustomHeaderType d2) { return d1.HeaderIndex.CompareTo(d2.HeaderIndex); });
 
             // Walks backwards so later duplicates are handled first; removals go to
             // headers.CustomHeader, not to this list, so indices here stay valid.
