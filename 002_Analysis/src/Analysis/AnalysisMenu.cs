@@ -156,12 +156,12 @@ namespace Analysis
             }
             else if (ResponseScoring.IsFreeTextQuestion(question) && result.ResponseCount > 0)
             {
-                // Ten rows at most, by voting weight: with ten texts or more, the nine most frequent
-                // and the rest summed up in an Others row; with fewer, every text.
+                // Ten rows at most, by voting weight: with more than ten texts, the nine most
+                // frequent and the rest summed up in an Others row; with ten or fewer, every text.
                 ResultsType top = ResultsBuilder.SelectTopResults(ResultsBuilder.BuildResults(result, presentation), 10, true, true);
                 string[] texts;
                 CountDistribution counts = ResultsCounter.CountResults(top, true, out texts);
-                text.AppendLine("  Answers (the nine most frequent texts and Others, or every text when there are fewer than ten): " + Pairs(texts, counts.Counts));
+                text.AppendLine("  Answers (the nine most frequent texts and Others, or every text when there are ten or fewer): " + Pairs(texts, counts.Counts));
                 text.AppendLine("  " + top.NoOfResponders + " responders of " + top.NoOfParticipants + " participants");
             }
         }

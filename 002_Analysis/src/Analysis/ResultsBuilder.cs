@@ -259,9 +259,9 @@ namespace Analysis
             {
                 // One slot is held back for the Others entry, so at most maxResponses - 1 real
                 // answers are kept. Example: 5 answers with maxResponses 3 keeps 2 and merges the
-                // other 3 into Others, giving 3 rows. When the count equals maxResponses, the last
-                // answer is still moved into Others on its own.
-                take = tempResults.Count >= maxResponses ? maxResponses - 1 : tempResults.Count;
+                // other 3 into Others, giving 3 rows. When the count equals maxResponses, every
+                // answer is kept and no Others entry is added.
+                take = tempResults.Count > maxResponses ? maxResponses - 1 : tempResults.Count;
             }
             else
             {

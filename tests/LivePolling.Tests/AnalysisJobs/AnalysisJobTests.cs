@@ -140,7 +140,7 @@ namespace LivePolling.Tests.AnalysisJobs
             // Brown gave no answer to "Which team?" and falls in the category of its default answer.
             Assert.Contains("    Green (1): Poor 0, Fair 0, Good 1", text);
             Assert.Contains("    All: Soup 2, Pasta 0, Cake 1", text);
-            Assert.Contains("every text when there are fewer than ten): GREAT 2, COFFEE 1, MORE BREAKS 1, TOO LONG 1", text);
+            Assert.Contains("every text when there are ten or fewer): GREAT 2, COFFEE 1, MORE BREAKS 1, TOO LONG 1", text);
             Assert.Contains("  3 Brown: 5 (1 default answers)", text);
         }
 
@@ -173,6 +173,8 @@ namespace LivePolling.Tests.AnalysisJobs
             Assert.Equal(new[] { "GREAT", "COFFEE", global::Analysis.ResourceStrings.Others }, top.Results.Select(r => r.Text));
             string[] texts;
             Assert.Equal(new[] { 2, 1, 2 }, ResultsCounter.CountResults(top, false, out texts).Counts);
+            // With exactly as many texts as rows, every text keeps its own row.
+            Assert.Equal(new[] { "GREAT", "COFFEE", "MORE BREAKS", "TOO LONG" }, ResultsBuilder.SelectTopResults(all, 4, true, true).Results.Select(r => r.Text));
         }
 
         [Fact]
