@@ -155,7 +155,7 @@ namespace Analysis
         {
             foreach (ORSession Session in Sessions)
             {
-                log.Debug(String.Concat(ResourceStrings.GetString(37282), Session.Questions.Count(), ResourceStrings.GetString(37409)));
+                log.Debug(String.Concat(ResourceStrings.GetString(37282), Session.Questions == null ? 0 : Session.Questions.Length, ResourceStrings.GetString(37409)));
 
                 RespondentListType Respondents = Session.RespondentList;
 
@@ -188,7 +188,7 @@ namespace Analysis
         {
             foreach (ORSession Session in Sessions)
             {
-                log.Debug(String.Concat(ResourceStrings.GetString(37989), Session.Questions.Count(), ResourceStrings.GetString(37409)));
+                log.Debug(String.Concat(ResourceStrings.GetString(37989), Session.Questions == null ? 0 : Session.Questions.Length, ResourceStrings.GetString(37409)));
                 RemoveDuplicateQuestions(Session);
                 RespondentListType Respondents = Session.RespondentList;
                 // The maximum is read again for every session, so each session's new respondents
@@ -322,6 +322,13 @@ namespace Analysis
             // This temporary ID places the question after the existing ones. SortQuestionsByTime
             // renumbers all questions after the merge.
             Question.ID = MergedQuestions == null ? 1 : MergedQuestions.Length + 1;
+            if (!Question.Anonymous)
+            {
+                foreach (ResponseType Response in Question.Responses.Response)
+                {
+                    ReindexSingleResponse(Response, RespondentMapping);
+                }
+            }
             Output.Questions = ArrayHelper.Append(Question, Output.Questions);
         }
 

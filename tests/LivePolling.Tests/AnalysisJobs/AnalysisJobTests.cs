@@ -65,6 +65,23 @@ namespace LivePolling.Tests.AnalysisJobs
         }
 
         [Fact]
+        public void AQuestionNewToTheMergeTakesTheMergedIdsOfItsParticipants()
+        {
+            ORSession b = Load("session_b.xml");
+            ResponseType tea = ResponseHelper.CreateResponse("#000009", 634715070100000000L);
+            tea.RespondentID = 2;
+            tea.RespondentIDSpecified = true;
+            ResponseHelper.AddPart(ResponseHelper.CreateIntPart(2, tea.Time), tea);
+            b.Questions[2].Responses.Response = new[] { tea };
+            ORSession output = NewOutput();
+
+            SessionMerger.MergeSession(new List<ORSession> { Load("session_a.xml"), b }, output);
+
+            // Khan, participant 2 of session b, is participant 5 of the merge.
+            Assert.Equal(5, output.Questions[5].Responses.Response.Single().RespondentID);
+        }
+
+        [Fact]
         public void SessionsAreAppendedByParticipant()
         {
             ORSession output = NewOutput();
