@@ -25,12 +25,11 @@ namespace App.Reporting
         }
 
         /// <summary>
-        /// Returns the display's ColorHex rather than its Name, so a colour of 65280 yields
-        /// "#00FF00".
+        /// Returns the display's Name.
         /// </summary>
         public string DisplayName
         {
-            get { return _display.ColorHex; }
+            get { return _display.Name; }
         }
 
         public ChannelPair Question
