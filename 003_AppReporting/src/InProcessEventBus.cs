@@ -47,12 +47,12 @@ namespace App.Reporting
 			}
 
 			// Publish queues the handlers through Schedule, while Dispatch uses Execute; the list
-			// is enumerated when the delegate runs, so subscribing or unsubscribing to the same
-			// name before then can make the foreach throw.
+			// is copied when the delegate runs, so subscribing or unsubscribing to the same
+			// name from a handler does not disturb the loop.
 			invoker.Schedule(delegate()
 				{
 					log.Debug(("Calling EventHandler " + eventName +" Count="));
-					foreach(EventHandler<TEventArgs> handler in list)
+					foreach(EventHandler<TEventArgs> handler in list.ToArray())
 					{
 						handler(sender,eventArgs);
 					}
@@ -79,7 +79,7 @@ namespace App.Reporting
 			invoker.Execute(delegate()
 				{					
 					log.Debug(("BeginInvoking EventHandler " + eventName + " Count="));
-					foreach(EventHandler<TEventArgs> handler in list)
+					foreach(EventHandler<TEventArgs> handler in list.ToArray())
 					{
 						handler(sender,eventArgs);
 					}
