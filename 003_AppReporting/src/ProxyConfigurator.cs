@@ -255,9 +255,9 @@ namespace App.Reporting
             {
                 if (portText != string.Empty)
                 {
-                    // TryParse accepts zero, negative and out-of-range numbers as they are. Only
-                    // text that is not numeric falls back to 80.
-                    if (!Int32.TryParse(portText, out port))
+                    // Zero and -1 are kept as they are. Text that is not numeric or lies outside
+                    // the range the port accepts falls back to 80.
+                    if (!Int32.TryParse(portText, out port) || port < -1 || port > IPEndPoint.MaxPort)
                     {
                         Log.Warn(StringResources.ReadString(111635) + portText + StringResources.ReadString(111817) + DEFAULT_PORT);
                         port = DEFAULT_PORT;
