@@ -124,8 +124,9 @@ namespace App.Reporting
             string partValues = responseDTO.ResponseParts == null ? string.Empty : ByteFormatter.JoinValues(responseDTO.ResponseParts, GetPartValue);
             log.Debug("Received response. {'DeviceID':'" + responseDTO.DeviceId + "'; 'DeviceType':'FENROTOR'; 'ResponsePartsCount':'" + (responseDTO.ResponseParts == null ? 0 : responseDTO.ResponseParts.Count) + "'; 'SolutionCode':'" + partValues + "'; 'DateReceived':'" + dateReceived + "'; 'EventTime':'" + responseDTO.Time);
 
-            // This check runs outside the posted work; the lambda reads the channel field again
-            // later, so a Disconnect in between would leave it null.
+            // The channel is read once here; the posted work uses this same instance, so a
+            // later Disconnect does not affect it.
+            ISyncVisitor channel = this.channel;
             if (channel == null)
             {
                 log.Error("Not registered to receive events!  The responses received here are received across UDP.{'DeviceID':'" + responseDTO.DeviceId + "'; 'DeviceType':'FENROTOR'; 'SolutionCode':'" + partValues + "'; 'DateReceived':'" + dateReceived + "'; 'EventTime':'" + responseDTO.Time);
