@@ -128,7 +128,7 @@ namespace App.Reporting
                 }
 
                 // Only these two fault types are turned into states here; any other exception from
-                // starting the session leaves the invoker uncaught by this method.
+                // starting the session closes the connection and is rethrown.
                 try
                 {
                     if (!_sessionManager.StartSession(InternalService, LoginInfo.UserTicket, options, forceLogin, resetSession, keepAlive))
@@ -158,6 +158,11 @@ namespace App.Reporting
                 {
                     Log.Error(StringResources.ReadString(145019));
                     return SyncState.Sent;
+                }
+                catch (Exception)
+                {
+                    Disconnect();
+                    throw;
                 }
             });
 
@@ -378,6 +383,7 @@ namespace App.Reporting
                 }
                 else
                 {
+                    ((ICommunicationObject)InternalService).Abort();
                     InternalService = null;
                 }
                 return connected;
