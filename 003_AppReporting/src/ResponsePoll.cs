@@ -136,8 +136,8 @@ namespace App.Reporting
             if (c == null)
                 throw new ArgumentNullException( "c is null" );
             
-            // The action runs under the instance monitor, so it excludes Flush, the Responses copy
-            // and other RunLocked calls for its whole run, but not AddResponse.
+            // The action runs under the instance monitor, so it excludes Flush, the Responses copy,
+            // the storing step of AddResponse and other RunLocked calls for its whole run.
             c();
         }
          
@@ -159,8 +159,8 @@ namespace App.Reporting
             if (response == null)
                 throw new ArgumentNullException( "response is null" );
 
-            // AddResponse is not synchronized, so this state check and the later Add can run while
-            // Flush changes the state on another thread.
+            // AddResponse is not synchronized, so this state check can run while Flush changes the
+            // state on another thread.
             if (state != PollState.Polling)
                 throw new ArgumentException( "invalid current polling state: " 
                                              + state );
@@ -189,7 +189,8 @@ namespace App.Reporting
 
             // only retain responses if configured to do so
             if (_storeValidResponses)
-                _validResponses.Add( response );
+                lock (this)
+                    _validResponses.Add( response );
 
             // must be the last thing that's done in case a subscriber
             // tries to to encumber things.
