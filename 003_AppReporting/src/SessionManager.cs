@@ -496,7 +496,15 @@ namespace App.Reporting
                 // Only a successful call enqueues data. Authentication and closed-session faults
                 // set Unknown, which ends the polling loop; any other exception reaches
                 // PollingLoop and counts toward the backoff.
-                this.sessionDataQueue.Enqueue(sessionData);
+                this.queueSemaphore.WaitOne();
+                try
+                {
+                    this.sessionDataQueue.Enqueue(sessionData);
+                }
+                finally
+                {
+                    this.queueSemaphore.Release();
+                }
             }
             catch (System.ServiceModel.FaultException<SelnoNia.ORBackend.DTO.ResponseLive.User.AuthenticationFailureDTO> ex)
             {
@@ -530,7 +538,7 @@ namespace App.Reporting
                 return;
             }
             // The semaphore lets only one caller drain the queue at a time; both the invoker tick
-            // and PollSessionData call this method. The polling thread enqueues without taking it.
+            // and PollSessionData call this method. The polling thread also takes it to enqueue.
             this.queueSemaphore.WaitOne();
             try
             {
