@@ -59,20 +59,14 @@ namespace App.Reporting
       Log.Debug("InitMergeSession");
 
       this.pageLayout.Refresh();
-      // Handlers are added on every refresh without removing earlier ones, so each refresh adds
-      // another subscription to these buttons.
-      this.pageLayout.PrimaryButton.Clicked += new EventHandler(delegate(object sender, EventArgs evt)
-      {
-        this.view_MergeSession_openSessionSelected(sender, evt);
-      });
-      this.pageLayout.SecondaryButton.Clicked += new EventHandler(delegate(object sender, EventArgs evt)
-      {
-        this.view_MergeSession_actionCompleted(sender, evt);
-      });
-      this.pageLayout.FooterButton.Clicked += new EventHandler(delegate(object sender, EventArgs evt)
-      {
-        this.view_MergeSession_addMergeParticipant_Btn_Click(sender, evt);
-      });
+      // Handlers are removed before being added on every refresh, so each button keeps a single
+      // subscription.
+      this.pageLayout.PrimaryButton.Clicked -= new EventHandler(this.view_MergeSession_openSessionSelected);
+      this.pageLayout.PrimaryButton.Clicked += new EventHandler(this.view_MergeSession_openSessionSelected);
+      this.pageLayout.SecondaryButton.Clicked -= new EventHandler(this.view_MergeSession_actionCompleted);
+      this.pageLayout.SecondaryButton.Clicked += new EventHandler(this.view_MergeSession_actionCompleted);
+      this.pageLayout.FooterButton.Clicked -= new EventHandler(this.view_MergeSession_addMergeParticipant_Btn_Click);
+      this.pageLayout.FooterButton.Clicked += new EventHandler(this.view_MergeSession_addMergeParticipant_Btn_Click);
 
       // Merging by participant is the default mode after a refresh, and the selection list starts
       // empty.
