@@ -188,19 +188,22 @@ namespace App.Reporting
             // may be closed, which is rechecked inside.
             context.AsyncInvoke(delegate()
             {
-                if (context.IsClosed)
+                lock (this)
                 {
-                    _log.Debug(StringResources.ReadString(139432));
-                    return;
-                }
+                    if (context == null || context.IsClosed)
+                    {
+                        _log.Debug(StringResources.ReadString(139432));
+                        return;
+                    }
 
-                if (c.UseFreqModel)
-                {
-                    RefreshSimulationFrequencyBased(group);
-                }
-                else
-                {
-                    RefreshSimulationFreetext(group);
+                    if (c.UseFreqModel)
+                    {
+                        RefreshSimulationFrequencyBased(group);
+                    }
+                    else
+                    {
+                        RefreshSimulationFreetext(group);
+                    }
                 }
             });
 
