@@ -304,7 +304,7 @@ namespace Presentation
                 // The same color and size pair is written into three separate rule blocks here and
                 // below; all three read the same local values.
                 builder.AppendLine(LogMessages.Get(23916) + fontColor + LogMessages.Get(23945));
-                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString() + LogMessages.Get(23973));
+                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString(CultureInfo.InvariantCulture) + LogMessages.Get(23973));
                 builder.AppendLine(LogMessages.Get(23980));
                 builder.AppendLine(LogMessages.Get(24005));
                 builder.AppendLine(LogMessages.Get(24050));
@@ -318,7 +318,7 @@ namespace Presentation
                 builder.AppendLine(LogMessages.Get(24211));
                 builder.AppendLine(LogMessages.Get(24234));
                 builder.AppendLine(LogMessages.Get(23916) + fontColor + LogMessages.Get(23945));
-                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString() + LogMessages.Get(23973));
+                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString(CultureInfo.InvariantCulture) + LogMessages.Get(23973));
                 builder.AppendLine(LogMessages.Get(24089));
 
                 builder.AppendLine(LogMessages.Get(24269));
@@ -326,7 +326,7 @@ namespace Presentation
 
                 builder.AppendLine(LogMessages.Get(24302));
                 builder.AppendLine(LogMessages.Get(23916) + fontColor + LogMessages.Get(23945));
-                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString() + LogMessages.Get(23973));
+                builder.AppendLine(LogMessages.Get(23948) + fontSize.ToString(CultureInfo.InvariantCulture) + LogMessages.Get(23973));
                 builder.AppendLine(LogMessages.Get(24357));
                 builder.AppendLine(LogMessages.Get(24398));
                 builder.AppendLine(LogMessages.Get(24437));
