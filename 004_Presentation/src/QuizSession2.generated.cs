@@ -153,6 +153,10 @@ namespace Presentation
                     List<string> texts = answerList.ConvertAll(answerTextConverter);
                     string[] labels = texts.ToArray();
                     chartController.ShowLabels(series, labels);
+                    if (refreshTimer != null)
+                    {
+                        refreshTimer.Maximize();
+                    }
                     refreshTimer =
                         configurationSource.Subscribe(
                             refreshInterval, OnRefreshTimerTick);
