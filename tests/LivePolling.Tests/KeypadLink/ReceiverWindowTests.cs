@@ -12,7 +12,7 @@ namespace LivePolling.Tests.KeypadLink
     /// <summary>
     /// The receiver's windows with their presenters: the radio channel pair (ChannelManager2 with
     /// ChannelRouteView) and the remote pad's pairing window (PairedDeviceSync with
-    /// PairedDeviceView). The application (ISurveyClient, issue 9) is stood in for.
+    /// PairedDeviceView). The application (ISurveyClient) is stood in for.
     /// </summary>
     [Collection("Presentation004")]
     public class ReceiverWindowTests

@@ -6,9 +6,8 @@ namespace SelnoNia.Desktop_Core
     /// <summary>
     /// The application as ISurveyClient: ApplicationBase's events (the same 13, in the same order,
     /// under the names its callers use), its session context, its data and report folders, the
-    /// session file filter and the caption of its messages. It compiles once SurveyApplication
-    /// derives from ApplicationBase (which needs issue 6's ConnectionStateEventArgs and
-    /// DeviceChangedEventArgs): its base in SurveyApplication.cs is then ApplicationBase.
+    /// session file filter and the caption of its messages. Its base in SurveyApplication.cs is
+    /// ApplicationBase.
     /// </summary>
     public partial class SurveyApplication : ISurveyClient
     {

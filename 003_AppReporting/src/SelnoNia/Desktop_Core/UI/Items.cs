@@ -62,7 +62,7 @@ namespace SelnoNia.Desktop_Core.UI
 
         /// <summary>
         /// Close, ShowInstructions and ShowCreateParticipant are the IEditableItem members that the
-        /// session windows (issue 9) name: a window closes, and it has no help text or participant
+        /// session windows name: a window closes, and it has no help text or participant
         /// form, so those show it.
         /// </summary>
         public void Close()
