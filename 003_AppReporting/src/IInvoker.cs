@@ -28,10 +28,10 @@ namespace App.Reporting
         bool Contains(DeviceRequest request, string title, string message, string detail);
         SelnoNia.Desktop_Core.UI.UIDialogResult ShowDialog(DeviceRequest request, string title, string message, string detail);
         /// <summary>
-        /// The returned IWindowActions is the handle for the subscription the handler is registered
+        /// The returned ITimerHandle is the handle for the subscription the handler is registered
         /// under; interval is a plain int whose unit is not stated here.
         /// </summary>
-        IWindowActions Subscribe(int interval, System.EventHandler handler);
+        ITimerHandle Subscribe(int interval, System.EventHandler handler);
         void Flush();
         void Schedule(System.Action action);
         void Execute(System.Action action);

@@ -26,7 +26,7 @@ namespace App.Reporting
         private System.Threading.Thread pollingThread;
         private ErrorCategory errorCategory;
         private int errorBackoff;
-        private IWindowActions windowActions;
+        private ITimerHandle tickTimer;
         private IInvoker invoker;
         private Dictionary<DeviceId, ConnectionInfo> connectedDevices = new Dictionary<DeviceId, ConnectionInfo>();
         private Dictionary<DeviceId, ConnectionInfo> smsDevices = new Dictionary<DeviceId, ConnectionInfo>();
@@ -52,8 +52,8 @@ namespace App.Reporting
             this.invoker = ServiceLocator.Create2<IInvoker>();
             // The invoker ticks every 500 ms, matching PollIntervalMillis; each tick drains the
             // queue that the polling thread fills.
-            this.windowActions = this.invoker.Subscribe(500, new EventHandler(this.OnInvokerTick));
-            this.windowActions.Minimize();
+            this.tickTimer = this.invoker.Subscribe(500, new EventHandler(this.OnInvokerTick));
+            this.tickTimer.Start();
             Log.Debug("Response Live API initialized successfully");
         }
         /// <summary>

@@ -27,7 +27,7 @@ namespace Presentation
         /// Replaced on each chart-showing LoadAnswers call; only the latest timer is held here, and
         /// that is the one EndSession stops.
         /// </summary>
-        private App.Reporting.IWindowActions refreshTimer;
+        private App.Reporting.ITimerHandle refreshTimer;
         /// <summary>
         /// Set by any response callback and cleared by RefreshChart, so ticks skip redrawing when
         /// nothing has arrived.
@@ -155,12 +155,12 @@ namespace Presentation
                     chartController.ShowLabels(series, labels);
                     if (refreshTimer != null)
                     {
-                        refreshTimer.Maximize();
+                        refreshTimer.Stop();
                     }
                     refreshTimer =
                         configurationSource.Subscribe(
                             refreshInterval, OnRefreshTimerTick);
-                    refreshTimer.Minimize();
+                    refreshTimer.Start();
                 }
                 else
                 {
@@ -189,7 +189,7 @@ namespace Presentation
                     if (currentRequest.Settings.Question.IsHidden &&
                         request.Settings.CollectResponses)
                     {
-                        refreshTimer.Maximize();
+                        refreshTimer.Stop();
                         // Draws the final counts unconditionally, even if no new response was
                         // flagged since the last tick.
                         RefreshChart();

@@ -334,7 +334,7 @@ namespace Presentation
     /// </summary>
     public class Connectivity
     {
-        private IWindowActions timer;
+        private ITimerHandle timer;
 
         public event ConnectivityHandler ConnectivityChanged;
 
@@ -343,7 +343,7 @@ namespace Presentation
         public void Start()
         {
             timer = ServiceLocator.Resolve<IInvoker>().Subscribe(2000, delegate { Check(); });
-            timer.Minimize();
+            timer.Start();
             Check();
         }
 

@@ -139,7 +139,7 @@ namespace LivePolling.Tests.Presentation004
             public void Update(DeviceRequest request, string title, string message, string detail) { Update(title, message, detail); }
             public bool Contains(DeviceRequest request, string title, string message, string detail) { return Contains(title, message, detail); }
             public UIDialogResult ShowDialog(DeviceRequest request, string title, string message, string detail) { return ShowDialog(title, message, detail); }
-            public IWindowActions Subscribe(int interval, EventHandler handler) { return forms.Subscribe(interval, handler); }
+            public ITimerHandle Subscribe(int interval, EventHandler handler) { return forms.Subscribe(interval, handler); }
             public void Flush() { forms.Flush(); }
             public void Schedule(Action action) { forms.Schedule(action); }
             public void Execute(Action action) { forms.Execute(action); }

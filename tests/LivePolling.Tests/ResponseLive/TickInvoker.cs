@@ -8,7 +8,7 @@ namespace LivePolling.Tests.ResponseLive
     /// Test invoker: keeps the handler SessionManager subscribes and runs it when the test ticks,
     /// as the program's timer would; work handed to it runs at once, on the test's thread.
     /// </summary>
-    internal class TickInvoker : IInvoker, IWindowActions
+    internal class TickInvoker : IInvoker, ITimerHandle
     {
         private EventHandler handler;
 
@@ -17,7 +17,7 @@ namespace LivePolling.Tests.ResponseLive
             handler(this, EventArgs.Empty);
         }
 
-        public IWindowActions Subscribe(int interval, EventHandler handler)
+        public ITimerHandle Subscribe(int interval, EventHandler handler)
         {
             this.handler = handler;
             return this;
@@ -27,11 +27,11 @@ namespace LivePolling.Tests.ResponseLive
         {
         }
 
-        public void Minimize()
+        public void Start()
         {
         }
 
-        public void Maximize()
+        public void Stop()
         {
         }
 

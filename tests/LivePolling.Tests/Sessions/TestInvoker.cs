@@ -38,7 +38,7 @@ namespace LivePolling.Tests.Sessions
         public bool Contains(DeviceRequest request, string title, string message, string detail) { return Contains(title, message, detail); }
         public UIDialogResult ShowDialog(DeviceRequest request, string title, string message, string detail) { return ShowDialog(title, message, detail); }
 
-        public IWindowActions Subscribe(int interval, EventHandler handler) { return null; }
+        public ITimerHandle Subscribe(int interval, EventHandler handler) { return null; }
         public void Flush() { }
         public void Schedule(Action action) { action(); }
         public void Execute(Action action) { action(); }

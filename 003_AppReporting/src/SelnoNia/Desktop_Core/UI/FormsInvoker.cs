@@ -130,16 +130,16 @@ namespace SelnoNia.Desktop_Core.UI
 
         /// <summary>
         /// A timer on the window's thread that calls handler every interval milliseconds; the
-        /// returned handle starts it (Minimize) and stops it (Maximize).
+        /// returned handle starts and stops it.
         /// </summary>
-        public IWindowActions Subscribe(int interval, EventHandler handler)
+        public ITimerHandle Subscribe(int interval, EventHandler handler)
         {
             return Execute(delegate
             {
                 Timer timer = new Timer();
                 timer.Interval = interval;
                 timer.Tick += handler;
-                return (IWindowActions)new TimerHandle(timer);
+                return new TimerHandle(timer);
             });
         }
 
@@ -274,7 +274,7 @@ namespace SelnoNia.Desktop_Core.UI
             return dialog.FileName;
         }
 
-        private class TimerHandle : IWindowActions
+        private class TimerHandle : ITimerHandle
         {
             private readonly Timer timer;
 
@@ -283,12 +283,12 @@ namespace SelnoNia.Desktop_Core.UI
                 this.timer = timer;
             }
 
-            public void Minimize()
+            public void Start()
             {
                 timer.Start();
             }
 
-            public void Maximize()
+            public void Stop()
             {
                 timer.Stop();
             }
