@@ -55,9 +55,9 @@ namespace App.Reporting
         /// </summary>
         public int InitialRows { get; set; }
 
-        public bool IsAnonymous { get { return question.AllowDefaultAnswer; } }
+        public bool IsAnonymous { get { return question.IsAnonymous; } }
         public bool PrioRanking { get { return question.IsPriorityRanking; } }
-        public bool DuplicatesAllowed { get { return question.IsRequired; } }
+        public bool DuplicatesAllowed { get { return question.DuplicatesAllowed; } }
         public bool IsFreetextOnly { get { return question.QuestionType == QuestionTypeEnum.FreeText; } }
 
         /// <summary>

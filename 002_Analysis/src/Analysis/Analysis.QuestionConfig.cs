@@ -10,17 +10,17 @@ namespace Analysis
 	{
 		private readonly SelnoNia.Application_Core.QuestionTypeEnum questionType;
 
-		private readonly bool allowDefaultAnswer;
+		private readonly bool isAnonymous;
 
 		private readonly bool isRankable;
 
 		private readonly int choiceCount;
 
-		private readonly int timeLimit;
+		private readonly int maxLength;
 
 		private readonly int selectionLimit;
 
-		private readonly bool isRequired;
+		private readonly bool duplicatesAllowed;
 
 		private readonly bool isPriorityRanking;
 
@@ -37,12 +37,12 @@ namespace Analysis
 			}
 		}
 
-		public bool AllowDefaultAnswer
+		public bool IsAnonymous
 		{
 			get
 			{
 				return
-					this.allowDefaultAnswer;
+					this.isAnonymous;
 			}
 		}
 
@@ -73,12 +73,12 @@ namespace Analysis
 			}
 		}
 
-		public bool IsRequired
+		public bool DuplicatesAllowed
 		{
 			get
 			{
 				return
-					this.isRequired;
+					this.duplicatesAllowed;
 			}
 		}
 
@@ -118,16 +118,16 @@ namespace Analysis
 			}
 		}
 
-		public int TimeLimit
+		public int MaxLength
 		{
 			get
 			{
 				return
-					this.timeLimit;
+					this.maxLength;
 			}
 		}
 
-		public QuestionConfig(SelnoNia.Application_Core.QuestionTypeEnum questionType, bool allowDefaultAnswer, int choiceCount, int selectionLimit, bool isRequired, SelnoNia.Application_Core.DefaultAnswerOption defaultAnswer, bool isHidden, int timeLimit)
+		public QuestionConfig(SelnoNia.Application_Core.QuestionTypeEnum questionType, bool isAnonymous, int choiceCount, int selectionLimit, bool duplicatesAllowed, SelnoNia.Application_Core.DefaultAnswerOption defaultAnswer, bool isHidden, int maxLength)
 		{
 			this.questionType = questionType;
 			// Every later check branches on isRankable, so it must be set before the validation
@@ -154,9 +154,9 @@ namespace Analysis
 			}
 			if (this.isRankable)
 			{
-				// A rankable question may carry a non-None default only when allowDefaultAnswer is
+				// A rankable question may carry a non-None default only when isAnonymous is
 				// false.
-				if (defaultAnswer != SelnoNia.Application_Core.DefaultAnswerOption.None && allowDefaultAnswer)
+				if (defaultAnswer != SelnoNia.Application_Core.DefaultAnswerOption.None && isAnonymous)
 				{
 					throw new System.ArgumentException("defaultSelectedAnswerOption must be 'None' when the question type is a choose type, hasUnknownOption is true and canDefaultPriorityToZero is false. defaultSelectedAnswerOption == " + (int)defaultAnswer + ", but should be " + -1 + ". ");
 				}
@@ -174,24 +174,24 @@ namespace Analysis
 			if (this.isRankable)
 			{
 				// Rankable types must pass -1 for the limit.
-				if (timeLimit != -1)
+				if (maxLength != -1)
 				{
-					throw new System.ArgumentException("wordCountMaximumAtFirstRound is valid for question type '" + timeLimit + "', but should be ignored for the question type.");
+					throw new System.ArgumentException("wordCountMaximumAtFirstRound is valid for question type '" + maxLength + "', but should be ignored for the question type.");
 				}
 			}
-			else if (timeLimit < 50 || timeLimit > 1500)
+			else if (maxLength < 50 || maxLength > 1500)
 			{
-				throw new System.ArgumentException("wordCountMaximumAtFirstRound is invalid for the question type '" + timeLimit + "'. It should be a number between 50 and 1,500.");
+				throw new System.ArgumentException("wordCountMaximumAtFirstRound is invalid for the question type '" + maxLength + "'. It should be a number between 50 and 1,500.");
 			}
 			// Assigned only after every check passes, so a rejected call never stores these
 			// values.
-			this.allowDefaultAnswer = allowDefaultAnswer;
+			this.isAnonymous = isAnonymous;
 			this.choiceCount = choiceCount;
 			this.selectionLimit = selectionLimit;
-			this.isRequired = isRequired;
+			this.duplicatesAllowed = duplicatesAllowed;
 			this.isHidden = isHidden;
 			this.defaultAnswer = defaultAnswer;
-			this.timeLimit = timeLimit;
+			this.maxLength = maxLength;
 		}
 	}
 }

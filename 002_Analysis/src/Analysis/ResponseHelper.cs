@@ -253,7 +253,7 @@ namespace Analysis
 
 
             // check any duplicates?
-            if (!checkBase.IsRequired) {
+            if (!checkBase.DuplicatesAllowed) {
                 // collect all different ints:
                 HashSet<int> validatorSet = new HashSet<int>();
                 foreach(var p in responseType.Part) {
@@ -309,11 +309,11 @@ namespace Analysis
             }
 
             // check whether given response length exceeds allowed length:
-            if (globalResponseString.Length > checkBase.TimeLimit) {
+            if (globalResponseString.Length > checkBase.MaxLength) {
                 // breach of content:
                 log.Error("Error in checkResponseType: responseType.ID=" + responseType.ID +
                              ". responseType.Part[0].StringVal.Length=" + globalResponseString.Length +
-                             " exceeds allowed length of " + checkBase.TimeLimit + ". Given value='" + globalResponseString);
+                             " exceeds allowed length of " + checkBase.MaxLength + ". Given value='" + globalResponseString);
                 return false;
             }
 
