@@ -121,11 +121,11 @@ namespace CommLink
             // Between zero and three bytes of packed two-bit IDs follow the two header bytes.
             byte[] tail = getBufferIDsAsBytes();
 
-            byte[] final = new byte[2 + tail.Length];
+            byte[] final = new byte[HeaderLength + tail.Length];
             final[0] = byte0;
             final[1] = byte1;
 
-            Array.Copy(tail, 0, final, 2, tail.Length);
+            Array.Copy(tail, 0, final, HeaderLength, tail.Length);
             return final;
         }
 
@@ -233,7 +233,7 @@ namespace CommLink
             byte byte1 = data[1];
 
             // check we have the right number of bytes to represent noOfContents
-            int countOfEncodedBufferIdBytes = data.Length - 2;
+            int countOfEncodedBufferIdBytes = data.Length - HeaderLength;
             int numOfBits, numOfBytes, len;
             getNeededLength(noOfContents, out numOfBits, out numOfBytes, out len);
             // The trailing byte count must match the count exactly. For example, 5 IDs need 10
@@ -283,7 +283,7 @@ namespace CommLink
 
             int remainder = count;
             List<byte> builder = new List<byte>(count);
-            for (int i = 2; i < data.Length; i++) // process them
+            for (int i = HeaderLength; i < data.Length; i++) // process them
             {
                 byte b = data[i];
                 // Every byte holds four IDs except possibly the last, which holds the remainder.
@@ -388,7 +388,7 @@ namespace CommLink
         /// <returns>The packet as a byte array.</returns>
         public byte[] ToBytes()
         {
-            List<byte> builder = new List<byte>(2);
+            List<byte> builder = new List<byte>(PayloadLength);
             builder.Add(sequenceNumber);
             builder.Add(txAttempt);
             return builder.ToArray();
@@ -406,10 +406,10 @@ namespace CommLink
                 throw new ArgumentNullException("data");
             }
             // The length must be exactly two. Any other length is rejected rather than truncated.
-            if (data.Length != 2)
+            if (data.Length != PayloadLength)
             {
                 throw new PacketFormatException("Parameter array only "
-                                            + data.Length + " bytes in length (should be " + 2);
+                                            + data.Length + " bytes in length (should be " + PayloadLength);
             }
 
             byte sequence = data[0];
