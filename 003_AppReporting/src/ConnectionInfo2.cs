@@ -62,8 +62,7 @@ namespace App.Reporting
             get
             {
                 // X6 pads to six uppercase hex digits, so 255 gives "#0000FF".
-                string hex = string.Format("#{0:X6}", _color);
-                return hex;
+                return string.Format("#{0:X6}", _color);
             }
         }
 

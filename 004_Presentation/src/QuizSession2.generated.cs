@@ -144,13 +144,12 @@ namespace Presentation
                     List<SelnoNia.Application_Core.XML.Binding.AnswerDefType> answers =
                         new List<SelnoNia.Application_Core.XML.Binding.AnswerDefType>(
                             question.Answers);
-                    List<SelnoNia.Application_Core.XML.Binding.AnswerDefType> answerList = answers;
                     if (answerTextConverter == null)
                     {
                         answerTextConverter = GetAnswerText;
                     }
 
-                    List<string> texts = answerList.ConvertAll(answerTextConverter);
+                    List<string> texts = answers.ConvertAll(answerTextConverter);
                     string[] labels = texts.ToArray();
                     chartController.ShowLabels(series, labels);
                     if (refreshTimer != null)
