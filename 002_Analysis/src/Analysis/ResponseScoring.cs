@@ -204,7 +204,7 @@ namespace Analysis
             else
             {
                 int questions_Length = currentSession.Questions.Length;
-                var anonymousQuestions = FilterCategorizingQuestionsSupported(currentSession.Questions);
+                var anonymousQuestions = FilterAnonymousQuestions(currentSession.Questions);
                 int anonymousQuestions_Count = anonymousQuestions.Count();
                 // Option1 means every question passes the filter, Option3 means some do, and
                 // Option2 means none do.
@@ -238,7 +238,7 @@ namespace Analysis
             return questions.Where(question => question.Anonymous && IsSupportedQuestion(question));
         }
 
-        public static IEnumerable<QuestionType> FilterCategorizingQuestionsSupported(IEnumerable<QuestionType> questions)
+        public static IEnumerable<QuestionType> FilterAnonymousQuestions(IEnumerable<QuestionType> questions)
         {
             if (questions == null) throw new ArgumentNullException("questions");
             // This keeps every anonymous question and applies no slide-type check.

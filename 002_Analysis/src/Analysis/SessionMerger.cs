@@ -117,9 +117,9 @@ namespace Analysis
 
             RespondentListType MergedRespondents = Output.RespondentList;
 
-            // Only the response IDs of the questions that pass this filter are collected.
-            // Anonymous response IDs are then generated to avoid that set.
-            IEnumerable<QuestionType> MergedQuestions = ResponseScoring.FilterCategorizingQuestionsSupported(Output.Questions);
+            // Only the response IDs of the anonymous questions are collected. Anonymous
+            // response IDs are then generated to avoid that set.
+            IEnumerable<QuestionType> MergedQuestions = ResponseScoring.FilterAnonymousQuestions(Output.Questions);
 
             HashSet<string> MergedResponseIds = ResponseScoring.GetDistinctResponseIds(MergedQuestions);
 
