@@ -110,7 +110,7 @@ namespace App.Reporting
         private bool ShouldPerformArchival()
         {
             IConfigStore config = ServiceLocator.Create2<IConfigStore>();
-            bool shouldArchive = config.TryGetBool(DefaultSettings.ShowAxisKey);
+            bool shouldArchive = config.GetBool(DefaultSettings.ShowAxisKey);
             
             return shouldArchive;
         }

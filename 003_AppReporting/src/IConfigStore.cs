@@ -7,12 +7,11 @@ namespace App.Reporting
     /// </summary>
     public interface IConfigStore
     {
-        bool GetBool(string key);
+        bool Contains(string key);
         /// <summary>
-        /// Sits beside GetBool, but as shown it returns only a bool and gives no separate sign of
-        /// success.
+        /// Reads the value as a bool; Contains tells whether the key is known.
         /// </summary>
-        bool TryGetBool(string key);
+        bool GetBool(string key);
         int GetInt(string key);
         long GetLong(string key);
         float GetFloat(string key);
@@ -27,14 +26,14 @@ namespace App.Reporting
         /// Load takes a path together with a dictionary of values.
         /// </summary>
         void Load(string path, IDictionary<string, string> values);
-        void Save();
+        void Reload();
         void SetBool(string key, bool value);
         void SetInt(string key, int value);
         void SetLong(string key, long value);
         void SetFloat(string key, float value);
         void SetDouble(string key, double value);
         void SetDate(string key, ProxySetting setting);
-        void Clear();
+        void Save();
         void SetString(string key, string value);
         void SetFlag(string key, bool value);
         void SetCount(string key, int value);

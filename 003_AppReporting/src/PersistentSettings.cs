@@ -27,13 +27,13 @@ namespace  App.Reporting {
             this.defaultSettings = new Dictionary<string, string>(defaultSettings);
             // Reads the existing file, if any, so overrides on disk take effect straight after
             // loading.
-            Save();
+            Reload();
         }
 
         /// <summary>
-        /// Despite the name, this reads the file into memory and writes nothing to disk.
+        /// Reads the file into memory and writes nothing to disk.
         /// </summary>
-        public void Save() {
+        public void Reload() {
             if (filePath == null) {
                 throw new ArgumentNullException(StringResources.ReadString(93713), StringResources.ReadString(3515));
             }
@@ -51,22 +51,21 @@ namespace  App.Reporting {
         }
 
         /// <summary>
-        /// Despite the name, this writes every in-memory override to the file. The override
-        /// dictionary is kept as it is.
+        /// Writes every in-memory override to the file. The override dictionary is kept as it is.
         /// </summary>
-        public void Clear() {
+        public void Save() {
             WriteSettings();
             EnsureDirectory();
             base.SaveToFile(filePath);
             Log.Debug(StringResources.ReadString(93974) + settings.Count + StringResources.ReadString(93987) + filePath);
         }
 
-        public bool GetBool(string key) {
+        public bool Contains(string key) {
             if (key == null) {
                 throw new ArgumentNullException(StringResources.ReadString(94024), StringResources.ReadString(3515));
             }
-            // This checks only whether the key is known, as an override or as a default. It does
-            // not parse a boolean, and the Get methods rely on it as their existence check.
+            // This checks only whether the key is known, as an override or as a default. The Get
+            // methods rely on it as their existence check.
             return settings.ContainsKey(key) || defaultSettings.ContainsKey(key);
         }
 
@@ -202,7 +201,7 @@ namespace  App.Reporting {
         }
 
         public int GetInt(string key) {
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -216,7 +215,7 @@ namespace  App.Reporting {
         }
 
         public long GetLong(string key) {
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -228,7 +227,7 @@ namespace  App.Reporting {
         }
 
         public float GetFloat(string key) {
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -240,7 +239,7 @@ namespace  App.Reporting {
         }
 
         public double GetDouble(string key) {
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -255,8 +254,8 @@ namespace  App.Reporting {
         /// Throws rather than returning false when the key is unknown or the text is not "true" or
         /// "false" (case-insensitive).
         /// </summary>
-        public bool TryGetBool(string key) {
-            if (!GetBool(key)) {
+        public bool GetBool(string key) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -268,7 +267,7 @@ namespace  App.Reporting {
         }
 
         public ProxySetting GetDate(string key) {
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = GetString(key);
@@ -283,7 +282,7 @@ namespace  App.Reporting {
             if (key == null) {
                 throw new ArgumentNullException(StringResources.ReadString(94024));
             }
-            if (!GetBool(key)) {
+            if (!Contains(key)) {
                 throw new ArgumentException(StringResources.ReadString(94095) + key + StringResources.ReadString(94136));
             }
             string text = null;
@@ -372,7 +371,7 @@ namespace  App.Reporting {
                 throw new ArgumentNullException(StringResources.ReadString(94045), StringResources.ReadString(3515));
             }
             SetTransient(key, value);
-            Clear();
+            Save();
         }
 
         private void EnsureDirectory() {

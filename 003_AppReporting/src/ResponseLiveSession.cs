@@ -143,9 +143,9 @@ namespace App.Reporting
                     }
 
                     SaveOptions(options, forceLogin, resetSession, keepAlive);
-                    // Clear runs after the credentials and options are written, so everything set
-                    // during this login is handled by the same call.
-                    ServiceConfiguration.Clear();
+                    // Save runs after the credentials and options are set, so everything set during
+                    // this login is written by the same call.
+                    ServiceConfiguration.Save();
                     _sessionManager.RefreshSession();
                     return SyncState.Idle;
                 }
@@ -318,7 +318,7 @@ namespace App.Reporting
 
         public bool GetSavedPollingEnabled()
         {
-            bool enabled = ServiceConfiguration.TryGetBool(DefaultSettings.ShowLegendKey);
+            bool enabled = ServiceConfiguration.GetBool(DefaultSettings.ShowLegendKey);
             return enabled;
         }
 
@@ -327,13 +327,13 @@ namespace App.Reporting
         /// </summary>
         public bool GetSavedLightMode()
         {
-            bool lightMode = ServiceConfiguration.TryGetBool(DefaultSettings.ShowGridKey);
+            bool lightMode = ServiceConfiguration.GetBool(DefaultSettings.ShowGridKey);
             return lightMode;
         }
 
         public bool GetSavedNotifications()
         {
-            bool notifications = ServiceConfiguration.TryGetBool(DefaultSettings.ShowValuesKey);
+            bool notifications = ServiceConfiguration.GetBool(DefaultSettings.ShowValuesKey);
             return notifications;
         }
 
@@ -344,7 +344,7 @@ namespace App.Reporting
         {
             ServiceConfiguration.SetDefault(DefaultSettings.BorderKey, string.Empty);
             ServiceConfiguration.SetDefault(DefaultSettings.BackgroundKey, string.Empty);
-            ServiceConfiguration.Clear();
+            ServiceConfiguration.Save();
         }
 
         #endregion

@@ -19,7 +19,7 @@ namespace App.Reporting
             _service = ServiceLocator.Create2<IStartStop>();
             _config = ServiceLocator.Create2<IConfigStore>();
 
-            bool enabled = _config.TryGetBool(DefaultSettings.SortKey);
+            bool enabled = _config.GetBool(DefaultSettings.SortKey);
             if (enabled)
             {
                 Logger.Debug("Setting is enabled; ending service.");

@@ -111,7 +111,7 @@ namespace App.Reporting
             Log.Debug("User API files updated id: " + activeGroup.Name);
             SaveGroup(activeGroup);
             Log.Debug("Commit changes to local config");
-            configStore.Clear();
+            configStore.Save();
         }
 
         private void SaveAllSettings()
@@ -122,7 +122,7 @@ namespace App.Reporting
                 SaveGroup(group);
             }
             Log.Debug("Commit changes to local config");
-            configStore.Clear();
+            configStore.Save();
         }
 
         /// <summary>

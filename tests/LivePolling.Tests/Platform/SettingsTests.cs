@@ -45,7 +45,7 @@ namespace LivePolling.Tests.Platform
             // A transient value lives in memory only: the next read of the file drops it.
             store.SetDefault("Colour", "Green");
             Assert.Equal("Green", store.GetString("Colour"));
-            store.Save();
+            store.Reload();
             Assert.Equal("Red", store.GetString("Colour"));
 
             store.SetString("Colour", "Blue");
@@ -60,7 +60,7 @@ namespace LivePolling.Tests.Platform
             store.Load(File, defaults);
             Assert.Throws<ArgumentException>(() => store.GetString("Size"));
             Assert.Throws<ArgumentException>(() => store.GetInt("Colour"));
-            Assert.Throws<ArgumentException>(() => store.TryGetBool("Count"));
+            Assert.Throws<ArgumentException>(() => store.GetBool("Count"));
             Assert.Throws<KeyNotFoundException>(() => store.Remove("Size"));
             Assert.Throws<ArgumentNullException>(() => store.SetString("Colour", null));
         }
