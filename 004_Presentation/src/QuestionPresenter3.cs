@@ -176,7 +176,7 @@ namespace Presentation
 			// The question type is stored as a string and compared against the enum member's name.
 			bool isMultipleChoice = qDef.QuestionType == QuestionTypeEnum.MultipleChoice.ToString();
 			int timeout = 10000;
-			bool logResponses = m_configurationStore.Contains(CommandSettings.EnableLoggingKey);
+			bool logResponses = m_configurationStore.GetBool(CommandSettings.EnableLoggingKey);
 			// Responses are logged only when the setting is on and the question is multiple
 			// choice.
 			logResponses = logResponses && isMultipleChoice;

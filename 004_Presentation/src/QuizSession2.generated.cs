@@ -97,7 +97,7 @@ namespace Presentation
         /// </summary>
         private void OnConnectionChanged(object sender, EventArgs e)
         {
-            bool cachingEnabled = configurationStore.Contains(CommandSettings.EnableCachingKey);
+            bool cachingEnabled = configurationStore.GetBool(CommandSettings.EnableCachingKey);
             if (cachingEnabled)
             {
                 if (chartLabelView.ChartView.IsVisible)
@@ -192,7 +192,7 @@ namespace Presentation
                         // Draws the final counts unconditionally, even if no new response was
                         // flagged since the last tick.
                         RefreshChart();
-                        bool cachingEnabled = configurationStore.Contains(CommandSettings.EnableCachingKey);
+                        bool cachingEnabled = configurationStore.GetBool(CommandSettings.EnableCachingKey);
                         // Reveals the chart only when caching is on and it is hidden; any other
                         // combination leaves visibility unchanged and logs it.
                         if (cachingEnabled && !chartLabelView.ChartView.IsVisible)

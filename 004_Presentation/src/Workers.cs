@@ -306,7 +306,7 @@ namespace Presentation
 
         public void Initialize()
         {
-            loaded = ServiceLocator.Resolve<ConfigurationStore>().Contains(CommandSettings.EnableCachingKey);
+            loaded = ServiceLocator.Resolve<ConfigurationStore>().GetBool(CommandSettings.EnableCachingKey);
         }
 
         public bool IsLoaded()
