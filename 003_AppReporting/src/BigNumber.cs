@@ -5,7 +5,7 @@ using Org.BouncyCastle.Security;
 namespace App.Reporting
 {
     /// <summary>
-    /// The arbitrary-precision integer of the key generator (A.cs) and KeyPair: each member hands on
+    /// The arbitrary-precision integer of the key generator (CurveParameterGenerator.cs) and KeyPair: each member hands on
     /// to BouncyCastle's BigInteger (NuGet BouncyCastle.Cryptography), whose shape it has. Random
     /// primes draw from the RNGCryptoServiceProvider the generator holds.
     /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 namespace LivePolling.Tests.Platform
 {
     /// <summary>
-    /// The RSA key-pair generator (CurveParameterGenerator, A.cs) and the public key read from bytes
+    /// The RSA key-pair generator (CurveParameterGenerator) and the public key read from bytes
     /// (KeyPair). Nothing in the program calls them; no licence key is made from them.
     /// </summary>
     public class KeyGeneratorTests
