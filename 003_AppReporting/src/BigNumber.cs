@@ -5,9 +5,9 @@ using Org.BouncyCastle.Security;
 namespace App.Reporting
 {
     /// <summary>
-    /// The arbitrary-precision integer of the key generator (CurveParameterGenerator.cs) and KeyPair: each member hands on
-    /// to BouncyCastle's BigInteger (NuGet BouncyCastle.Cryptography), whose shape it has. Random
-    /// primes draw from the RNGCryptoServiceProvider the generator holds.
+    /// The arbitrary-precision integer of the key generator (CurveParameterGenerator) and KeyPair:
+    /// each member hands on to BouncyCastle's BigInteger (NuGet BouncyCastle.Cryptography), whose
+    /// shape it has. Random primes draw from the RNGCryptoServiceProvider the generator holds.
     /// </summary>
     internal class BigNumber
     {

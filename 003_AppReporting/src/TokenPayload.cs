@@ -1,9 +1,9 @@
 namespace App.Reporting
 {
     /// <summary>
-    /// The private half of a key pair made by the key generator (CurveParameterGenerator.cs): the modulus n, the public
-    /// and private exponents e and d, the primes p and q, and the CRT values dP, dQ and qInv. Its
-    /// flag is true, as FlagPair asks of the second value.
+    /// The private half of a key pair made by the key generator (CurveParameterGenerator): the
+    /// modulus n, the public and private exponents e and d, the primes p and q, and the CRT values
+    /// dP, dQ and qInv. Its flag is true, as FlagPair asks of the second value.
     /// </summary>
     class TokenPayload : FlagValue
     {
