@@ -117,8 +117,6 @@ namespace App.Reporting
             }
             var addressText = parts[1];
             Uri parsedAddress = null;
-            // A non-empty address with a non-Manual mode passes these checks, and the constructor
-            // then throws ArgumentException instead of returning false.
             if (!string.IsNullOrEmpty(addressText))
             {
                 if(!Uri.TryCreate(addressText, UriKind.Absolute, out parsedAddress))
@@ -141,7 +139,16 @@ namespace App.Reporting
                 bypass = null;
             }
                 
-            result = new ProxySetting(parsedMode, parsedAddress, bypass);
+            try
+            {
+                result = new ProxySetting(parsedMode, parsedAddress, bypass);
+            }
+            catch (ArgumentException e)
+            {
+                Log.Error("Unable to parse config setting string into webproxyconfig: " +
+                    e.Message + ", source: " + configString);
+                return false;
+            }
 
             return true;
         }

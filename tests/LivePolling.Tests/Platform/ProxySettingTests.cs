@@ -27,6 +27,9 @@ namespace LivePolling.Tests.Platform
         [InlineData("Sometimes;;")]
         [InlineData("Manual;not an address;")]
         [InlineData("Manual;ftp://127.0.0.1/;")]
+        [InlineData("Manual;;")]
+        [InlineData("NoProxy;http://127.0.0.1/;")]
+        [InlineData("Automatic;;account")]
         public void TextThatIsNotASettingIsRefused(string text)
         {
             ProxySetting setting;
@@ -35,10 +38,8 @@ namespace LivePolling.Tests.Platform
         }
 
         [Fact]
-        public void ModesOtherThanManualTakeNoAddress()
+        public void AManualSettingNeedsAnAddress()
         {
-            ProxySetting setting;
-            Assert.Throws<ArgumentException>(() => ProxySetting.TryParse("NoProxy;http://127.0.0.1/;", out setting));
             Assert.Throws<ArgumentException>(() => new ProxySetting(WebProxyMode.Manual, null, null));
         }
     }
