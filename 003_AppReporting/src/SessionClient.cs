@@ -193,8 +193,10 @@ namespace App.Reporting {
                                     this.inbox.RegisterHandler(new PacketReceivedHandler(this.OnPacketReceived), false);
                                     this.inbox.SetFilter(new DevicePredicate(this.OnValidate));
                                     this.inbox.SetDeviceCallback(new DeviceCallback(this.OnFailure));
-                                    this.inbox.Connect();
+                                    // Set before Open, whose validation may already report pending
+                                    // options with it.
                                     this.transport = new ConnectionInfo2(num, ClientVersion, ProductId, StringResources.ReadString(131799), description);
+                                    this.inbox.Connect();
                                     // Set only after Open succeeds. RegisterReceiver relies on
                                     // this flag to know the outbox is non-null.
                                     this.isConnected = true;
@@ -509,7 +511,8 @@ namespace App.Reporting {
         /// ms by default), blocking the calling thread.
         /// </summary>
         private void ApplyPendingOptions(bool delay) {
-            bool flag = this.pendingOptions == null;
+            PageHeader request = this.pendingOptions;
+            bool flag = request == null;
             if (!flag) {
                 bool flag2 = false;
                 bool flag3 = false;
@@ -522,7 +525,7 @@ namespace App.Reporting {
                 ConnectionInfo2 currentTransport = this.transport;
                 // The same control packet goes to both ports; only a reply with command 4 counts
                 // as acceptance in TrySendOptions.
-                Frame controlPacket = new Frame(6, 1u, 1u, this.pendingOptions.ToBytes());
+                Frame controlPacket = new Frame(6, 1u, 1u, request.ToBytes());
                 flag2 = this.TrySendOptions(controlPacket, this.inbox);
                 if (flag2) {
                     flag3 = this.TrySendOptions(controlPacket, this.outbox);
@@ -530,7 +533,7 @@ namespace App.Reporting {
                 // Success needs both ports to acknowledge. The outbox is never tried if the inbox
                 // refuses, so a failed inbox leaves the outbox untouched.
                 bool success = flag2 ? flag3 : false;
-                ChannelPair channelPair = new ChannelPair((int)this.pendingOptions.MajorVersion, (int)this.pendingOptions.MinorVersion);
+                ChannelPair channelPair = new ChannelPair((int)request.MajorVersion, (int)request.MinorVersion);
                 bool flag5 = success;
                 if (flag5) {
                     // Peer changes only on full success. On failure StatusChanged still fires,
@@ -541,7 +544,8 @@ namespace App.Reporting {
                 if (flag6) {
                     this.statusChanged(success, currentTransport, channelPair);
                 }
-                this.pendingOptions = null;
+                // A request that Send made meanwhile stays pending for the next attempt.
+                System.Threading.Interlocked.CompareExchange<PageHeader>(ref this.pendingOptions, null, request);
             }
         }
 

@@ -81,6 +81,33 @@ namespace LivePolling.Tests.KeypadLink
         }
 
         [Fact]
+        public void OptionsAskedForBeforeTheConnectOrDuringASendGoOutWithTheConnection()
+        {
+            using (SimulatedHub hub = new SimulatedHub(0x00, 0x00, 0x07))
+            {
+                SessionClient client = new SessionClient();
+                BlockingCollection<ConnectionInfo2> sentOn = new BlockingCollection<ConnectionInfo2>();
+                BlockingCollection<string> configured = new BlockingCollection<string>();
+                client.StatusChanged += (success, info, pair) =>
+                {
+                    sentOn.Add(info);
+                    configured.Add(pair.ToString());
+                    if (pair.Channel == 3) client.Send(new ChannelPair(4, 6));
+                };
+                // Asked for before the hub is connected, the pair goes out as the inbox opens.
+                client.Send(new ChannelPair(3, 5));
+                hub.Connected(client);
+                Assert.Equal("3/5", Next(configured));
+                Assert.Equal("1", Next(sentOn).Description);
+
+                // Asked for while the first was being sent, the pair goes out after the next reply.
+                client.RegisterPacketHandler(new PacketSubmitter(new PacketDispatcher()).Transmit);
+                hub.Feed(new Frame(1, Keypad, Hub, new byte[] { 2, 0 }));
+                Assert.Equal("4/6", Next(configured));
+            }
+        }
+
+        [Fact]
         public void ALicenceCheckWithoutAReceiverOrWithAnUnlicensedOneRefuses()
         {
             SessionClient client = new SessionClient();
