@@ -496,6 +496,11 @@ namespace Presentation
         /// </summary>
         private bool OnEnterAnswers(ControlPanelState control)
         {
+            if (question == null)
+            {
+                log.Debug("No question defined yet => ignored");
+                return true;
+            }
             bool hasAnswers = question.QuestionType == QuestionTypeEnum.MultipleChoice.ToString()
                 || question.QuestionType == QuestionTypeEnum.PriorityRanking.ToString();
             if (hasAnswers)
@@ -609,8 +614,8 @@ namespace Presentation
         }
 
         /// <summary>
-        /// Points are parsed with Double.TryParse. Empty or non-numeric text, such as "", throws
-        /// from inside the TextChanged handler. Equal values are skipped.
+        /// Points are parsed with Double.TryParse. Empty or non-numeric text, such as "", is
+        /// ignored until the cell holds a number. Equal values are skipped.
         /// </summary>
         private void ModifyAnswer(AnswerDefType answer)
         {
@@ -621,7 +626,8 @@ namespace Presentation
             Double newPoints;
             bool isNumeric = Double.TryParse(newAnswerPoints, out newPoints);
             if(!isNumeric){
-                throw new Exception("Illegal points value '" + newAnswerPoints + "'");
+                log.Debug("Illegal points value '" + newAnswerPoints + "' => ignored");
+                return;
             }
 
             if (newPoints == answer.Points) 

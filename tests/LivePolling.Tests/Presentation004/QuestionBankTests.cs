@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Presentation;
 using SelnoNia.Application_Core.XML.Binding;
@@ -82,7 +83,7 @@ namespace LivePolling.Tests.Presentation004
         }
 
         [Fact]
-        public void EditorWritesTheQuestionItsAnswersAndPointsAndRefusesAnEmptyPointsCell()
+        public void EditorWritesTheQuestionItsAnswersAndPointsAndIgnoresAnEmptyPointsCell()
         {
             AddQuestion("Capital?");
             QuestionDefType question = start.Store.Questions.Questions[0];
@@ -101,8 +102,13 @@ namespace LivePolling.Tests.Presentation004
             PresentationStart.Click(editor.GetAnswerRowControl(0).Control);
             Assert.Equal(new[] { "Lyon" }, question.Answers.Select(a => a.Text).ToArray());
 
-            Exception empty = Assert.Throws<Exception>(() => editor.GetPointsCell(0).Text = "");
-            Assert.Contains("Illegal points value", empty.Message);
+            editor.GetPointsCell(0).Text = "2";
+            editor.GetPointsCell(0).Text = "";
+            Assert.Equal(2d, question.Answers[0].Points);
+
+            // With no question chosen, Enter in the question text is ignored.
+            ((ListBox)((QuestionListControl)bank.QuestionList).Control).ClearSelected();
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor.QuestionTextCell.Control, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
         [Fact]
