@@ -80,14 +80,14 @@ namespace App.Reporting
 		private void CloseView()
 		{
 			log.Debug(StringResources.ReadString(64619));
-			view.Header.Hide();
+			view.Header.Close();
 		}
 
 		private void ApplyAndClose()
 		{
 			log.Debug(StringResources.ReadString(105423));
 			deviceSetting.Mode = pairedDevice;
-			view.Header.Hide();
+			view.Header.Close();
 		}
 
 		private void OnSurveyFinished(object sender, DeviceChangedEventArgs e)
@@ -97,14 +97,12 @@ namespace App.Reporting
 
 		private void OnFooterClicked(object sender, EventArgs e)
 		{
-			CloseView();
+			ApplyAndClose();
 		}
 
 		private void OnCancelClicked(object sender, EventArgs e)
 		{
-			// The cancel button is the one that stores the edited device; the footer button closes
-			// without storing.
-			ApplyAndClose();
+			CloseView();
 		}
 
 		private void OnQuestionClicked(object sender, EventArgs e)

@@ -77,7 +77,7 @@ namespace LivePolling.Tests.KeypadLink
             {
                 user.Stop();
                 shown = view.QuestionText.Text;
-                Press(view.CancelButton);
+                Press(view.FooterButton);
             };
             user.Start();
 
@@ -85,6 +85,13 @@ namespace LivePolling.Tests.KeypadLink
             Assert.Equal("D00007", shown);
             Assert.Equal(new[] { "add_Finished" }, application.Calls);
             Assert.Equal(new[] { "get_Mode", "Apply", "set_Mode", "Revert" }, pad.Calls);
+
+            // Cleared, then cancelled: the pad stays as it was.
+            Timer cancel = new Timer { Interval = 200 };
+            cancel.Tick += delegate { cancel.Stop(); Press(view.QuestionButton); Press(view.CancelButton); };
+            cancel.Start();
+            pairing.Flush();
+            Assert.Equal(new[] { "get_Mode", "Apply", "set_Mode", "Revert", "get_Mode", "Apply", "Revert" }, pad.Calls);
         }
 
         private static void Press(INotifiable item)

@@ -5,9 +5,8 @@ namespace SelnoNia.Desktop_Core.UI
 {
     /// <summary>
     /// The plain remote pad window of PairedDeviceSync: the paired pad's id, Clear (the question
-    /// button), Save (the button PairedDeviceSync stores the pad with, which it calls Cancel) and
-    /// Close (the footer button, which closes without storing). Refresh builds the window anew, so
-    /// each opening starts with fresh buttons.
+    /// button), Save (the footer button, which stores the pad) and Cancel (which closes without
+    /// storing). Refresh builds the window anew, so each opening starts with fresh buttons.
     /// </summary>
     public class PairedDeviceView : IQuestionView
     {
@@ -32,8 +31,8 @@ namespace SelnoNia.Desktop_Core.UI
             header = new ControlItem(form);
             questionText = new LabelItem(device);
             questionButton = new ButtonItem(AddButton(form, "Clear", 10));
-            cancelButton = new ButtonItem(AddButton(form, "Save", 115));
-            footerButton = new ButtonItem(AddButton(form, "Close", 220));
+            footerButton = new ButtonItem(AddButton(form, "Save", 115));
+            cancelButton = new ButtonItem(AddButton(form, "Cancel", 220));
         }
 
         public IEditableItem Header { get { return header; } }
